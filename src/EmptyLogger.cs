@@ -1,0 +1,9 @@
+internal class EmptyLogger
+{
+	/// <summary>
+	/// Drops every message.
+	/// </summary>
+	public static void Write(string message)
+	{
+	}
+}

@@ -1,0 +1,98 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+class FrameAnimation : Actor
+{
+    protected int frameSet;
+    protected ECvec position;
+    protected ECvec velocity;
+
+    protected float rotation;
+
+    protected Ids.CellKind frame;
+
+    protected int frameTicks;
+
+    /// <summary>
+    /// Values match the int frame set passed in; Extra gets no start cell and is never animated.
+    /// </summary>
+    enum FrameSet
+    {
+        Short,
+        Long,
+        Extra
+    }
+
+    public FrameAnimation(int param, ref ECvec posi, ref ECvec move) : base(11)
+    {
+        frameSet = param;
+        position = posi;
+        velocity = move;
+
+        rotation = VecMath.RandomSignedScaled((float)Math.PI);
+
+        FrameSet eParam = (FrameSet)frameSet;
+        switch (eParam)
+        {
+            case FrameSet.Short: frame = Ids.CellKind.d45; break;
+            case FrameSet.Long: frame = Ids.CellKind.d49; break;
+        }
+
+        frameTicks = 0;
+    }
+
+    ~FrameAnimation()
+    {
+    }
+
+    public override bool Update()
+    {
+        FrameSet eParam = (FrameSet)frameSet;
+        switch (eParam)
+        {
+            case FrameSet.Short:
+
+                // Advances one cell every 6 frames: d45 to d48 takes 24 frames, d49 to d52
+                // likewise.
+                if ((frameTicks = frameTicks + 1) >= 6)
+                {
+                    frame = (Ids.CellKind)((int)frame + 1);
+                    frameTicks = 0;
+                    if ((int)frame > (int)Ids.CellKind.d48)
+                    {
+                        // When the sequence ends, a stationary HomingMissile is spawned at the
+                        // last position.
+                        new HomingMissile(ref position, VecMath.GetZero());
+                        return false;
+                    }
+                }
+
+                break;
+            case FrameSet.Long:
+
+                if ((frameTicks = frameTicks + 1) >= 6)
+                {
+                    frame = (Ids.CellKind)((int)frame + 1);
+                    frameTicks = 0;
+                    if ((int)frame > (int)Ids.CellKind.d52)
+                    {
+                        new HomingMissile(ref position, VecMath.GetZero());
+                        return false;
+                    }
+                }
+
+                break;
+        }
+
+        // Position still moves on the frame the cell advances.
+        position = ECvec.Add(position, velocity);
+
+        return true;
+    }
+
+    public override void Draw()
+    {
+        CellSprites.DrawCellAt(frame, position, rotation, 2f, Color.White);
+    }
+}

@@ -1,0 +1,102 @@
+using Microsoft.Xna.Framework; 
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+/// <summary>
+/// Scene that drives the StateMachine; it creates the shared text renderer and input recorder and
+/// tears them down on destroy.
+/// </summary>
+internal class GameScene : SceneBase
+{
+    private static GameScene instance;
+
+    private StateFactory stateFactory;
+
+    private GameState2 gameState;
+
+    public GameScene(bool option, int width, int height, int frameRate, bool enabled)
+    {
+        GameScene.instance = this;
+        this.stateFactory = new StageFactory();
+        this.gameState = new GameState2();
+        this.LoadResources();
+        this.LoadAudio();
+        TextRenderer.Create(145, 8);
+        InputRecorder.Create();
+        // The machine starts at choice 0, which the factory maps to TitleScene2.
+        StateMachine.Setup(this.stateFactory, 0);
+    }
+
+    /// <summary>
+    /// State is exited before the services it may still use are destroyed.
+    /// </summary>
+    protected override void OnDestroy()
+    {
+        StateMachine.ExitIfActive();
+        InputRecorder.Destroy();
+        TextRenderer.Shutdown();
+        this.gameState.Release();
+        this.gameState = null;
+        GameScene.instance = null;
+        base.OnDestroy();
+    }
+
+    ~GameScene()
+    {
+    }
+
+    /// <summary>
+    /// Called each tick while no phase tasks are queued, so this runs the state machine every
+    /// frame.
+    /// </summary>
+    protected override void Setup()
+    {
+        this.RunFrame();
+    }
+
+    protected override void OnApply()
+    {
+        if (StateMachine.GetCurrent() != null)
+        {
+            StateMachine.GetCurrent().Pause();
+        }
+    }
+
+    private bool RunFrame()
+    {
+        bool result = true;
+        if (!StateMachine.IsPrimed())
+        {
+            // The requested state is entered lazily on the first frame after a change.
+            StateMachine.EnterRequested();
+        }
+        InputHelper.PollInput();
+        // The call order is fixed: Enter, Render, Execute, then RequestChange, after the clear
+        // colour is taken from the session.
+        StateMachine.GetCurrent().Enter();
+        StateMachine.GetCurrent().Render();
+        StateMachine.GetCurrent().Execute();
+        GameHost.clearColor = SessionLocator.Current().OverlayColor;
+        StateMachine.GetCurrent().RequestChange();
+        if (!StateMachine.IsActive() || !result)
+        {
+            StateMachine.ExitCurrent();
+        }
+        return result;
+    }
+
+    private void LoadResources()
+    {
+    }
+
+    private void LoadAudio()
+    {
+    }
+
+    private void UnloadResources()
+    {
+    }
+}

@@ -1,0 +1,44 @@
+/// <summary>
+/// Ticks every running child each frame and drops removed ones; it walks from first toward last
+/// through Previous.
+/// </summary>
+internal class Group : LinkedEntityList
+{
+    public Group(bool completeWhenEmpty) : base(completeWhenEmpty)
+    {
+    }
+
+    public Group() : base(false)
+    {
+    }
+
+    protected override void OnTick()
+    {
+        Behavior node = first;
+        while (node != null)
+        {
+            switch (node.CurrentState)
+            {
+                case Behavior.State.Running:
+                    node.Tick2();
+                    break;
+                // Read the neighbour after Remove; Remove only relinks the neighbours and does not
+                // clear the removed node's own Previous link.
+                case Behavior.State.Removed:
+                    base.Remove(node);
+                    break;
+            }
+            node = node.Previous;
+        }
+    }
+
+    protected override void OnApply()
+    {
+        Behavior node = first;
+        while (node != null)
+        {
+            node.Apply();
+            node = node.Previous;
+        }
+    }
+}

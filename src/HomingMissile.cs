@@ -1,0 +1,139 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+/// <summary>
+/// Collectible that flies out, scrolls with the stage, then homes to the target once collecting is
+/// enabled.
+/// </summary>
+internal class HomingMissile : Actor
+{
+    public HomingMissile(ref ECvec position, ECvec velocity) : base(3)
+    {
+        this.position = position;
+        this.velocity = velocity;
+        this.phase = 0;
+        this.counter = 0;
+        this.armed = false;
+        // Picks one of frames 82 to 89; the upper bound of RandomInt is exclusive here only if the
+        // library makes it so.
+        this.frame = (Ids.CellKind)(82 + VecMath.RandomInt(0, 8));
+        this.angleStep = 0f;
+        this.radius = 1f;
+    }
+
+    ~HomingMissile()
+    {
+    }
+
+    public override bool Update()
+    {
+        switch (this.phase)
+        {
+            case 0:
+                this.position = ECvec.Add(this.position, this.velocity);
+                int next;
+                this.counter = (next = this.counter + 1);
+                // Flies outward for 8 updates before it is armed and can be collected.
+                if (next >= 8)
+                {
+                    this.armed = true;
+                    this.phase++;
+                }
+                break;
+            case 1:
+                this.position.Y -= SessionLocator.Current().GetScrollSpeed();
+                if (this.position.Y < -8f)
+                {
+                    return false;
+                }
+                if (SessionLocator.Current().IsEnabled)
+                {
+                    this.phase++;
+                }
+                break;
+            case 2:
+                {
+                    ECvec toTarget = ECvec.Subtract(SessionLocator.Current().Target, this.position);
+                    VecMath.Normalize(ref toTarget);
+                    // Homes at a fixed 12 units per update whatever the distance.
+                    this.position = ECvec.Add(this.position, ECvec.Scale(toTarget, 12f));
+                    break;
+                }
+        }
+        if (this.armed && !SessionLocator.Current().IsPaused)
+        {
+            ECvec toTarget = ECvec.Subtract(SessionLocator.Current().Target, this.position);
+            // Collected within 48 units of the target unless the session is paused.
+            if (VecMath.SqrLength(ref toTarget) < VecMath.Square(48f))
+            {
+                SessionLocator.Current().UpdateLevel();
+                return false;
+            }
+        }
+        // The draw scale pulses between 1.75 and 2.25; the step of pi/12 gives a 24-update cycle.
+        this.radius = 2f + VecMath.Sin(this.angleStep) * 0.25f;
+        this.angleStep += 0.2617994f;
+        return true;
+    }
+
+    public override void Draw()
+    {
+        CellSprites.DrawCell(this.frame, this.position, this.radius, Color.White);
+    }
+
+    /// <summary>
+    /// Spawns multiplier/24 groups (at least 1) of `rings` items, laid out on rings holding 8, 16,
+    /// 24 and so on.
+    /// </summary>
+    public static void FireMissileRing(ref ECvec origin, int rings)
+    {
+        int remaining = SessionLocator.Current().GetMultiplier() / 24;
+        if (remaining < 1)
+        {
+            remaining = 1;
+        }
+        // E.g. multiplier 50 and 3 rings give 6 items: a single ring of 6, because the first ring
+        // holds up to 8.
+        remaining *= rings;
+        float ring = 1f;
+        int perRing = 8;
+        while (remaining > 0)
+        {
+            int countInRing = (remaining <= perRing) ? remaining : perRing;
+            float angle = VecMath.RandomSignedScaled(3.1415927f);
+            float step = 6.2831855f / (float)countInRing;
+            ECvec direction;
+            ECvec velocity;
+            for (int k = 0; k < countInRing; k++)
+            {
+                VecMath.Set(out direction, -VecMath.Sin(angle), VecMath.Cos(angle), 0f);
+                // Ring n spawns at radius 16n and moves outward at speed n.
+                ECvec spawn = ECvec.Add(origin, ECvec.Scale(direction, 16f * ring));
+                VecMath.ScaleTo(ring, direction, out velocity);
+                new HomingMissile(ref spawn, velocity);
+                angle += step;
+            }
+            ring += 1f;
+            remaining -= perRing;
+            perRing += 8;
+        }
+    }
+
+    protected ECvec position;
+
+    protected ECvec velocity;
+
+    protected int phase;
+
+    protected int counter;
+
+    protected bool armed;
+
+    protected Ids.CellKind frame;
+
+    protected float angleStep;
+
+    protected float radius;
+}

@@ -1,0 +1,29 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+class MenuButton : MenuItem
+{
+	public MenuButton(string a_str, int a_x, int a_y)
+		: base(a_str)
+	{
+		// テキスト追加
+		items.Add(new TextLabel2(a_str, a_x, a_y, Height));
+
+		// タスクワークに追加
+		foreach (TextLabel2 task in items)
+		{
+			GetSceneObjects().ahm(task);
+		}
+	}
+
+	public override int CheckInput(uint a_bit, uint a_inp)
+	{
+		// Returns 1 only while bit 16 is set in the input; the a_bit argument is not used.
+		if ((a_inp & 16u) != 0)
+		{
+			return 1;
+		}
+
+		return 0;
+	}
+}

@@ -1,0 +1,50 @@
+/// <summary>
+/// Runs children strictly in order: only the first unfinished child ticks each frame.
+/// </summary>
+internal class Sequence : LinkedEntityList
+{
+    public Sequence(bool completeWhenEmpty) : base(completeWhenEmpty)
+    {
+    }
+
+    public Sequence() : base(false)
+    {
+    }
+
+    protected override void OnTick()
+    {
+        Behavior node = first;
+        while (node != null)
+        {
+            // Saved before ticking because Remove destroys the node.
+            Behavior following = node.Previous;
+            node.Tick2();
+            switch (node.CurrentState)
+            {
+                case Behavior.State.Running:
+                    // A running child blocks the rest until the next frame.
+                    return;
+                case Behavior.State.Removed:
+                    base.Remove(node);
+                    node = following;
+                    continue;
+                case Behavior.State.Finished:
+                    node = following;
+                    continue;
+                default:
+                    continue;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Only the first child gets Apply.
+    /// </summary>
+    protected override void OnApply()
+    {
+        if (first != null)
+        {
+            first.Apply();
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+
+/// <summary>
+/// Feeds two motor values into controller rumble from a queue of tweens; track 0 is the left motor
+/// value, track 1 the right.
+/// </summary>
+internal class SoundController : Behavior {
+	protected override void __nef2d127de37b942baad06145() {
+		rumbleQueue.Destroy();
+		base.__nef2d127de37b942baad06145();
+	}
+
+	public Box<float> GetTrack(int index) {
+		return motors[index];
+	}
+
+	public Group GetMenu() {
+		return rumbleQueue;
+	}
+
+	protected override void OnTick() {
+		int player = (int)InputRecorder.GetInstance().PlayerIndex;
+
+		rumbleQueue.Tick2();
+		// Once the queue is empty, the motors are set to zero and the controller finishes.
+		if (rumbleQueue.Count == 0) {
+			GamePadPoller.Vibrate(player, 0f, 0f);
+			SetDone();
+		} else {
+			GamePadPoller.Vibrate(player, motors[0].Value, motors[1].Value);
+		}
+	}
+
+	private Group rumbleQueue = new Group();
+	private Box<float>[] motors = new Box<float>[] {
+		new Box<float>(),
+		new Box<float>(),
+	};
+}

@@ -1,0 +1,127 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+/// <summary>
+/// Title screen state machine. 0 builds the menu, 1 waits for a choice, 2 acts on it, 30 waits for
+/// settings to close, 50 waits for the manual to close.
+/// </summary>
+class TitleScene : SceneBase2 {
+    private Group menuGroup;
+    private MainMenu mainMenu;
+    private int lastSelection;
+    protected int state;
+    protected int pendingState;
+    protected float textAlpha;
+    protected float waveAngle;
+    protected float logoScale;
+    public TitleScene()
+    {
+        state = 0;
+        pendingState = 0;
+        textAlpha = 0f;
+        waveAngle = 0f;
+        logoScale = 3f;
+        menuGroup = new Group();
+    }
+    public override void Shutdown()
+    {
+        menuGroup.Destroy();
+        base.Shutdown();
+    }
+    public override void Enter()
+    {
+        // The menu group ticks before the state checks, so mainMenu's flags reflect this frame.
+        menuGroup.Tick2();
+        if (state == 0) {
+            if (!Music.IsPlaying()) {
+                Music.Play("c70_5", false);
+            }
+            menuGroup.Clear();
+            // The menu reopens on the entry that was last chosen.
+            mainMenu = new MainMenu(lastSelection);
+            menuGroup.Add(mainMenu);
+            state++;
+        }
+        switch (state) {
+        case 1:
+            if (mainMenu.IsFinished) {
+                state++;
+                break;
+            }
+            // 600 idle frames, about ten seconds at 60 frames a second, starts the demo: hr(true)
+            // and not the hr(false) of a normal start.
+            if (mainMenu.HoldCount >= 600) {
+                Music.Stop();
+                SessionLocator.Current().hr(true);
+                StateMachine.RequestState(2);
+                return;
+            }
+            break;
+        case 2:
+            {
+                lastSelection = mainMenu.SelectedIndex;
+                switch (mainMenu.SelectedIndex) {
+                case 0:
+                    SessionLocator.Current().hr(false);
+                    StateMachine.RequestState(2);
+                    break;
+                case 1:
+                    menuGroup.Clear();
+                    GameState.Menu.Add(new SettingsMenu());
+                    state = 30;
+                    break;
+                case 2:
+                    // bad and bac are paired around the manual: bad when it opens and bac once the
+                    // menu stack is empty.
+                    GameState.GameplayScreen.bad(15f);
+                    GameState.Menu.Add(new ManualScreen());
+                    state = 50;
+                    break;
+                }
+                break;
+            }
+        case 30:
+            if (GameState.Menu.Count != 0u) {
+                break;
+            }
+            state = 0;
+            break;
+        case 50:
+            if (GameState.Menu.Count == 0u) {
+                GameState.GameplayScreen.bac(15f);
+                state = 0;
+            }
+            break;
+        }
+        // The text fades in over 192 frames. The logo eases from scale 3 toward 2 by 1/256 of the
+        // gap each frame.
+        textAlpha = VecMath.Min(textAlpha + 0.0052083335f, 1f);
+        waveAngle += 0.09817477f;
+        logoScale += (2f - logoScale) * 0.00390625f;
+        UpdateAll();
+    }
+    /// <summary>
+    /// Drawing happens here, not in Render.
+    /// </summary>
+    public override void Pause()
+    {
+        CellSprites.DrawCell((Ids.CellKind)5, 320f, 240f, logoScale, Microsoft.Xna.Framework.Graphics.Color.White);
+        CellSprites.DrawCell((Ids.CellKind)6, 320f, 160f + VecMath.Sin(waveAngle) * 8f, 2f, new Microsoft.Xna.Framework.Graphics.Color(1f, 1f, 1f, textAlpha));
+        DebugLog.LogCode(2);
+        DebugLog.LogColor(Microsoft.Xna.Framework.Graphics.Color.White);
+        DebugLog.LogColor(Microsoft.Xna.Framework.Graphics.Color.White);
+        DebugLog.LogPair(6, 27);
+        DebugLog.LogText("(C) 2006,2010 EXAMPLE STUDIO");
+        DebugLog.LogPair(20, 28);
+        DebugLog.LogText("MOUNT PUNCH");
+        menuGroup.Apply();
+        CellSprites.PrepareFrame();
+        CellSprites.ResetFrame();
+    }
+    public override void Render()
+    {
+    }
+    public override void Execute()
+    {
+    }
+}

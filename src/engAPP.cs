@@ -1,0 +1,62 @@
+///
+/// Damagedインターフェース.
+///
+///
+/// 自分はダメージを受ける側.
+///
+internal interface IENDamaged {
+	///
+	/// Damagerにダメージを受けた時の処理.
+	///
+	///
+	/// <param name="target">Damager.</param>
+	bool TryHit(Bullet2 target);
+
+	void OnDamageTaken();
+
+	void OnDeath();
+}
+
+///
+/// Damagerインターフェース.
+///
+///
+/// 自分は、ダメージを与える側.
+///
+internal interface IENDamager {
+	void Strike();
+	void ReleaseStrike();
+	void ResetStrike();
+}
+
+///
+/// テクスチャーインターフェース.
+///
+internal interface ITexture {
+	///
+	/// テクスチャーデータ取得.
+	///
+	/// <returns>イメージ.</returns>
+	Microsoft.Xna.Framework.Graphics.Texture2D GetTexture();
+}
+
+///
+/// IWGHanged インターフェース.
+///
+internal interface IWGHanged {
+	ECvec GetDirection();
+
+	float GetWeight();
+}
+
+///
+/// <インターフェース> 垂直同期.
+///
+internal interface IVSync {
+  ///
+  /// 垂直同期ごとに呼ばれる処理.
+  ///
+  void Tick();
+
+
+}
