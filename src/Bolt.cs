@@ -1,4 +1,4 @@
-using Ids;
+using static Ids;
 
 /// <summary>
 /// Falling arrow projectile. It moves by a fixed step every update and registers a Bullet2 that is
@@ -58,14 +58,14 @@ class Bolt : Actor, IENDamager
     if ( this.Armed )
     {
       new ExplosionEffect( ref this.Position, this.Speed );
-      SessionLocator.Current().hu( 10 );
+      SessionLocator.Current().AddScore( 10 );
       SoundManager.Request( SoundManager.SoundEffect.Hit );
       return false;
     }
     return true;
   }
 
-  public override void Draw() { CellSprites.DrawCellAt( CellKind.ARROW____, this.Position, this.Speed, 2, Microsoft.Xna.Framework.Graphics.Color.White ); }
+  public override void Draw() { CellSprites.DrawCellAt( CellKind.ARROW____, this.Position, this.Speed, 2, Microsoft.Xna.Framework.Color.White ); }
 
   /// <summary>
   /// Resets the armed state and syncs the bullet position.
@@ -74,5 +74,5 @@ class Bolt : Actor, IENDamager
 
   public void ReleaseStrike() { }
 
-  public void Arm() { this.Armed = true; }
+  public void ResetStrike() { this.Armed = true; }
 }

@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
@@ -34,7 +35,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 		pattern = new BulletPatternRunner();
 
 		// Counted up here and down in Remove, so each Boss must be removed exactly once.
-		SessionLocator.Current().bsb++;
+		SessionLocator.Current().ChainCount++;
 
 		// ボスの本体の実体を生成
 		body = new Target();
@@ -70,7 +71,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 	public override void Remove()
 	{
 		RefCounted.Release(body);
-		SessionLocator.Current().bsb--;
+		SessionLocator.Current().ChainCount--;
 		target.Unlink();
 		targetList.Unlink();
 		base.Remove();
@@ -100,7 +101,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 				temp = body.Position;
 				HomingMissile.FireMissileRing(ref temp, 16);
 
-				SessionLocator.Current().hu(SCORE);
+				SessionLocator.Current().AddScore(SCORE);
 
 				// ボスを倒した音
 				SoundManager.Request(SoundManager.SoundEffect.BOSS_BREAK);
@@ -213,7 +214,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 	{
 		float angleStart, step, distance, direction;
 		// 3 hazards plus 2 per 8 of hw(), capped at 64.
-		int total = 3 + SessionLocator.Current().hw() / 8 * 2;
+		int total = 3 + SessionLocator.Current().GetMultiplier() / 8 * 2;
 		total = total > 64 ? 64 : total;
 
 		distance = 48;

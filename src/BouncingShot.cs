@@ -49,6 +49,6 @@ class BouncingShot : Actor {
     }
     public override void Draw()
     {
-        CellSprites.DrawCellAt(spriteCell, position, rotation, scale, Microsoft.Xna.Framework.Graphics.Color.White);
+        CellSprites.DrawCellAt(spriteCell, position, rotation, scale, Microsoft.Xna.Framework.Color.White);
     }
 }

@@ -80,7 +80,7 @@ class Bullet2
     }
     public void OnRemoved()
     {
-        this.damager.Finish();
+        this.damager.ResetStrike();
     }
     public bool IsActive
     {

@@ -22,11 +22,11 @@ class ButtonIcons : Behavior
 					GameHost.Content.Load<Texture2D>("xboxControllerSpriteFont"));
 	}
 
-	protected override void __nef2d127de37b942baad06145()
+	protected override void OnDestroy()
 	{
 		// The texture handle is released before the base teardown.
 		m_tex.Release();
-		base.__nef2d127de37b942baad06145();
+		base.OnDestroy();
 	}
 
 	/// <summary>

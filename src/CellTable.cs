@@ -1,5 +1,5 @@
 using System;
-using Ids;
+using static Ids;
 
 /// <summary>
 /// Static table of sprite cells, indexed by cell id. GetCellSet reads an entry by its array

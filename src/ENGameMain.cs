@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
@@ -559,7 +560,7 @@ class Bullet : Actor, IENDamager
     public void ReleaseStrike()
     {
     }
-    public void Split()
+    public void ResetStrike()
     {
         shouldSplit = true;
     }

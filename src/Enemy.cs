@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
@@ -33,7 +34,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 		targetList = new TargetList(this);
 		pattern = new BulletPatternRunner();
 
-		SessionLocator.Current().brz++;
+		SessionLocator.Current().ComboCount++;
 
 		position = a_pos;
 
@@ -69,7 +70,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 	{
 		target.Unlink();
 		targetList.Unlink();
-		SessionLocator.Current().brz--;
+		SessionLocator.Current().ComboCount--;
 		base.Remove();
 	}
 
@@ -94,7 +95,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 				HomingMissile.FireMissileRing(ref position, 3);
 
 				// １体撃破ボーナス
-				SessionLocator.Current().hu(SCORE);
+				SessionLocator.Current().AddScore(SCORE);
 
 				SoundManager.Request(SoundManager.SoundEffect.MIDDLE_BOSS_BREAK);
 

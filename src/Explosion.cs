@@ -32,6 +32,6 @@ class Explosion : Actor {
     }
     public override void Draw()
     {
-        CellSprites.DrawCell(frameCell, position, scale, Microsoft.Xna.Framework.Graphics.Color.White);
+        CellSprites.DrawCell(frameCell, position, scale, Microsoft.Xna.Framework.Color.White);
     }
 }

@@ -1,4 +1,4 @@
-using Ids;
+using static Ids;
 
 /// <summary>
 /// Short explosion animation. It steps through the cells from NOCT_UP___ to NOCT_LST___, four
@@ -42,5 +42,5 @@ class ExplosionEffect : Actor
     return true;
   }
 
-  public override void Draw() { CellSprites.DrawCellAt( this.Cell, this.Position, this.Speed, 2, Microsoft.Xna.Framework.Graphics.Color.White ); }
+  public override void Draw() { CellSprites.DrawCellAt( this.Cell, this.Position, this.Speed, 2, Microsoft.Xna.Framework.Color.White ); }
 }

@@ -36,7 +36,7 @@ class FadingSprite : Actor {
     }
     public override void Draw()
     {
-        CellSprites.DrawCell(spriteCell, position, scale, new Microsoft.Xna.Framework.Graphics.Color(1f, 1f, 1f, lifeTime));
+        CellSprites.DrawCell(spriteCell, position, scale, new Microsoft.Xna.Framework.Color(1f, 1f, 1f, lifeTime));
     }
     public override void LateUpdate()
     {

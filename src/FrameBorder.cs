@@ -16,17 +16,17 @@ class FrameBorder : SceneBase
 		Color c = new Color( 0, 255, 0, 96 );
 		// Green marks the outer 5% band. The top and bottom strips run between the side strips so
 		// no area is shaded twice.
-		this.GetSceneObjects().ahm( new SolidRect( 0, 0, margin.X, screenHeight, c ) );
-		this.GetSceneObjects().ahm( new SolidRect( screenWidth - margin.X, 0, margin.X, screenHeight, c ) );
-		this.GetSceneObjects().ahm( new SolidRect( margin.X, 0, screenWidth - margin.X * 2, margin.Y, c ) );
-		this.GetSceneObjects().ahm( new SolidRect( margin.X, screenHeight - margin.Y, screenWidth - margin.X * 2, margin.Y, c ) );
+		this.GetSceneObjects().Add( new SolidRect( 0, 0, margin.X, screenHeight, c ) );
+		this.GetSceneObjects().Add( new SolidRect( screenWidth - margin.X, 0, margin.X, screenHeight, c ) );
+		this.GetSceneObjects().Add( new SolidRect( margin.X, 0, screenWidth - margin.X * 2, margin.Y, c ) );
+		this.GetSceneObjects().Add( new SolidRect( margin.X, screenHeight - margin.Y, screenWidth - margin.X * 2, margin.Y, c ) );
 		// Red marks the next 5% band inward, which together with the green band makes the outer
 		// 10%.
 		c = new Color( 255, 0, 0, 96 );
-		this.GetSceneObjects().ahm( new SolidRect( margin.X, margin.Y, margin.X, screenHeight - margin.Y * 2, c ) );
-		this.GetSceneObjects().ahm( new SolidRect( screenWidth - margin.X * 2, margin.Y, margin.X, screenHeight - margin.Y * 2, c ) );
-		this.GetSceneObjects().ahm( new SolidRect( margin.X * 2, margin.Y, screenWidth - margin.X * 4, margin.Y, c ) );
-		this.GetSceneObjects().ahm( new SolidRect( margin.X * 2, screenHeight - margin.Y * 2, screenWidth - margin.X * 4, margin.Y, c ) );
+		this.GetSceneObjects().Add( new SolidRect( margin.X, margin.Y, margin.X, screenHeight - margin.Y * 2, c ) );
+		this.GetSceneObjects().Add( new SolidRect( screenWidth - margin.X * 2, margin.Y, margin.X, screenHeight - margin.Y * 2, c ) );
+		this.GetSceneObjects().Add( new SolidRect( margin.X * 2, margin.Y, screenWidth - margin.X * 4, margin.Y, c ) );
+		this.GetSceneObjects().Add( new SolidRect( margin.X * 2, screenHeight - margin.Y * 2, screenWidth - margin.X * 4, margin.Y, c ) );
 	}
 
 	protected override void Setup() { }

@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 
 internal class GameRoot : SceneBase {
-	public GameRoot(Behavior root, Game host) {
+	public GameRoot(Behavior root, Microsoft.Xna.Framework.Game host) {
 		SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(OnSignedIn);
 		SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(OnSignedOut);
 
@@ -32,10 +32,10 @@ internal class GameRoot : SceneBase {
 		GetSceneObjects().Add(hud);
 	}
 
-	protected override void __nef2d127de37b942baad06145() {
+	protected override void OnDestroy() {
 		current = null;
 		child.Destroy();
-		base.__nef2d127de37b942baad06145();
+		base.OnDestroy();
 	}
 
 	public static GameRoot Current {
@@ -47,7 +47,7 @@ internal class GameRoot : SceneBase {
 	}
 
 	private void InitializeStorage() {
-		SessionLocator.Current().bse.axc();
+		SessionLocator.Current().ScoreTable.Load();
 		Settings.Load(false);
 	}
 
@@ -94,7 +94,7 @@ internal class GameRoot : SceneBase {
 	}
 
 	private Behavior child;
-	private Game game;
+	private Microsoft.Xna.Framework.Game game;
 	private Group hud;
 	private int signedInMask;
 	private bool active;

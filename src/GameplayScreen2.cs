@@ -110,7 +110,7 @@ class GameplayScreen2 : SceneBase
                 if (pads[(int)InputRecorder.GetInstance().PlayerIndex].IsHeld(256u))
                 {
                     Behavior.State prg = texture.CurrentState;
-                    if (prg == Behavior.State.eQ)
+                    if (prg == Behavior.State.Idle)
                     {
                         if (GameHost.isMuted)
                         {
@@ -165,7 +165,7 @@ class GameplayScreen2 : SceneBase
     {
         //ここでレンダーターゲットのお茶濁し
         GameHost.Batch.End();
-        GameHost.Device.SetRenderTarget(0, null);
+        GameHost.Device.SetRenderTarget(null);
 
         if (fade > 0)
         {
@@ -173,7 +173,7 @@ class GameplayScreen2 : SceneBase
             // Paused image is drawn at half brightness.
             float ki = GameState.Paused ? 0.5f : 1f;
 
-            batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
 
             texture.GetTexture();
 
@@ -184,12 +184,7 @@ class GameplayScreen2 : SceneBase
             batch.End();
         }
 
-        GameHost.Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-
-        //フィルタ設定
-        GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-        GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
-        GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.None;
+        GameHost.Batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
         
         //バックアップをかいてるんやて
         base.OnApply();

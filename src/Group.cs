@@ -19,12 +19,12 @@ internal class Group : LinkedEntityList
         {
             switch (node.CurrentState)
             {
-                case Behavior.State.Running:
+                case Behavior.State.Idle:
                     node.Tick2();
                     break;
                 // Read the neighbour after Remove; Remove only relinks the neighbours and does not
                 // clear the removed node's own Previous link.
-                case Behavior.State.Removed:
+                case Behavior.State.Done:
                     base.Remove(node);
                     break;
             }

@@ -24,7 +24,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
         targetLink = new TargetList(this);
         patternEmitter = new BulletPatternRunner();
         // Balanced by the decrement in Remove. Both must stay paired, or the count drifts.
-        SessionLocator.Current().brz++;
+        SessionLocator.Current().ComboCount++;
         VecMath.Set(out position, x, -64f, 0f);
         target = position;
         target.Y = VecMath.RandomBetween(200f, 320f);
@@ -42,7 +42,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
     {
         hitTarget.Unlink();
         targetLink.Unlink();
-        SessionLocator.Current().brz--;
+        SessionLocator.Current().ComboCount--;
         base.Remove();
     }
     ~Gunner()
@@ -58,7 +58,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
             if (hitPoints <= 0) {
                 Projectile.FireBurst(ref position, 1f, 8);
                 HomingMissile.FireMissileRing(ref position, 3);
-                SessionLocator.Current().hu(200);
+                SessionLocator.Current().AddScore(200);
                 SoundManager.Request((SoundManager.SoundEffect)9);
                 return false;
             }
@@ -87,7 +87,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
         position = ECvec.Add(position, ECvec.Scale(offset, 0.015625f));
         patternEmitter.UpdatePattern(ref position, 0f);
         // Picks the body cell that faces the side the session's brs point is on.
-        if (SessionLocator.Current().brs.X < position.X) {
+        if (SessionLocator.Current().Target.X < position.X) {
             bodyCell = (Ids.CellKind)100;
         } else {
             bodyCell = (Ids.CellKind)101;
@@ -106,8 +106,8 @@ class Gunner : Actor, IENDamaged, IWGHanged {
     {
         ECvec legPosition = position;
         legPosition.Y += 36f;
-        CellSprites.DrawCell(animCell, legPosition, 2f, Microsoft.Xna.Framework.Graphics.Color.White);
-        CellSprites.DrawCell(bodyCell, position, 2f, Microsoft.Xna.Framework.Graphics.Color.White);
+        CellSprites.DrawCell(animCell, legPosition, 2f, Microsoft.Xna.Framework.Color.White);
+        CellSprites.DrawCell(bodyCell, position, 2f, Microsoft.Xna.Framework.Color.White);
     }
     public void OnDamageTaken()
     {

@@ -18,10 +18,10 @@ internal class LoadingIndicator : Behavior {
 		backdrop.SetOrigin(0f, 0.5f);
 	}
 
-	protected override void __nef2d127de37b942baad06145() {
+	protected override void OnDestroy() {
 		fadeTween.Destroy();
 		backdrop.Destroy();
-		base.__nef2d127de37b942baad06145();
+		base.OnDestroy();
 	}
 
 	public void ResetFade() {

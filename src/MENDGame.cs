@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
@@ -162,7 +163,7 @@ internal class SegmentedWorm : Actor
 			head.Mode = Creature.HeadMode.Stunned;
 		}
 		// Prey is looked for only while the player has life left.
-		if (SessionLocator.Current().Life > 0)
+		if (SessionLocator.Current().Level > 0)
 		{
 			uint found = TargetList.FindNearest(position, 32f);
 			if (found > 0u)
@@ -401,7 +402,11 @@ internal class Creature : RefCounted
 		Hunting = 1,
 		Striking = 2,
 		Stunned = 3,
-		Dead = 4
+		Dead = 4,
+		// Names PlayerShip reads.
+		Ready = Idle,
+		Attached = Striking,
+		Retracting = Stunned,
 	}
 }
 

@@ -47,7 +47,7 @@ class ManualScreen : SceneBase
 
 		input = new CompositePad();
 
-		GetSceneObjects().ahm(input);
+		GetSceneObjects().Add(input);
 
 		m_data = new List<PositionedItem>();
 		m_tempSprites = new Dictionary<string, TextureHandle>();
@@ -55,12 +55,12 @@ class ManualScreen : SceneBase
 		fadespd = 1 / spd;
 
 		m_draw_xbox_font = new ButtonIcons();
-		GetSceneObjects().ahm(m_draw_xbox_font);
+		GetSceneObjects().Add(m_draw_xbox_font);
 	}
 
-	protected override void __nef2d127de37b942baad06145()
+	protected override void OnDestroy()
 	{
-		base.__nef2d127de37b942baad06145();
+		base.OnDestroy();
 	}
 
 	protected override void Setup()
@@ -98,11 +98,11 @@ class ManualScreen : SceneBase
 									new Color(0, 0, 0, 0xc0)
 								);
 
-					GetSceneObjects().ahm(m_box);
+					GetSceneObjects().Add(m_box);
 
 					arr[0] = new Prompt(true, 640, 64);
 					arr[1] = new Prompt(false, 640, 640 + 16);
-					GetSceneObjects().ahm(arr[0], arr[1]);
+					GetSceneObjects().Add(arr[0], arr[1]);
 
 					float start = 128;
 					float top = 72;
@@ -146,7 +146,7 @@ class ManualScreen : SceneBase
 											new Vector2Data(temp.GetTexture().Width, temp.GetTexture().Height)
 											);
 
-										GetSceneObjects().ahm(goh);
+										GetSceneObjects().Add(goh);
 
 										goh.SetOrigin(0, 0);
 
@@ -165,7 +165,7 @@ class ManualScreen : SceneBase
 											new Vector2Data(1, 1)
 											);
 
-										GetSceneObjects().ahm(ch);
+										GetSceneObjects().Add(ch);
 
 										ch.SetOrigin(0, 0);
 										ch.SetScale(100);
@@ -202,7 +202,7 @@ class ManualScreen : SceneBase
 
 					arr_under[0] = new Prompt(true, 640, 64, 0.40f);
 					arr_under[1] = new Prompt(false, 640, 640 + 16, 0.40f);
-					GetSceneObjects().ahm(arr_under[0], arr_under[1]);
+					GetSceneObjects().Add(arr_under[0], arr_under[1]);
 
 					//---------------------------------
 					step++;
@@ -338,7 +338,7 @@ class ManualScreen : SceneBase
 				x1.SetText(dis_text);
 				x1.SetTint(Color.Black);
 
-				GetSceneObjects().ahm(x1);
+				GetSceneObjects().Add(x1);
 
 				m_data.Add(new PositionedItem(
 					x1,
@@ -348,7 +348,7 @@ class ManualScreen : SceneBase
 				x1.SetText(dis_text);
 				x1.SetTint(now_color);
 
-				GetSceneObjects().ahm(x1);
+				GetSceneObjects().Add(x1);
 				m_data.Add(new PositionedItem(
 					x1,
 					start));
@@ -399,7 +399,7 @@ class ManualScreen : SceneBase
 
 				_tex.SetScale(helper_scale);
 
-				GetSceneObjects().ahm(_tex);
+				GetSceneObjects().Add(_tex);
 
 				// Icon x is offset by half its scaled width, matching a centered origin.
 				m_data.Add(new PositionedItem(_tex, scale + a_start + new Vector2(_size.X * helper_scale / 2, 16)));

@@ -12,11 +12,11 @@ class MenuButton : MenuItem
 		// タスクワークに追加
 		foreach (TextLabel2 task in items)
 		{
-			GetSceneObjects().ahm(task);
+			GetSceneObjects().Add(task);
 		}
 	}
 
-	public override int CheckInput(uint a_bit, uint a_inp)
+	public override int HandleInput(uint a_bit, uint a_inp)
 	{
 		// Returns 1 only while bit 16 is set in the input; the a_bit argument is not used.
 		if ((a_inp & 16u) != 0)

@@ -21,7 +21,7 @@ abstract class MenuItem : SceneBase
 		}
 	}
 
-	public abstract int CheckInput(uint a_bit, uint a_inp);
+	public abstract int HandleInput(uint a_bit, uint a_inp);
 
 	/// <summary>
 	/// タイトル

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using k = Microsoft.Xna.Framework.Input.Keys;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 class PauseMenu : SceneBase

@@ -24,7 +24,7 @@ class PlayerInput : InputPad
     {
     }
 
-    protected override void OnKeyUpdate()
+    protected override void Poll()
     {
         // Sticks use a 0.25 dead zone; beyond 0.5 they also set the direction bits 1, 2, 4, 8.
         leftStick = GamePadPoller.GetLeftStick(playerId, 0.25f);

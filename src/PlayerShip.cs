@@ -92,7 +92,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	private void StartFeedback(Attack kind) {
 		// No rumble is started while the session flag bsc is set; the same flag also turns off
 		// stick input elsewhere.
-		if (!SessionLocator.Current().bsc) {
+		if (!SessionLocator.Current().IsDemo) {
 			InputRecorder g = InputRecorder.GetInstance();
 			LinkedEntityList rumble = null;
 
@@ -209,8 +209,8 @@ internal class PlayerShip : Actor, IENDamaged {
 		ComputeGripPoint(ref grip);
 		Arena.Position = grip;
 		// Publishes the position and detached state for other actors, such as Tracker, to read.
-		SessionLocator.Current().brs = Position;
-		SessionLocator.Current().brt = !(Body.Mode == Creature.HeadMode.Attached);
+		SessionLocator.Current().Target = Position;
+		SessionLocator.Current().IsEnabled = !(Body.Mode == Creature.HeadMode.Attached);
 
 		feedback.Tick2();
 
@@ -291,7 +291,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			move = 1f;
 		}
 		else {
-			if (!SessionLocator.Current().bsc) {
+			if (!SessionLocator.Current().IsDemo) {
 				move = InputHelper.GetLeftThumbStick().X;
 				if (Math.Abs(move) <= 0.3f) {
 					move = 0f;
@@ -338,7 +338,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			if (pad != 0u) {
 				launchAngle = aimAngles[pad];
 			} else {
-				if (!SessionLocator.Current().bsc) {
+				if (!SessionLocator.Current().IsDemo) {
 					Vector2 stick = InputHelper.GetLeftThumbStick();
 					float strength = stick.X * stick.X + stick.Y * stick.Y;
 					if (strength > 0.09f) {
@@ -387,15 +387,15 @@ internal class PlayerShip : Actor, IENDamaged {
 
 		// Boost when the tracker is low enough and lies within 48 on y and 56 on x: an upward
 		// kick, a score of 100, and bry tells the tracker to drop.
-		if (SessionLocator.Current().brx && hitCooldown == 0) {
-			ECvec d = ECvec.Subtract(SessionLocator.Current().brw, Position);
+		if (SessionLocator.Current().IsLocked && hitCooldown == 0) {
+			ECvec d = ECvec.Subtract(SessionLocator.Current().PreviousTarget, Position);
 			if (d.Y < 48f && VecMath.Abs(d.X) < 56f) {
 				hitCooldown = 3;
 				StartFeedback(Attack.Spread);
 				Velocity.Y = -16f;
 				FlashTimer = 32;
-				SessionLocator.Current().bry = true;
-				SessionLocator.Current().hu(100);
+				SessionLocator.Current().IsHidden = true;
+				SessionLocator.Current().AddScore(100);
 				SoundManager.Request(SoundManager.SoundEffect.Boost);
 			}
 		}
@@ -428,7 +428,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			AimWeight = 0f;
 			ShotTime = 20;
 			AimAngle = aimAngle + 3.1415927f;
-		} else if (!SessionLocator.Current().bsc) {
+		} else if (!SessionLocator.Current().IsDemo) {
 			Vector2 stick = InputHelper.GetLeftThumbStick();
 			float strength = stick.X * stick.X + stick.Y * stick.Y;
 			if (strength > 0.09f) {
@@ -505,7 +505,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			Timer = 8;
 			InvulnTimer = 180;
 			DeadTimer = 48;
-			SessionLocator.Current().brr -= 1;
+			SessionLocator.Current().Level -= 1;
 			SoundManager.Request(SoundManager.SoundEffect.Hit);
 			StateTick++;
 			break;
@@ -521,7 +521,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			float side = facing == Facing2.Left ? -1f : 1f;
 			VecMath.Set(out Velocity, -6f * side, -6f, 0f);
 			ShieldUp = true;
-			if (SessionLocator.Current().brr > 0) {
+			if (SessionLocator.Current().Level > 0) {
 				state = PlayerState.Grounded;
 			} else {
 				state = PlayerState.Finished;
@@ -537,9 +537,9 @@ internal class PlayerShip : Actor, IENDamaged {
 		VecMath.Set(out Velocity, -3f * side, -16f, 0f);
 		InvulnTimer = 180;
 		DeadTimer = 48;
-		SessionLocator.Current().brr -= 1;
+		SessionLocator.Current().Level -= 1;
 		SoundManager.Request(SoundManager.SoundEffect.Hit);
-		if (SessionLocator.Current().brr > 0) {
+		if (SessionLocator.Current().Level > 0) {
 			state = PlayerState.Grounded;
 		} else {
 			state = PlayerState.Finished;
@@ -554,7 +554,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		if (StateTick == 0) {
 			InvulnTimer = 3600;
 			DeadTimer = 3600;
-			SessionLocator.Current().brv = true;
+			SessionLocator.Current().IsPaused = true;
 			StateTick++;
 		}
 
@@ -576,7 +576,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			break;
 		case 3:
 			if (--Timer <= 0) {
-				SessionLocator.Current().bru = false;
+				SessionLocator.Current().IsVisible = false;
 				StateTick++;
 			}
 			break;

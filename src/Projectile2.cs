@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
@@ -40,7 +41,7 @@ class Projectile2 : Actor, IWGHanged
 	public override bool Update()
 	{
 		// Rises by the session's scroll amount each update and is removed once 8 above the top.
-		position.Y -= SessionLocator.Current().ig();
+		position.Y -= SessionLocator.Current().GetScrollSpeed();
 
 		if (position.Y < -8)
 		{

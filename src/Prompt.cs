@@ -21,7 +21,7 @@ class Prompt : SceneBase
 		// The lower prompt is the same image flipped vertically.
 		m_draw.SetScale(1, (a_is_upper == true) ? 1 : -1);
 
-		GetSceneObjects().ahm(m_draw);
+		GetSceneObjects().Add(m_draw);
 	}
 
 	protected override void Setup()

@@ -35,15 +35,15 @@ class RenderedTexture : Behavior, ITexture
 
         textureSize = size;
 
-        renderTarget = new RenderTarget2D(GameHost.Device, (int)size.X, (int)size.Y, 1, SurfaceFormat.Bgr32);
+        renderTarget = new RenderTarget2D(GameHost.Device, (int)size.X, (int)size.Y);
 
         // The previous target is restored right away so construction leaves the device's current
         // target unchanged.
-        RenderTarget2D pLast = (RenderTarget2D)GameHost.Device.GetRenderTarget(0);
+        RenderTargetBinding[] pLast = GameHost.Device.GetRenderTargets();
 
-        GameHost.Device.SetRenderTarget(0, renderTarget);
+        GameHost.Device.SetRenderTarget(renderTarget);
 
-        GameHost.Device.SetRenderTarget(0, pLast);
+        GameHost.Device.SetRenderTargets(pLast);
 
         filterBatch = new SpriteBatch(GameHost.Device);
 
@@ -74,7 +74,7 @@ class RenderedTexture : Behavior, ITexture
 
     public Texture2D GetTexture()
     {
-        return renderTarget.GetTexture();
+        return renderTarget;
     }
 
     public Vector2 GetSize()
@@ -93,11 +93,11 @@ class RenderedTexture : Behavior, ITexture
 
     protected override void OnTick()
     {
-        // The source ticks first; once it reaches eS, both it and this filter end without drawing.
+        // The source ticks first; once it reaches Done, both it and this filter end without drawing.
         sourceBehavior.Tick2();
         
         //終わっとるんやったら
-        if (sourceBehavior.CurrentState == Behavior.State.eS)
+        if (sourceBehavior.CurrentState == Behavior.State.Done)
         {
             //殺しとく
             sourceBehavior.Destroy();
@@ -110,7 +110,7 @@ class RenderedTexture : Behavior, ITexture
         }
 
         //RenderTargetにて描画することを0以上(1)のレジスタに伝えます
-        GameHost.Device.SetRenderTarget(0, renderTarget);
+        GameHost.Device.SetRenderTarget(renderTarget);
         GameHost.Device.Clear(GameHost.clearColor);
 
         //現在のスプライトバッチを一時的に退避させます
@@ -120,12 +120,7 @@ class RenderedTexture : Behavior, ITexture
         GameHost.Batch = filterBatch;
 
         //push new batch
-        GameHost.Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-
-        // Point sampling keeps pixel-art edges sharp.
-        GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-        GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
-        GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.None;
+        GameHost.Batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
 
         sourceBehavior.Apply();
 
@@ -135,6 +130,6 @@ class RenderedTexture : Behavior, ITexture
         GameHost.Batch = keepSpriteBatch;
 
         //ここでレンダーターゲットのお茶濁し
-        GameHost.Device.SetRenderTarget(0, null);
+        GameHost.Device.SetRenderTarget(null);
     }
 }

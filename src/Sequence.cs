@@ -21,14 +21,14 @@ internal class Sequence : LinkedEntityList
             node.Tick2();
             switch (node.CurrentState)
             {
-                case Behavior.State.Running:
+                case Behavior.State.Idle:
                     // A running child blocks the rest until the next frame.
                     return;
-                case Behavior.State.Removed:
+                case Behavior.State.Done:
                     base.Remove(node);
                     node = following;
                     continue;
-                case Behavior.State.Finished:
+                case Behavior.State.Active:
                     node = following;
                     continue;
                 default:

@@ -218,6 +218,13 @@ class Settings
 		Option7,
 		Option8,
 		Option9,
-		Option10    // データ数
+		Option10,   // データ数
+		// Names the callers use.
+		VIBRATION = Option0,
+		SCREENSIZE = Option1,
+		BGM_VOLUME = Option2,
+		SE_VOLUME = Option3,
+		WALLPAPER = Option4,
+		i = Option1,
 	}
 }

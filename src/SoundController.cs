@@ -9,9 +9,9 @@ using Microsoft.Xna.Framework.Graphics;
 /// value, track 1 the right.
 /// </summary>
 internal class SoundController : Behavior {
-	protected override void __nef2d127de37b942baad06145() {
+	protected override void OnDestroy() {
 		rumbleQueue.Destroy();
-		base.__nef2d127de37b942baad06145();
+		base.OnDestroy();
 	}
 
 	public Box<float> GetTrack(int index) {

@@ -31,6 +31,22 @@ class SoundManager
         Item = 13,
         GameOver = 14,
         Effect15 = 15,
+        // Names the callers use, each on the cue it plays.
+        Bounce = Bound,
+        Boost = Kick,
+        Launch = Shoot,
+        CE_BITE = Fix,
+        Explode = Dead,
+        MIDDLE_BOSS_BREAK = Bomb,
+        CE_BREAK = Bomb,
+        BOSS_BREAK = BombLarge,
+        t = Pi,
+        Cursor = Pi,
+        Decide = Start,
+        CE_CAPTURE = Start,
+        LevelMax = OneUp,
+        CE_RANK = GameOver,
+        Sample = Hit,
     }
 
     public static SoundBank Bank = null;

@@ -19,7 +19,7 @@ internal class Spawner : Actor {
 	/// removed.
 	/// </summary>
 	public Spawner(SpawnPattern pattern, int total) : base(0) {
-		SessionLocator.Current().bsa++;
+		SessionLocator.Current().BestCombo++;
 		Pattern = pattern;
 		Side = VecMath.RandomSigned() > 0f ? 0 : 1;
 		Phase = 0;
@@ -30,7 +30,7 @@ internal class Spawner : Actor {
 	}
 
 	public override void Remove() {
-		SessionLocator.Current().bsa--;
+		SessionLocator.Current().BestCombo--;
 		base.Remove();
 	}
 

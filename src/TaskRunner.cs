@@ -46,8 +46,8 @@ class TaskRunner
     /// </summary>
     public static bool TryBegin()
     {
-        // Advances the current behavior only while it is in state eQ; returns whether it did.
-        bool ready = current.CurrentState == Behavior.State.eQ;
+        // Advances the current behavior only while it is in state Idle; returns whether it did.
+        bool ready = current.CurrentState == Behavior.State.Idle;
         if (ready)
         {
             current.Tick2();

@@ -52,7 +52,7 @@ class TitleScene : SceneBase2 {
             // and not the hr(false) of a normal start.
             if (mainMenu.HoldCount >= 600) {
                 Music.Stop();
-                SessionLocator.Current().hr(true);
+                SessionLocator.Current().StartRound(true);
                 StateMachine.RequestState(2);
                 return;
             }
@@ -62,7 +62,7 @@ class TitleScene : SceneBase2 {
                 lastSelection = mainMenu.SelectedIndex;
                 switch (mainMenu.SelectedIndex) {
                 case 0:
-                    SessionLocator.Current().hr(false);
+                    SessionLocator.Current().StartRound(false);
                     StateMachine.RequestState(2);
                     break;
                 case 1:
@@ -71,9 +71,9 @@ class TitleScene : SceneBase2 {
                     state = 30;
                     break;
                 case 2:
-                    // bad and bac are paired around the manual: bad when it opens and bac once the
+                    // SetFadeOut and SetFadeIn are paired around the manual: out when it opens and in once the
                     // menu stack is empty.
-                    GameState.GameplayScreen.bad(15f);
+                    GameState.GameplayScreen.SetFadeOut(15f);
                     GameState.Menu.Add(new ManualScreen());
                     state = 50;
                     break;
@@ -88,7 +88,7 @@ class TitleScene : SceneBase2 {
             break;
         case 50:
             if (GameState.Menu.Count == 0u) {
-                GameState.GameplayScreen.bac(15f);
+                GameState.GameplayScreen.SetFadeIn(15f);
                 state = 0;
             }
             break;
@@ -105,11 +105,11 @@ class TitleScene : SceneBase2 {
     /// </summary>
     public override void Pause()
     {
-        CellSprites.DrawCell((Ids.CellKind)5, 320f, 240f, logoScale, Microsoft.Xna.Framework.Graphics.Color.White);
-        CellSprites.DrawCell((Ids.CellKind)6, 320f, 160f + VecMath.Sin(waveAngle) * 8f, 2f, new Microsoft.Xna.Framework.Graphics.Color(1f, 1f, 1f, textAlpha));
+        CellSprites.DrawCell((Ids.CellKind)5, 320f, 240f, logoScale, Microsoft.Xna.Framework.Color.White);
+        CellSprites.DrawCell((Ids.CellKind)6, 320f, 160f + VecMath.Sin(waveAngle) * 8f, 2f, new Microsoft.Xna.Framework.Color(1f, 1f, 1f, textAlpha));
         DebugLog.LogCode(2);
-        DebugLog.LogColor(Microsoft.Xna.Framework.Graphics.Color.White);
-        DebugLog.LogColor(Microsoft.Xna.Framework.Graphics.Color.White);
+        DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
+        DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
         DebugLog.LogPair(6, 27);
         DebugLog.LogText("(C) 2006,2010 EXAMPLE STUDIO");
         DebugLog.LogPair(20, 28);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
@@ -72,7 +73,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
         trail = new BulletPatternRunner();
 
         //敵数加算
-        SessionLocator.Current().brz += 1;
+        SessionLocator.Current().ComboCount += 1;
 
         position = param;
 
@@ -108,12 +109,12 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
 
         // Both checks run in order, so a value over 200 ends on the d96/d97 cells even though the
         // first check also passed.
-        if (SessionLocator.Current().hw() > 100)
+        if (SessionLocator.Current().GetMultiplier() > 100)
         {
             leftCell = Ids.CellKind.d94;
             rightCell = Ids.CellKind.d95;
         }
-        if (SessionLocator.Current().hw() > 200)
+        if (SessionLocator.Current().GetMultiplier() > 200)
         {
             leftCell = Ids.CellKind.d96;
             rightCell = Ids.CellKind.d97;
@@ -145,7 +146,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
         targetList.Unlink();
 
         //敵数減算
-        SessionLocator.Current().brz -= 1;
+        SessionLocator.Current().ComboCount -= 1;
 
         base.Remove();
     }
@@ -169,7 +170,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
                 HomingMissile.FireMissileRing(ref position, 3);
 
                 //破壊摘出
-                SessionLocator.Current().hu(150);
+                SessionLocator.Current().AddScore(150);
 
                 SoundManager.Request((SoundManager.SoundEffect)9);
 

@@ -6,7 +6,7 @@ class BlinkingLabel : Behavior
 	///
 	/// カラー.
 	///
-	private Microsoft.Xna.Framework.Graphics.Color col;
+	private Microsoft.Xna.Framework.Color col;
 	///
 	/// タイトル.
 	///
@@ -31,13 +31,13 @@ class BlinkingLabel : Behavior
 		title = t;
 		menuPosX = mx;
 		menuPosY = my;
-		col = Microsoft.Xna.Framework.Graphics.Color.White;
+		col = Microsoft.Xna.Framework.Color.White;
 	}
 
 	///
 	/// 設定 : カラー.
 	///
-	public Microsoft.Xna.Framework.Graphics.Color Color {
+	public Microsoft.Xna.Framework.Color Color {
 		get { return col; }
 		set { col = value; }
 	}
@@ -54,8 +54,8 @@ class BlinkingLabel : Behavior
 			// Each cycle lasts 8 ticks: the colour switches every 4 ticks. After Restart, ticks
 			// 1-3 are orange-red, 4-7 white, 8-11 orange-red, and so on.
 			col = (count >> 2 & 1) != 0 ?
-				Microsoft.Xna.Framework.Graphics.Color.White :
-				new Microsoft.Xna.Framework.Graphics.Color(255, 32, 0, 255);
+				Microsoft.Xna.Framework.Color.White :
+				new Microsoft.Xna.Framework.Color(255, 32, 0, 255);
 			break;
 		}
 	}
@@ -76,7 +76,7 @@ class BlinkingLabel : Behavior
 		DebugLog.LogColor(col);
 		DebugLog.LogPair(menuPosX, menuPosY);
 		DebugLog.LogText(title);
-		DebugLog.LogColor(Microsoft.Xna.Framework.Graphics.Color.White);
+		DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
 		base.OnApply();
 	}
 }
@@ -126,13 +126,13 @@ class MainMenu : SceneBase
 			GetSceneObjects().Add(pads[i]);
 		}
 
-		// The flag stays true for the menu's lifetime and is cleared in OnDispose.
+		// The flag stays true for the menu's lifetime and is cleared in OnDestroy.
 		GameHost.menuActive = true;
 	}
 
-	protected override void OnDispose() {
+	protected override void OnDestroy() {
 		GameHost.menuActive = false;
-		base.OnDispose();
+		base.OnDestroy();
 	}
 
 	///
@@ -215,17 +215,17 @@ class MainMenu : SceneBase
 				scrollInterval++;
 			}
 			for (int i = 0; i < menuItem.Count; ++i) {
-				menuItem[i].Color = (i == menuSelect) ? Microsoft.Xna.Framework.Graphics.Color.Red : Microsoft.Xna.Framework.Graphics.Color.White;
+				menuItem[i].Color = (i == menuSelect) ? Microsoft.Xna.Framework.Color.Red : Microsoft.Xna.Framework.Color.White;
 			}
 			break;
 		case 1:
 			doneSign = true;
 			break;
 		case 100:
-			GetSceneObjects().Add(new SolidRect(0, 0, 1280, 720, new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, 0)));
+			GetSceneObjects().Add(new SolidRect(0, 0, 1280, 720, new Microsoft.Xna.Framework.Color(0, 0, 0, 0)));
 			// Fades to black over 15, waits 3, then exits the host.
 			GameRoot.Current.HudPanel.Add(new Sequence(true).Add(
-				GameHost.CreateFade(new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, 255), 15),
+				GameHost.CreateFade(new Microsoft.Xna.Framework.Color(0, 0, 0, 255), 15),
 				new Countdown(3),
 				new DelegateTask(new DelegateTask.TaskAction(GameHost.gameHost.Exit))));
 			GetPhaseTasks().Add(new EmptyTask());

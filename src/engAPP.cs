@@ -46,7 +46,7 @@ internal interface ITexture {
 internal interface IWGHanged {
 	ECvec GetDirection();
 
-	float GetWeight();
+	float GetRadius();
 }
 
 ///

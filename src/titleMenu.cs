@@ -156,7 +156,7 @@ class StorageOption : MenuItem
 			GameRoot.Current.HudPanel.Add(JE, mc);
 			mc.Add(new Group(true).Add(
 					new Sequence(true).Add(
-						new DelegateThreadTask(new DelegateThreadTask.WorkItem(SessionLocator.Current().Storage.OpenContainer)),
+						new DelegateThreadTask(new DelegateThreadTask.WorkItem(SessionLocator.Current().ScoreTable.Load)),
 						new DelegateThreadTask(new DelegateThreadTask.WorkItem(LoadSettings))),
 					new Countdown(60)))
 				.Add(new DelegateTask(new DelegateTask.TaskAction(ApplyLoadedSettings)), new DelegateTask(new DelegateTask.TaskAction(JE.ResetFade)));
@@ -200,7 +200,7 @@ class SettingsMenu : SceneBase
 	/// コンストラクタ.
 	///
 	public SettingsMenu() {
-		GetSceneObjects().Add(new SolidRect(new Vector2Data(0, 0), new Vector2Data(1280, 720), new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, 192)));
+		GetSceneObjects().Add(new SolidRect(new Vector2Data(0, 0), new Vector2Data(1280, 720), new Microsoft.Xna.Framework.Color(0, 0, 0, 192)));
 		GetSceneObjects().Add(new TextLabel2("OPTION", 10, 2, 6));
 
 		int a = 14, b = 10;
@@ -237,12 +237,12 @@ class SettingsMenu : SceneBase
 		}
 	}
 
-	protected override void OnDispose() {
+	protected override void OnDestroy() {
 		Music.Stop();
 		// Settings are applied when the screen closes, whether or not they were saved.
 		Settings.ApplyAll();
 		ctrDash.Destroy();
-		base.OnDispose();
+		base.OnDestroy();
 	}
 
 	///
@@ -313,7 +313,7 @@ class SettingsMenu : SceneBase
 			}
 		}
 		for (int i = 0; i < titlemenuItem.Count; ++i) {
-			titlemenuItem[i].Color = (i == titlemenuSelect ? Microsoft.Xna.Framework.Graphics.Color.Red : Microsoft.Xna.Framework.Graphics.Color.White);
+			titlemenuItem[i].Color = (i == titlemenuSelect ? Microsoft.Xna.Framework.Color.Red : Microsoft.Xna.Framework.Color.White);
 		}
 		#endregion
 	}
@@ -353,7 +353,7 @@ class SettingsMenu : SceneBase
 			for (int i = 0; i < (count / 20) % 4; ++i) {
 				s += ".";
 			}
-			DebugLog.LogColor(Microsoft.Xna.Framework.Graphics.Color.White);
+			DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
 			DebugLog.LogPair(36, 26);
 			DebugLog.LogText(s);
 			base.OnApply();

@@ -121,23 +121,18 @@ namespace Game
                 if (!GameHost.isFrozen)
                 {
                     GameHost.Batch = this.spriteBatch;
-                    this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                    this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
                     // The option value is a percentage; e.g. 80 gives a grey of 0.8 that dims the
                     // background cell drawn at the screen centre.
                     float brightness = (float)Settings.GetValue((Settings.OptionId)4) / 100f;
                     CellSprites.DrawCell((Ids.CellKind)142, 640f, 360f, 1f, new Color(brightness, brightness, brightness, 1f));
                     this.spriteBatch.End();
-                    this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-                    // Sampler state is set after Begin because SpriteBatch resets it on Begin;
-                    // point filtering keeps pixel art sharp.
-                    GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-                    GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
-                    GameHost.GraphicsManager.GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.None;
+                    this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
                     TaskRunner.Finish();
                     this.spriteBatch.End();
                     if (GameHost.fadeColor.A != 0)
                     {
-                        this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                        this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
                         // A 1x1 white texel centred and stretched to 1.5 times the screen covers
                         // it fully, tinted with the fade colour's alpha.
                         this.spriteBatch.Draw(GameHost.whitePixel.GetTexture(), new Vector2(1280f, 720f) / 2f, new Rectangle?(new Rectangle(0, 0, 1, 1)), GameHost.fadeColor, 0f, new Vector2(0.5f, 0.5f), new Vector2(1280f, 720f) * 1.5f, SpriteEffects.None, 0f);
