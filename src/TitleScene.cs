@@ -48,8 +48,8 @@ class TitleScene : SceneBase2 {
                 state++;
                 break;
             }
-            // 600 idle frames, about ten seconds at 60 frames a second, starts the demo: hr(true)
-            // and not the hr(false) of a normal start.
+            // 600 idle frames, about ten seconds at 60 frames a second, starts the demo: StartRound(true)
+            // and not the StartRound(false) of a normal start.
             if (mainMenu.HoldCount >= 600) {
                 Music.Stop();
                 SessionLocator.Current().StartRound(true);

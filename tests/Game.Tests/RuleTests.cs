@@ -1,0 +1,152 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>The rules under the jobs that need no window.</summary>
+public class RuleTests
+{
+    static void SelectStorage()
+    {
+        StorageHelper.SetContainerName("Chiebura");
+        StorageHelper.CreateDeviceTask().Tick2();
+    }
+
+    [Fact]
+    public void SessionScoreLivesAndDepth()
+    {
+        InputRecorder.Create();
+        GameState2 session = new GameState2();
+        session.StartRound(false);
+        Assert.Equal(3, session.Level);
+
+        session.AddScore(100);
+        Assert.Equal(100u, session.GetScore());
+        // 0.5 a tick against a step of 64: one metre every 128 ticks, none while paused.
+        for (int i = 0; i < 1280; i++) session.UpdateMultiplier();
+        Assert.Equal(10, session.GetMultiplier());
+        session.IsPaused = true;
+        for (int i = 0; i < 128; i++) session.UpdateMultiplier();
+        Assert.Equal(10, session.GetMultiplier());
+        session.IsPaused = false;
+        // From depth 10 the factor is 2; the score stops at 99999999.
+        session.AddScore(100);
+        Assert.Equal(300u, session.GetScore());
+        session.AddScore(99999999);
+        Assert.Equal(99999999u, session.GetScore());
+
+        // EX reaching NEXT gives a life and makes NEXT half as long again; lives stop at 20.
+        for (int i = 0; i < 50; i++) session.UpdateLevel();
+        Assert.Equal(4, session.Level);
+        Assert.Equal(0, session.GetLevelTimer());
+        Assert.Equal(75, session.GetLevelInterval());
+        for (int i = 0; i < 200000; i++) session.UpdateLevel();
+        Assert.Equal(20, session.Level);
+    }
+
+    [Fact]
+    public void RankingOrderAndRejectedFiles()
+    {
+        WGScoreTable table = new WGScoreTable();
+        Assert.Equal(0, table.Insert(30000, 5));
+        // A tie goes above the entry already there.
+        Assert.Equal(2, table.Insert(19000, 7));
+        table.GetRecord(2, out uint score, out int depth);
+        Assert.Equal((19000u, 7), (score, depth));
+        table.GetRecord(3, out score, out depth);
+        Assert.Equal((19000u, 19), (score, depth));
+        Assert.Equal(-1, table.Insert(10, 0));
+
+        SelectStorage();
+        table.Save();
+        string file = GameDriver.SaveFile("score.dat");
+        byte[] saved = File.ReadAllBytes(file);
+        WGScoreTable loaded = new WGScoreTable();
+        loaded.Load();
+        loaded.GetRecord(0, out score, out depth);
+        Assert.Equal((30000u, 5), (score, depth));
+
+        // A bad checksum or a wrong length leaves the built-in table.
+        byte[] corrupt = (byte[])saved.Clone();
+        corrupt[corrupt.Length - 1] ^= 1;
+        foreach (byte[] bytes in new[] { corrupt, saved.Take(saved.Length - 4).ToArray() })
+        {
+            File.WriteAllBytes(file, bytes);
+            loaded.Load();
+            loaded.GetRecord(0, out score, out depth);
+            Assert.Equal((20000u, 20), (score, depth));
+        }
+        File.Delete(file);
+    }
+
+    [Fact]
+    public void OptionsClampAndParkedLoad()
+    {
+        if (Music.Engine == null) Music.Initialize();
+        Box<int> bgm = Settings.GetSetting(Settings.OptionId.BGM_VOLUME);
+        Box<int> size = Settings.GetSetting(Settings.OptionId.SCREENSIZE);
+        bgm.Value = 150;
+        size.Value = 90;
+        Settings.ApplyAll();
+        Assert.Equal((100, 100), (bgm.Value, size.Value));
+        Assert.Equal(1f, Music.VolumeScale);
+
+        SelectStorage();
+        bgm.Value = 30;
+        Settings.Save();
+        bgm.Value = 70;
+        // Loading for a later restore keeps the live values until RestoreBackup, once.
+        Settings.Load(true);
+        Assert.Equal(70, bgm.Value);
+        Assert.True(Settings.RestoreBackup());
+        Assert.Equal(30, bgm.Value);
+        Assert.False(Settings.RestoreBackup());
+        File.Delete(GameDriver.SaveFile("option.dat"));
+        bgm.Value = 100;
+        size.Value = 120;
+    }
+
+    [Fact]
+    public void DemoTrackDecodesIntoRecorderInput()
+    {
+        InputRecorder.Create();
+        new GameState2().StartRound(true);
+        InputRecorder recorder = InputRecorder.GetInstance();
+        Assert.False(recorder.IsRecording());
+        Assert.Equal(0u, recorder.GetBufferPosition());
+        // The track holds A presses (bit 1) and D-pad directions (bits 256 to 2048).
+        uint[] buffer = recorder.GetInputBuffer();
+        Assert.Contains(buffer, v => (v & 1u) != 0);
+        Assert.Contains(buffer, v => (v & 0xF00u) != 0);
+    }
+
+    class Probe : Behavior
+    {
+        public int Ticks;
+        public bool FinishOnTick;
+        protected override void OnTick() { Ticks++; if (FinishOnTick) SetDone(); }
+    }
+
+    [Fact]
+    public void GroupAndSequenceStates()
+    {
+        // Group: an idle child ticks, an active one waits, a done one is removed.
+        Probe idle = new Probe(), waiting = new Probe(), done = new Probe();
+        waiting.SetActive();
+        done.SetDone();
+        Group group = new Group();
+        group.Add(idle, waiting, done);
+        group.Tick2();
+        Assert.Equal((1, 0, 0), (idle.Ticks, waiting.Ticks, done.Ticks));
+        Assert.Equal(2u, group.Count);
+
+        // Sequence: children tick in order; an idle one holds back the rest, a finished one is
+        // removed and the next one runs in the same frame, an active one lets the next run.
+        Probe first = new Probe { FinishOnTick = true }, passed = new Probe(), blocking = new Probe(), later = new Probe();
+        passed.SetActive();
+        Sequence sequence = new Sequence();
+        sequence.Add(first, passed, blocking, later);
+        sequence.Tick2();
+        Assert.Equal((1, 1, 1, 0), (first.Ticks, passed.Ticks, blocking.Ticks, later.Ticks));
+        Assert.Equal(3u, sequence.Count);
+    }
+}
