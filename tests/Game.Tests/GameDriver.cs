@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -30,11 +31,59 @@ static class GameDriver
     internal static void UsePrivateDataFolder()
     {
         Directory.CreateDirectory(DataFolder);
+        Environment.SetEnvironmentVariable("GAME_TEST_DATA", DataFolder);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
     }
 
     /// <summary>The user's data folder the storage stand-in writes under, private to the tests.</summary>
-    public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+    public static readonly string DataFolder = Environment.GetEnvironmentVariable("GAME_TEST_DATA")
+        ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+
+    static bool inChild;
+
+    /// <summary>
+    /// Each game runs in a process of its own, as a user starts it: MonoGame does not run a second
+    /// game in one process. In the test runner this runs the calling test in a child process and
+    /// returns true; in that child it returns false and the test goes on.
+    /// </summary>
+    public static bool InChild(object test, [System.Runtime.CompilerServices.CallerMemberName] string method = "")
+    {
+        if (inChild) return false;
+        Child(test, method);
+        return true;
+    }
+
+    /// <summary>Runs one method of a test class in a child process and fails with its output.</summary>
+    public static void Child(object test, string method)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardError = true, RedirectStandardOutput = true };
+        start.ArgumentList.Add(typeof(GameDriver).Assembly.Location);
+        start.ArgumentList.Add(test.GetType().Name + "." + method);
+        using Process child = Process.Start(start);
+        child.OutputDataReceived += (s, e) => { };
+        child.BeginOutputReadLine();
+        string errors = child.StandardError.ReadToEnd();
+        child.WaitForExit();
+        Xunit.Assert.True(child.ExitCode == 0, method + " failed:\n" + errors);
+    }
+
+    /// <summary>The child process: runs the named test method.</summary>
+    static int Main(string[] args)
+    {
+        inChild = true;
+        string[] name = args[0].Split('.');
+        Type type = typeof(GameDriver).Assembly.GetType(name[0]);
+        try
+        {
+            type.GetMethod(name[1]).Invoke(Activator.CreateInstance(type), null);
+            return 0;
+        }
+        catch (TargetInvocationException e)
+        {
+            Console.Error.WriteLine(e.InnerException);
+            return 1;
+        }
+    }
 
     public static string SaveFile(string name)
     {
@@ -85,6 +134,28 @@ static class GameDriver
             if (runner.Error != null) throw new Exception("script failed", runner.Error);
             return !runner.Finished;
         }
+    }
+
+    /// <summary>Skips the intro panels with A and waits for the title menu.</summary>
+    public static IEnumerable<int> ToTitleMenu()
+    {
+        foreach (int f in Until(() => StateMachine.GetCurrent() is TitleScene2)) yield return f;
+        yield return 10;
+        foreach (int f in Tap(A)) yield return f;
+        foreach (int f in Until(AtTitleMenu)) yield return f;
+        // The menu's pads take their first poll as the resting state.
+        yield return 5;
+    }
+
+    public static MainMenu TitleMenu()
+    {
+        return Field<MainMenu>(StateMachine.GetCurrent(), "mainMenu");
+    }
+
+    /// <summary>The first child of a behaviour list, such as the menu stack.</summary>
+    public static Behavior First(LinkedEntityList list)
+    {
+        return Field<Behavior>(list, "first");
     }
 
     /// <summary>The title menu is current: TitleScene with its MainMenu.</summary>

@@ -8,6 +8,7 @@ public class JobTests
     [Fact]
     public void StartReachesTitleMenuWithSavedOptions()
     {
+        if (InChild(this)) return;
         StorageHelper.SetContainerName("Chiebura");
         StorageHelper.CreateDeviceTask().Tick2();
         Settings.GetSetting(Settings.OptionId.BGM_VOLUME).Value = 40;
