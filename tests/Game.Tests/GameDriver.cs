@@ -158,6 +158,23 @@ static class GameDriver
         return Field<Behavior>(list, "first");
     }
 
+    /// <summary>Every live actor of a type, over all layers.</summary>
+    public static List<T> Actors<T>() where T : Actor
+    {
+        List<T> found = new List<T>();
+        for (int layer = 0; layer < 32; layer++)
+            for (Actor actor = Actor.FirstInLayer(layer); actor != null; actor = actor.Next())
+                if (actor is T match) found.Add(match);
+        return found;
+    }
+
+    /// <summary>The names of the sound cues started and still playing.</summary>
+    public static List<string> PlayingCues()
+    {
+        FieldInfo cues = typeof(SoundManager).GetField("cues", BindingFlags.NonPublic | BindingFlags.Static);
+        return ((List<Microsoft.Xna.Framework.Audio.Cue>)cues.GetValue(null)).ConvertAll(cue => cue.Name);
+    }
+
     /// <summary>The title menu is current: TitleScene with its MainMenu.</summary>
     public static bool AtTitleMenu()
     {

@@ -149,4 +149,127 @@ public class RuleTests
         Assert.Equal((1, 1, 1, 0), (first.Ticks, passed.Ticks, blocking.Ticks, later.Ticks));
         Assert.Equal(3u, sequence.Count);
     }
+
+    class Phases : StateMachine
+    {
+        public override void Enter() { }
+        public override void Execute() { }
+        public override void Render() { }
+        public override void Pause() { }
+    }
+
+    class Mark : IENDamaged
+    {
+        public int Tested;
+        public bool TryHit(Bullet2 shot) { Tested++; return true; }
+        public void OnDamageTaken() { }
+        public void OnDeath() { }
+    }
+
+    [Fact]
+    public void CollisionPhasesPairBucketsAndBoltScoresNextUpdate()
+    {
+        VecMath.InitConstants();
+        InputRecorder.Create();
+        GameState2 session = new GameState2();
+        session.StartRound(false);
+        Phases phases = new Phases();
+        ECvec at = new ECvec(320f, 100f);
+        Bolt bolt = new Bolt(at, 0f);
+        _ = new Bullet(0, ref at, 0f, 0f);
+        Mark[] marks = { new Mark(), new Mark(), new Mark() };
+        for (uint bucket = 0; bucket < 3; bucket++)
+            new Target2(marks[bucket], bucket).IsHittable = true;
+
+        Assert.True(bolt.Update());
+        phases.RunPhases();
+        // Shots of bucket 0 meet targets of bucket 1, shots of bucket 1 targets of bucket 0, and
+        // both meet bucket 2.
+        Assert.Equal((1, 1, 2), (marks[0].Tested, marks[1].Tested, marks[2].Tested));
+        Assert.Equal(0u, session.GetScore());
+        // The bolt that hit scores on its next update and is gone.
+        Assert.False(bolt.Update());
+        Assert.Equal(10u, session.GetScore());
+        phases.Shutdown();
+    }
+
+    class Pad : InputPad
+    {
+        public uint Down;
+        protected override void Poll()
+        {
+            lastMask = pressedMask;
+            pressedMask = Down;
+            heldMask = (pressedMask ^ lastMask) & pressedMask;
+        }
+        protected override void OnTick() { }
+    }
+
+    [Fact]
+    public void KeyRepeatWaitsTheDelayThenTheIntervalAndRestartsOnRelease()
+    {
+        Pad pad = new Pad();
+        pad.Configure(8, 3, 2);
+        uint[] down = { 8, 8, 8, 8, 8, 8, 0, 8, 8, 8, 8 };
+        uint[] seen = new uint[down.Length];
+        for (int i = 0; i < down.Length; i++)
+        {
+            pad.Down = down[i];
+            pad.Tick();
+            seen[i] = pad.GetHeld();
+        }
+        Assert.Equal(new uint[] { 8, 0, 0, 8, 0, 8, 0, 8, 0, 0, 8 }, seen);
+        pad.Destroy();
+    }
+
+    [Fact]
+    public void RecorderPlaybackEdgesAndRecordingOverwrites()
+    {
+        InputRecorder.Create();
+        InputRecorder recorder = InputRecorder.GetInstance();
+        recorder.LoadBuffer(ByteCodec.UintsToBytes(new uint[] { 0, 1, 1, 0x101 }));
+        recorder.ResetBufferPosition();
+        recorder.SetPlayback(true);
+        uint[] held = new uint[4], pressed = new uint[4];
+        for (int i = 0; i < 4; i++)
+        {
+            recorder.Poll();
+            held[i] = recorder.GetButtons();
+            pressed[i] = recorder.GetPressedButtons();
+        }
+        Assert.Equal(new uint[] { 0, 1, 1, 0x101 }, held);
+        Assert.Equal(new uint[] { 0, 1, 0, 0x100 }, pressed);
+
+        // Recording writes the live pad (none here) into the same slots that playback reads.
+        recorder.ResetBufferPosition();
+        recorder.SetRecording(true);
+        recorder.Poll();
+        recorder.Poll();
+        Assert.Equal(2u, recorder.GetBufferPosition());
+        Assert.Equal(new uint[] { 0, 0, 1, 0x101 }, recorder.GetInputBuffer().Take(4));
+        recorder.SetRecording(false);
+        recorder.ResetBufferPosition();
+        recorder.Poll();
+        recorder.Poll();
+        recorder.Poll();
+        Assert.Equal((1u, 1u), (recorder.GetButtons(), recorder.GetPressedButtons()));
+    }
+
+    [Fact]
+    public void CellIdsFrom145AddressFontTiles()
+    {
+        EScellSet tile = CellTable.GetCellSet(145 + 35);
+        Assert.Equal((Ids.Mode.Tex2, 24u, 16u, 8u, 8u), (tile.kind, tile.left, tile.top, tile.right, tile.bottom));
+        EScellSet row = CellTable.GetCellSet(144);
+        Assert.Equal((Ids.Mode.Cg2__, 0u, 64u, 64u), (row.kind, row.left, row.top, row.right));
+    }
+
+    [Fact]
+    public void FormatNumberPadsLeftAndNeverCuts()
+    {
+        Assert.Equal("00042", TextRenderer.FormatNumber(42, 5, '0'));
+        Assert.Equal("0-5", TextRenderer.FormatNumber(-5, 3, '0'));
+        Assert.Equal("123456", TextRenderer.FormatNumber(123456, 4, ' '));
+        Assert.Equal("7", TextRenderer.FormatNumber(7, 4, '\0'));
+    }
 }
