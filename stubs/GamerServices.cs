@@ -74,7 +74,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class SignedInGamer : Gamer
     {
-        public PlayerIndex PlayerIndex { get; internal set; }
+        public PlayerIndex PlayerIndex { get; }
         public static event EventHandler<SignedInEventArgs> SignedIn { add { } remove { } }
         public static event EventHandler<SignedOutEventArgs> SignedOut { add { } remove { } }
     }
@@ -86,11 +86,11 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class SignedInEventArgs : EventArgs
     {
-        public SignedInGamer Gamer { get; internal set; }
+        public SignedInGamer Gamer { get; }
     }
 
     public class SignedOutEventArgs : EventArgs
     {
-        public SignedInGamer Gamer { get; internal set; }
+        public SignedInGamer Gamer { get; }
     }
 }
