@@ -99,13 +99,23 @@ static class GameDriver
         SDL_JoystickSetVirtualButton(pad, button, (byte)(down ? 1 : 0));
     }
 
-    /// <summary>Holds a button for one frame and releases it for one frame.</summary>
-    public static IEnumerable<int> Tap(int button)
+    /// <summary>Holds each button in turn for one frame and releases it for one frame.</summary>
+    public static IEnumerable<int> Tap(params int[] buttons)
     {
-        Set(button, true);
-        yield return 1;
-        Set(button, false);
-        yield return 1;
+        foreach (int button in buttons)
+        {
+            Set(button, true);
+            yield return 1;
+            Set(button, false);
+            yield return 1;
+        }
+    }
+
+    /// <summary>Selects the storage device in the container the game names, as its start does.</summary>
+    public static void SelectStorage()
+    {
+        StorageHelper.SetContainerName("Chiebura");
+        StorageHelper.CreateDeviceTask().Tick2();
     }
 
     /// <summary>Runs frames until the condition holds, failing after the given count.</summary>

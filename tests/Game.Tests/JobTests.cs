@@ -9,8 +9,7 @@ public class JobTests
     public void StartReachesTitleMenuWithSavedOptions()
     {
         if (InChild(this)) return;
-        StorageHelper.SetContainerName("Chiebura");
-        StorageHelper.CreateDeviceTask().Tick2();
+        SelectStorage();
         Settings.GetSetting(Settings.OptionId.BGM_VOLUME).Value = 40;
         Settings.GetSetting(Settings.OptionId.SCREENSIZE).Value = 135;
         Settings.Save();

@@ -18,20 +18,17 @@ public class MenuTests
         {
             foreach (int f in ToTitleMenu()) yield return f;
             Assert.Equal(0, TitleMenu().SelectedIndex);
-            foreach (int step in new[] { Down, Down, Down })
-                foreach (int f in Tap(step)) yield return f;
+            foreach (int f in Tap(Down, Down, Down)) yield return f;
             Assert.Equal(0, TitleMenu().SelectedIndex);
             foreach (int f in Tap(Up)) yield return f;
             Assert.Equal(2, TitleMenu().SelectedIndex);
-            foreach (int f in Tap(Up)) yield return f;
-            foreach (int f in Tap(A)) yield return f;
+            foreach (int f in Tap(Up, A)) yield return f;
             foreach (int f in Until(() => GameState.Menu.Count == 1)) yield return f;
             yield return 5;
             Assert.IsType<SettingsMenu>(First(GameState.Menu));
             Assert.False(GameHost.menuActive);
             // Up from VIBRATION wraps to EXIT.
-            foreach (int f in Tap(Up)) yield return f;
-            foreach (int f in Tap(A)) yield return f;
+            foreach (int f in Tap(Up, A)) yield return f;
             foreach (int f in Until(() => GameState.Menu.Count == 0 && AtTitleMenu())) yield return f;
             Assert.Equal(1, TitleMenu().SelectedIndex);
             yield return 5;
@@ -78,8 +75,7 @@ public class MenuTests
             foreach (int f in Tap(B)) yield return f;
             foreach (int f in Until(() => !GameState.Paused, 60)) yield return f;
             Assert.IsType<GameplayScreen>(StateMachine.GetCurrent());
-            foreach (int f in Tap(Start)) yield return f;
-            foreach (int f in Tap(Down)) yield return f;
+            foreach (int f in Tap(Start, Down)) yield return f;
             Assert.Equal(1, choice.Value);
             foreach (int f in Tap(A)) yield return f;
             foreach (int f in Until(AtTitleMenu)) yield return f;
@@ -95,8 +91,7 @@ public class MenuTests
         IEnumerable<int> Script()
         {
             foreach (int f in ToTitleMenu()) yield return f;
-            foreach (int f in Tap(Up)) yield return f;
-            foreach (int f in Tap(A)) yield return f;
+            foreach (int f in Tap(Up, A)) yield return f;
             foreach (int f in Until(() => GameState.Menu.Count == 1)) yield return f;
             yield return 5;
             ManualScreen manual = Assert.IsType<ManualScreen>(First(GameState.Menu));

@@ -106,8 +106,7 @@ public class RoundTests
     static IEnumerable<int> OpenOptions()
     {
         foreach (int f in ToTitleMenu()) yield return f;
-        foreach (int f in Tap(Down)) yield return f;
-        foreach (int f in Tap(A)) yield return f;
+        foreach (int f in Tap(Down, A)) yield return f;
         foreach (int f in Until(() => GameState.Menu.Count == 1)) yield return f;
         yield return 5;
     }
@@ -138,25 +137,18 @@ public class RoundTests
             foreach (int f in Tap(Left)) yield return f;
             Assert.Equal("ON", Shown(0));
             // BGM VOLUME: held left repeats down to 0 and stays there; right raises it.
-            foreach (int f in Tap(Down)) yield return f;
-            foreach (int f in Tap(Down)) yield return f;
+            foreach (int f in Tap(Down, Down)) yield return f;
             Set(Left, true);
             yield return 130;
             Set(Left, false);
             Assert.Equal(0, Settings.GetValue(Settings.OptionId.BGM_VOLUME));
-            foreach (int f in Tap(Right)) yield return f;
-            foreach (int f in Tap(Right)) yield return f;
+            foreach (int f in Tap(Right, Right)) yield return f;
             Assert.Equal(("2", 2), (Shown(2), Settings.GetValue(Settings.OptionId.BGM_VOLUME)));
             // SE VOLUME: left lowers it.
-            foreach (int f in Tap(Down)) yield return f;
-            foreach (int f in Tap(Left)) yield return f;
+            foreach (int f in Tap(Down, Left)) yield return f;
             Assert.Equal(99, Settings.GetValue(Settings.OptionId.SE_VOLUME));
             Assert.False(File.Exists(file));
-            foreach (int f in Tap(Up)) yield return f;
-            foreach (int f in Tap(Up)) yield return f;
-            foreach (int f in Tap(Up)) yield return f;
-            foreach (int f in Tap(Up)) yield return f;
-            foreach (int f in Tap(A)) yield return f;
+            foreach (int f in Tap(Up, Up, Up, Up, A)) yield return f;
             foreach (int f in Until(() => File.Exists(file) && AtTitleMenu(), 120)) yield return f;
             yield return 60;
         }
@@ -172,22 +164,16 @@ public class RoundTests
             foreach (int f in OpenOptions()) yield return f;
             Assert.Equal((1, 2, 99), (Settings.GetValue(Settings.OptionId.VIBRATION), Settings.GetValue(Settings.OptionId.BGM_VOLUME), Settings.GetValue(Settings.OptionId.SE_VOLUME)));
             Assert.Equal(0.02f, Music.VolumeScale);
-            foreach (int f in Tap(Down)) yield return f;
-            foreach (int f in Tap(Down)) yield return f;
-            foreach (int f in Tap(Right)) yield return f;
+            foreach (int f in Tap(Down, Down, Right)) yield return f;
             Assert.Equal("3", Shown(2));
             // STORAGE DEVICE SELECT reloads option.dat and shows what it holds.
-            foreach (int f in Tap(Down)) yield return f;
-            foreach (int f in Tap(Down)) yield return f;
-            foreach (int f in Tap(Down)) yield return f;
-            foreach (int f in Tap(A)) yield return f;
+            foreach (int f in Tap(Down, Down, Down, A)) yield return f;
             foreach (int f in Until(() => Shown(2) == "2", 200)) yield return f;
             Assert.Equal(2, Settings.GetValue(Settings.OptionId.BGM_VOLUME));
             // Nothing changed since the reload: EXIT writes nothing.
             yield return 60;
             File.Delete(file);
-            foreach (int f in Tap(Down)) yield return f;
-            foreach (int f in Tap(A)) yield return f;
+            foreach (int f in Tap(Down, A)) yield return f;
             foreach (int f in Until(AtTitleMenu, 120)) yield return f;
             yield return 90;
             Assert.False(File.Exists(file));

@@ -5,12 +5,6 @@ using Xunit;
 /// <summary>The rules under the jobs that need no window.</summary>
 public class RuleTests
 {
-    static void SelectStorage()
-    {
-        StorageHelper.SetContainerName("Chiebura");
-        StorageHelper.CreateDeviceTask().Tick2();
-    }
-
     [Fact]
     public void SessionScoreLivesAndDepth()
     {
@@ -56,7 +50,7 @@ public class RuleTests
         Assert.Equal((19000u, 19), (score, depth));
         Assert.Equal(-1, table.Insert(10, 0));
 
-        SelectStorage();
+        GameDriver.SelectStorage();
         table.Save();
         string file = GameDriver.SaveFile("score.dat");
         byte[] saved = File.ReadAllBytes(file);
@@ -90,7 +84,7 @@ public class RuleTests
         Assert.Equal((100, 100), (bgm.Value, size.Value));
         Assert.Equal(1f, Music.VolumeScale);
 
-        SelectStorage();
+        GameDriver.SelectStorage();
         bgm.Value = 30;
         Settings.Save();
         bgm.Value = 70;
