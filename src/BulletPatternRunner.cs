@@ -92,7 +92,7 @@ class BulletPatternRunner
                 count = burstSize;
                 if (count > 8)
                 {
-                    count = 6;
+                    count = 8;
                 }
                 for (index = 0; index < count; index++)
                 {

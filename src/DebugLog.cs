@@ -33,11 +33,11 @@ class DebugLog
     /// </summary>
     public static void LogKeyed(string a, int x)
     {
-        TextRenderer.Current().Write(a);
+        TextRenderer.Current().Write(a + x);
     }
 
     public static void LogKeyed(string a, uint x)
     {
-        TextRenderer.Current().Write(a);
+        TextRenderer.Current().Write(a + x);
     }
 }

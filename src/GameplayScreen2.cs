@@ -54,6 +54,7 @@ class GameplayScreen2 : SceneBase
 
     protected override void OnDestroy()
     {
+        batch.Dispose();
         base.OnDestroy();
     }
     

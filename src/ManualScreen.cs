@@ -318,7 +318,7 @@ class ManualScreen : SceneBase
 				switch (_p)
 				{
 					// Start a fresh row with no text drawn, then retry the same text.
-					case -1: scale.X = 0; scale.Y += m_linespacing; continue;
+					case -1: scale.X = 0; max_scale = 0; scale.Y += m_linespacing; continue;
 					case 0: dis_text = _a; break;
 					default: dis_text = _a.Substring(0, _p); break;
 				}
@@ -356,6 +356,7 @@ class ManualScreen : SceneBase
 				if (_p > 0)
 				{
 					scale.X = 0;
+					max_scale = 0;
 					scale.Y += m_linespacing;
 				}
 				else
@@ -377,7 +378,7 @@ class ManualScreen : SceneBase
 				{
 					string _a = a_line.Substring(firstMark + 1, lastMark - firstMark - 1);
 
-					helper_scale = float.Parse(_a);
+					helper_scale = float.Parse(_a, System.Globalization.CultureInfo.InvariantCulture);
 				}
 
 				string button_type;

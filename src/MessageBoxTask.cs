@@ -8,7 +8,7 @@ class MessageBoxTask : Behavior
 {
     private int step;
 
-    private bool closed;
+    private volatile bool closed;
 
     private string[] buttons;
     private string title;
@@ -53,13 +53,13 @@ class MessageBoxTask : Behavior
 
     private void OnMessageBoxClosed(IAsyncResult param)
     {
-        // Set before EndShowMessageBox, so the owning task may finish before OnChosen runs.
-        closed = true;
-
         // Null when the box was dismissed without choosing a button.
         int? dashi = Guide.EndShowMessageBox(param);
 
         OnChosen(dashi);
+
+        // Set after OnChosen, so the owning task finishes only once the choice is handled.
+        closed = true;
     }
 
     protected virtual void OnChosen(int? param)

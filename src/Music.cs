@@ -45,6 +45,9 @@ class Music
     {
         Music.Stop();
         SoundManager.Shutdown();
+        // The streaming wave bank holds no loaded waves, and MonoGame's Dispose of one throws.
+        Music.Bank.Dispose();
+        Music.Engine.Dispose();
         Music.Engine = null;
         Music.Bank = null;
         Music.waveBank = null;

@@ -21,11 +21,11 @@ internal class MusicPlayer : Behavior {
 	}
 
 	/// <summary>
-	/// A cue that is still playing is stopped and replaced with a fresh one, so Restart always
-	/// starts from the beginning.
+	/// A cue that has been played, whether still playing or ended, is stopped and replaced with a
+	/// fresh one, so Restart always starts from the beginning.
 	/// </summary>
 	public void Restart() {
-		if (cue.IsPlaying) {
+		if (!cue.IsPrepared) {
 			cue.Stop(AudioStopOptions.Immediate);
 			cue = audio.soundBank.GetCue(cueName);
 		}

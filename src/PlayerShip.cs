@@ -352,6 +352,9 @@ internal class PlayerShip : Actor, IENDamaged {
 			}
 			Body.targetReached = false;
 			SegmentedWorm worm = new SegmentedWorm(Body, Position, launchAngle, Arena);
+			if (ActiveHitbox != null) {
+				RefCounted.Release(ActiveHitbox);
+			}
 			ActiveHitbox = worm.FrontAnchor();
 			RefCounted.AddRef(ActiveHitbox);
 			FlashTimer = 0;

@@ -52,12 +52,6 @@ class RenderedTexture : Behavior, ITexture
 
     ~RenderedTexture()
     {
-        if (sourceBehavior != null)
-        {
-            sourceBehavior.Destroy();
-            sourceBehavior = null;
-        }
-        renderTarget.Dispose();
     }
 
     public Color ClearColor
@@ -89,6 +83,8 @@ class RenderedTexture : Behavior, ITexture
             sourceBehavior.Destroy();
             sourceBehavior = null;
         }
+        renderTarget.Dispose();
+        filterBatch.Dispose();
     }
 
     protected override void OnTick()

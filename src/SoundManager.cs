@@ -90,6 +90,8 @@ class SoundManager
     public static void Shutdown()
     {
         SoundManager.StopAll();
+        SoundManager.Bank.Dispose();
+        SoundManager.waveBank.Dispose();
         SoundManager.Bank = null;
         SoundManager.waveBank = null;
     }

@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 class TextLabel : Sprite
 {
 	private TextMeasurer font;
-	private string text;
+	private string text = "";
 
 	public TextLabel( TextMeasurer font )
 	{

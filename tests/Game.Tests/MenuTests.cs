@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Xunit;
 using static GameDriver;
@@ -86,6 +88,8 @@ public class MenuTests
     public void ManualScrollsAndBClosesIt()
     {
         if (InChild(this)) return;
+        // A comma as the decimal separator: the manual's "#B:0.5#" still gives half size.
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
         Run(Script());
 
         IEnumerable<int> Script()
@@ -96,6 +100,11 @@ public class MenuTests
             yield return 5;
             ManualScreen manual = Assert.IsType<ManualScreen>(First(GameState.Menu));
             foreach (int f in Until(() => GameState.GameplayScreen.Fade == 0f, 60)) yield return f;
+            // Button icons at 0.5, the picture at 1, the box at 100.
+            List<float> scales = new List<float>();
+            for (Behavior item = First(manual.GetSceneObjects()); item != null; item = item.Previous)
+                if (item is TextureSprite sprite) scales.Add(Field<Vector2Data>(sprite, "Scale").X);
+            Assert.Equal(new[] { 0.5f, 1f, 100f }, scales.Distinct().OrderBy(s => s));
             Set(Down, true);
             yield return 10;
             Set(Down, false);
