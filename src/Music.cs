@@ -45,7 +45,8 @@ class Music
     {
         Music.Stop();
         SoundManager.Shutdown();
-        // The streaming wave bank holds no loaded waves, and MonoGame's Dispose of one throws.
+        // The streaming wave bank is left as it is: it holds no loaded waves, and MonoGame's Dispose
+        // of a streaming bank throws.
         Music.Bank.Dispose();
         Music.Engine.Dispose();
         Music.Engine = null;
