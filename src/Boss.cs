@@ -35,7 +35,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 		pattern = new BulletPatternRunner();
 
 		// Counted up here and down in Remove, so each Boss must be removed exactly once.
-		SessionLocator.Current().ChainCount++;
+		SessionLocator.Current().BossCount++;
 
 		// ボスの本体の実体を生成
 		body = new Target();
@@ -71,7 +71,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 	public override void Remove()
 	{
 		RefCounted.Release(body);
-		SessionLocator.Current().ChainCount--;
+		SessionLocator.Current().BossCount--;
 		target.Unlink();
 		targetList.Unlink();
 		base.Remove();
@@ -213,8 +213,8 @@ class Boss : Actor, IENDamaged, IWGHanged
 	void SpawnHazards()
 	{
 		float angleStart, step, distance, direction;
-		// 3 hazards plus 2 per 8 of hw(), capped at 64.
-		int total = 3 + SessionLocator.Current().GetMultiplier() / 8 * 2;
+		// 3 hazards plus 2 per 8 of depth, capped at 64.
+		int total = 3 + SessionLocator.Current().GetDepth() / 8 * 2;
 		total = total > 64 ? 64 : total;
 
 		distance = 48;

@@ -16,9 +16,9 @@ class BulletPatternRunner
         stage = 0;
         delay = 0;
         firedCount = 0;
-        // burstSize is fixed when the runner is built, from the current multiplier. For example,
-        // multiplier 64 gives 1 + 2 = 3. A GameState2 instance must already exist at that point.
-        burstSize = 1 + SessionLocator.Current().GetMultiplier() / 32;
+        // burstSize is fixed when the runner is built, from the current depth. For example,
+        // depth 64 gives 1 + 2 = 3. A GameState2 instance must already exist at that point.
+        burstSize = 1 + SessionLocator.Current().GetDepth() / 32;
     }
 
     ~BulletPatternRunner()
@@ -127,7 +127,7 @@ class BulletPatternRunner
                 // follows.
                 if (--delay <= 0)
                 {
-                    toTarget = ECvec.Subtract(SessionLocator.Current().Target, position);
+                    toTarget = ECvec.Subtract(SessionLocator.Current().PlayerPosition, position);
                     // Arguments are (-x, y) so the result matches the bullet velocity (-sin a, cos
                     // a), where angle 0 points along +Y.
                     aimAngle = VecMath.Atan2Angle(-toTarget.X, toTarget.Y);
@@ -220,7 +220,7 @@ class BulletPatternRunner
                 {
                     // The aim angle is computed once from the pattern centre. Every bullet in
                     // every ring shares that heading, whatever its spawn point.
-                    offset = ECvec.Subtract(SessionLocator.Current().Target, position);
+                    offset = ECvec.Subtract(SessionLocator.Current().PlayerPosition, position);
                     aimAngle = VecMath.Atan2Angle(-offset.X, offset.Y);
                     // Total bullets is 4 * burstSize + 4, spread over rings holding 4, 10, 16 and
                     // so on, each 24 units further out. For example, burstSize 1 gives 8 bullets:

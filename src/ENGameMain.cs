@@ -4,39 +4,39 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
-/// Holds round state: score, multiplier, level pacing and the target position. A single instance is
+/// Holds round state: score, depth, lives and EX, and the player position. A single instance is
 /// reached through Instance() and SessionLocator.Current().
 /// </summary>
 class GameState2
 {
     public const float ScrollSpeedBase = 0.5f;
-    public const float MultiplierStep = 64f;
+    public const float DepthStep = 64f;
     public const uint MaxScore = 99999999u;
-    public const int InitialLevelInterval = 50;
-    public const int MaxMultiplier = 9999;
-    public const int InitialLevel = 3;
-    public const int MaxLevel = 20;
+    public const int InitialNextExp = 50;
+    public const int MaxDepth = 9999;
+    public const int InitialLife = 3;
+    public const int MaxLife = 20;
     public const int MaxCounter = 9999;
     protected uint score;
-    protected int multiplier;
-    protected int levelTimer;
-    protected int levelInterval;
-    protected int alertCooldown;
-    protected int level;
+    protected int depth;
+    protected int exp;
+    protected int nextExp;
+    protected int soundCooldown;
+    protected int life;
     protected float scrollSpeed;
     protected float scrollAccumulator;
-    protected ECvec target;
-    protected bool isEnabled;
-    protected bool isVisible;
-    protected bool isPaused;
-    protected ECvec previousTarget;
-    protected bool isLocked;
-    protected bool isHidden;
-    protected int comboCount;
-    protected int bestCombo;
-    protected int chainCount;
+    protected ECvec playerPosition;
+    protected bool canCollect;
+    protected bool isPlaying;
+    protected bool isGameOver;
+    protected ECvec trackerPosition;
+    protected bool trackerInReach;
+    protected bool dropTracker;
+    protected int enemyCount;
+    protected int spawnerCount;
+    protected int bossCount;
     protected bool isDemo;
-    protected Color overlayColor;
+    protected Color clearColor;
     protected WGScoreTable scoreTable;
     public GameState2()
     {
@@ -55,52 +55,52 @@ class GameState2
     {
     }
     /// <summary>
-    /// This leaves level and levelInterval at 0. StartRound sets the playable starting values.
+    /// This leaves life and nextExp at 0. StartRound sets the playable starting values.
     /// </summary>
     private void Reset()
     {
         score = 0u;
-        multiplier = 0;
-        levelTimer = 0;
-        levelInterval = 0;
-        alertCooldown = 0;
-        level = 0;
-        scrollSpeed = 0.5f;
+        depth = 0;
+        exp = 0;
+        nextExp = 0;
+        soundCooldown = 0;
+        life = 0;
+        scrollSpeed = ScrollSpeedBase;
         scrollAccumulator = 0f;
-        target = VectorFactory.CreateZero();
-        isEnabled = true;
-        isVisible = true;
-        isPaused = false;
-        previousTarget = VectorFactory.CreateZero();
-        isLocked = false;
-        isHidden = false;
-        comboCount = 0;
-        bestCombo = 0;
-        chainCount = 0;
+        playerPosition = VectorFactory.CreateZero();
+        canCollect = true;
+        isPlaying = true;
+        isGameOver = false;
+        trackerPosition = VectorFactory.CreateZero();
+        trackerInReach = false;
+        dropTracker = false;
+        enemyCount = 0;
+        spawnerCount = 0;
+        bossCount = 0;
         isDemo = false;
-        overlayColor = new Color(0, 0, 0, 0);
+        clearColor = new Color(0, 0, 0, 0);
     }
     public void StartRound(bool demo)
     {
         score = 0u;
-        multiplier = 0;
-        levelTimer = 0;
-        // The level goes up after 50 ticks, starting from level 3.
-        levelInterval = 50;
-        alertCooldown = 0;
-        level = 3;
-        scrollSpeed = 0.5f;
+        depth = 0;
+        exp = 0;
+        // A life is gained after 50 EX, starting from 3 lives.
+        nextExp = InitialNextExp;
+        soundCooldown = 0;
+        life = InitialLife;
+        scrollSpeed = ScrollSpeedBase;
         scrollAccumulator = 0f;
-        target = VectorFactory.CreateZero();
-        isEnabled = true;
-        isVisible = true;
-        isPaused = false;
-        previousTarget = VectorFactory.CreateZero();
-        isLocked = false;
-        isHidden = false;
-        comboCount = 0;
-        bestCombo = 0;
-        chainCount = 0;
+        playerPosition = VectorFactory.CreateZero();
+        canCollect = true;
+        isPlaying = true;
+        isGameOver = false;
+        trackerPosition = VectorFactory.CreateZero();
+        trackerInReach = false;
+        dropTracker = false;
+        enemyCount = 0;
+        spawnerCount = 0;
+        bossCount = 0;
         isDemo = demo;
         // The random source is reseeded to a fixed value on every round. A replayed input buffer
         // then reproduces the same bullet patterns as the recorded round. This must happen before
@@ -129,7 +129,7 @@ class GameState2
     /// Recording stops only for a live round. The recorded input is then packed; demo rounds have
     /// nothing to pack.
     /// </summary>
-    public void Resume()
+    public void Finish()
     {
         if (!isDemo)
         {
@@ -139,97 +139,97 @@ class GameState2
     }
     public void AddScore(int points)
     {
-        // The factor uses integer division. Multiplier 0 to 9 gives 1x, 10 to 19 gives 2x, and 15
+        // The factor uses integer division. Depth 0 to 9 gives 1x, 10 to 19 gives 2x, and 15
         // gives (15+10)/10 = 2. The score is then capped at 99999999.
-        score = (uint)(score + points * ((multiplier + 10) / 10));
-        if (score > 99999999u)
+        score = (uint)(score + points * ((depth + 10) / 10));
+        if (score > MaxScore)
         {
-            score = 99999999u;
+            score = MaxScore;
         }
     }
     public uint GetScore()
     {
         return score;
     }
-    public int GetMultiplier()
+    public int GetDepth()
     {
-        return multiplier;
+        return depth;
     }
-    public void UpdateLevel()
+    public void AddExp()
     {
-        // This check runs even while paused. The sound repeats only after TickAlert has brought
-        // alertCooldown back to 0 or below; it starts at 3.
-        if (alertCooldown <= 0)
+        // This check runs even after game over. The sound repeats only after TickSoundCooldown has
+        // brought soundCooldown back to 0 or below; it starts at 3.
+        if (soundCooldown <= 0)
         {
             SoundManager.Request(SoundManager.SoundEffect.Hit);
-            alertCooldown = 3;
+            soundCooldown = 3;
         }
-        if (isPaused)
+        if (isGameOver)
         {
             return;
         }
-        levelTimer++;
-        if (levelTimer >= levelInterval)
+        exp++;
+        if (exp >= nextExp)
         {
-            levelTimer = 0;
-            // Each level takes 1.5 times longer than the last, using integer division: 50, 75,
+            exp = 0;
+            // Each life takes 1.5 times more EX than the last, using integer division: 50, 75,
             // 112, 168 and so on, up to 9999.
-            levelInterval += levelInterval / 2;
-            if (levelInterval > 9999)
+            nextExp += nextExp / 2;
+            if (nextExp > MaxCounter)
             {
-                levelInterval = 9999;
+                nextExp = MaxCounter;
             }
-            level++;
-            // Once level 20 is reached, the LevelMax sound is requested again every time an
-            // interval elapses.
-            if (level > 20)
+            life++;
+            // Once 20 lives are reached, the LevelMax sound is requested again every time the
+            // EX reaches the next mark.
+            if (life > MaxLife)
             {
-                level = 20;
+                life = MaxLife;
                 SoundManager.Request(SoundManager.SoundEffect.LevelMax);
             }
         }
     }
-    public int GetLevelTimer()
+    public int GetExp()
     {
-        return levelTimer;
+        return exp;
     }
-    public int GetLevelInterval()
+    public int GetNextExp()
     {
-        return levelInterval;
+        return nextExp;
     }
-    public void TickAlert()
+    public void TickSoundCooldown()
     {
-        alertCooldown--;
+        soundCooldown--;
     }
-    public int Level
+    public int Life
     {
         get
         {
-            return level;
+            return life;
         }
         set
         {
-            level = value;
+            life = value;
         }
     }
     /// <summary>
-    /// At a scroll speed of 0.5 per tick, the multiplier rises by 1 every 128 ticks. The leftover
-    /// fraction is carried over rather than dropped, and the multiplier is capped at 9999.
+    /// At a scroll speed of 0.5 per tick, the depth rises by 1 every 128 ticks. The leftover
+    /// fraction is carried over rather than dropped, and the depth is capped at 9999.
     /// </summary>
-    public void UpdateMultiplier()
+    public void UpdateDepth()
     {
-        if (isPaused)
+        if (isGameOver)
         {
             return;
         }
         scrollAccumulator += scrollSpeed;
-        if (scrollAccumulator >= 64f)
+        if (scrollAccumulator >= DepthStep)
         {
-            scrollAccumulator -= 64f;
-            multiplier++;
-            if (multiplier > 9999)
+            scrollAccumulator -= DepthStep;
+            depth++;
+            if (depth > MaxDepth)
             {
-                multiplier = 9999;
+                depth = MaxDepth;
             }
         }
     }
@@ -237,114 +237,114 @@ class GameState2
     {
         return scrollSpeed;
     }
-    public ECvec Target
+    public ECvec PlayerPosition
     {
         get
         {
-            return target;
+            return playerPosition;
         }
         set
         {
-            target = value;
+            playerPosition = value;
         }
     }
-    public bool IsEnabled
+    public bool CanCollect
     {
         get
         {
-            return isEnabled;
+            return canCollect;
         }
         set
         {
-            isEnabled = value;
+            canCollect = value;
         }
     }
-    public bool IsVisible
+    public bool IsPlaying
     {
         get
         {
-            return isVisible;
+            return isPlaying;
         }
         set
         {
-            isVisible = value;
+            isPlaying = value;
         }
     }
-    public bool IsPaused
+    public bool IsGameOver
     {
         get
         {
-            return isPaused;
+            return isGameOver;
         }
         set
         {
-            isPaused = value;
+            isGameOver = value;
         }
     }
-    public ECvec PreviousTarget
+    public ECvec TrackerPosition
     {
         get
         {
-            return previousTarget;
+            return trackerPosition;
         }
         set
         {
-            previousTarget = value;
+            trackerPosition = value;
         }
     }
-    public bool IsLocked
+    public bool TrackerInReach
     {
         get
         {
-            return isLocked;
+            return trackerInReach;
         }
         set
         {
-            isLocked = value;
+            trackerInReach = value;
         }
     }
-    public bool IsHidden
+    public bool DropTracker
     {
         get
         {
-            return isHidden;
+            return dropTracker;
         }
         set
         {
-            isHidden = value;
+            dropTracker = value;
         }
     }
-    public int ComboCount
+    public int EnemyCount
     {
         get
         {
-            return comboCount;
+            return enemyCount;
         }
         set
         {
-            comboCount = value;
+            enemyCount = value;
         }
     }
-    public int BestCombo
+    public int SpawnerCount
     {
         get
         {
-            return bestCombo;
+            return spawnerCount;
         }
         set
         {
-            bestCombo = value;
+            spawnerCount = value;
         }
     }
-    public int ChainCount
+    public int BossCount
     {
         get
         {
-            return chainCount;
+            return bossCount;
         }
         set
         {
-            chainCount = value;
+            bossCount = value;
         }
     }
     public bool IsDemo
@@ -358,15 +358,15 @@ class GameState2
             isDemo = value;
         }
     }
-    public Color OverlayColor
+    public Color ClearColor
     {
         get
         {
-            return overlayColor;
+            return clearColor;
         }
         set
         {
-            overlayColor = value;
+            clearColor = value;
         }
     }
     public WGScoreTable ScoreTable

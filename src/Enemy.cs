@@ -34,7 +34,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 		targetList = new TargetList(this);
 		pattern = new BulletPatternRunner();
 
-		SessionLocator.Current().ComboCount++;
+		SessionLocator.Current().EnemyCount++;
 
 		position = a_pos;
 
@@ -70,7 +70,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 	{
 		target.Unlink();
 		targetList.Unlink();
-		SessionLocator.Current().ComboCount--;
+		SessionLocator.Current().EnemyCount--;
 		base.Remove();
 	}
 

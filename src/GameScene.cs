@@ -79,7 +79,7 @@ internal class GameScene : SceneBase
         StateMachine.GetCurrent().Enter();
         StateMachine.GetCurrent().Render();
         StateMachine.GetCurrent().Execute();
-        GameHost.clearColor = SessionLocator.Current().OverlayColor;
+        GameHost.clearColor = SessionLocator.Current().ClearColor;
         StateMachine.GetCurrent().RequestChange();
         if (!StateMachine.IsActive() || !result)
         {

@@ -137,13 +137,13 @@ internal class GameplayScreen : SceneBase2
 		ScrollBackground();
 		UpdateWalls();
 		// Enemy waves begin only after depth 1.
-		if (SessionLocator.Current().GetMultiplier() >= 1)
+		if (SessionLocator.Current().GetDepth() >= 1)
 		{
 			UpdateSpawns();
 		}
 		UpdateMusic();
-		SessionLocator.Current().UpdateMultiplier();
-		SessionLocator.Current().TickAlert();
+		SessionLocator.Current().UpdateDepth();
+		SessionLocator.Current().TickSoundCooldown();
 		// Resets phaseTime on the first tick of a new phase; UpdatePlaying treats phaseTime 0 as
 		// entry.
 		if (phase != lastPhase)
@@ -161,7 +161,7 @@ internal class GameplayScreen : SceneBase2
 				SoundManager.Request(SoundManager.SoundEffect.CE_CAPTURE);
 				StateMachine.RequestState(1);
 			}
-			if (!SessionLocator.Current().IsVisible)
+			if (!SessionLocator.Current().IsPlaying)
 			{
 				phase = Phase.Playing;
 				GameHost.isMuted = false;
@@ -212,14 +212,14 @@ internal class GameplayScreen : SceneBase2
 		DebugLog.LogColor(Color.White);
 		DebugLog.LogCode(2);
 		DebugLog.LogPair(1, 0);
-		DebugLog.LogText("EX:" + TextRenderer.FormatNumber(SessionLocator.Current().GetLevelTimer(), 4, '0'));
+		DebugLog.LogText("EX:" + TextRenderer.FormatNumber(SessionLocator.Current().GetExp(), 4, '0'));
 		DebugLog.LogPair(8, 0);
-		DebugLog.LogText("/" + TextRenderer.FormatNumber(SessionLocator.Current().GetLevelInterval(), 4, '0'));
+		DebugLog.LogText("/" + TextRenderer.FormatNumber(SessionLocator.Current().GetNextExp(), 4, '0'));
 		DebugLog.LogPair(1, 1);
 		DebugLog.LogText("LIFE:");
 		int x = 6;
 		int y = 1;
-		for (int j = 0; j < SessionLocator.Current().Level; j++)
+		for (int j = 0; j < SessionLocator.Current().Life; j++)
 		{
 			DebugLog.LogPair(x, y);
 			DebugLog.LogText("#");
@@ -233,7 +233,7 @@ internal class GameplayScreen : SceneBase2
 		DebugLog.LogPair(16, 0);
 		DebugLog.LogText("SC:" + TextRenderer.FormatNumber((int)SessionLocator.Current().GetScore(), 8, '0'));
 		DebugLog.LogPair(30, 0);
-		DebugLog.LogText("DEP:" + TextRenderer.FormatNumber(SessionLocator.Current().GetMultiplier(), 4, ' ') + "m");
+		DebugLog.LogText("DEP:" + TextRenderer.FormatNumber(SessionLocator.Current().GetDepth(), 4, ' ') + "m");
 		if (phase == Phase.Playing)
 		{
 			DebugLog.LogCode(3);
@@ -336,16 +336,16 @@ internal class GameplayScreen : SceneBase2
 		float shipChance = 0f;
 		// Below depth 10 walls never contain ships. With a boss active, ships appear only while
 		// cooldown is negative, which happens in step 6 after the boss's 1800-tick timer runs out.
-		if (SessionLocator.Current().GetMultiplier() >= 10)
+		if (SessionLocator.Current().GetDepth() >= 10)
 		{
-			if (SessionLocator.Current().ChainCount == 0)
+			if (SessionLocator.Current().BossCount == 0)
 			{
 				// Depth 40 gives 0.1; the chance caps at 0.2 from depth 80.
-				shipChance = VecMath.Min(SessionLocator.Current().GetMultiplier() / 400f, 0.2f);
+				shipChance = VecMath.Min(SessionLocator.Current().GetDepth() / 400f, 0.2f);
 			}
 			else if (cooldown < 0)
 			{
-				shipChance = VecMath.Min(SessionLocator.Current().GetMultiplier() / 500f, 0.1f);
+				shipChance = VecMath.Min(SessionLocator.Current().GetDepth() / 500f, 0.1f);
 			}
 		}
 		int first;
@@ -397,26 +397,26 @@ internal class GameplayScreen : SceneBase2
 		{
 		case 0:
 			// Allowed enemies grow by one per 32 depth, capped at 8.
-			limit = 1 + SessionLocator.Current().GetMultiplier() / 32;
+			limit = 1 + SessionLocator.Current().GetDepth() / 32;
 			if (limit > 8)
 			{
 				limit = 8;
 			}
-			if (SessionLocator.Current().ComboCount <= limit)
+			if (SessionLocator.Current().EnemyCount <= limit)
 			{
 				spawnStep++;
 			}
 			break;
 		case 1:
-			if (SessionLocator.Current().BestCombo == 0)
+			if (SessionLocator.Current().SpawnerCount == 0)
 			{
 				// Spawn pattern choices widen with depth: only 0 below depth 8, up to 0..2 from
 				// depth 16.
-				limit = 1 + SessionLocator.Current().GetMultiplier() / 8;
+				limit = 1 + SessionLocator.Current().GetDepth() / 8;
 				limit = limit > 3 ? 3 : limit;
 				pattern = VecMath.RandomInt(0, limit);
 				// Spawn count 3 plus one per 24 depth, capped at 12; pattern 2 gets half.
-				limit = 3 + SessionLocator.Current().GetMultiplier() / 24;
+				limit = 3 + SessionLocator.Current().GetDepth() / 24;
 				if (limit > 12)
 				{
 					limit = 12;
@@ -430,7 +430,7 @@ internal class GameplayScreen : SceneBase2
 			}
 			break;
 		case 2:
-			if (SessionLocator.Current().BestCombo == 0)
+			if (SessionLocator.Current().SpawnerCount == 0)
 			{
 				waveCounter++;
 				if (waveCounter < 8)
@@ -455,7 +455,7 @@ internal class GameplayScreen : SceneBase2
 			break;
 		case 6:
 			cooldown--;
-			if (SessionLocator.Current().ChainCount <= 0)
+			if (SessionLocator.Current().BossCount <= 0)
 			{
 				cooldown = 240;
 				spawnStep++;
@@ -479,7 +479,7 @@ internal class GameplayScreen : SceneBase2
 			scriptStep++;
 			break;
 		case 1:
-			if (SessionLocator.Current().GetMultiplier() >= 100)
+			if (SessionLocator.Current().GetDepth() >= 100)
 			{
 				// At depth 100 the music fades for 180 ticks before the second track starts.
 				Music.StartFade(2500);
@@ -503,11 +503,11 @@ internal class GameplayScreen : SceneBase2
 		// jingle.
 		if (phaseTime == 0)
 		{
-			SessionLocator.Current().Resume();
+			SessionLocator.Current().Finish();
 			if (!SessionLocator.Current().IsDemo)
 			{
 				// Demo runs never reach the ranking, so highlightIndex stays -1.
-				highlightIndex = SessionLocator.Current().ScoreTable.Insert(SessionLocator.Current().GetScore(), SessionLocator.Current().GetMultiplier());
+				highlightIndex = SessionLocator.Current().ScoreTable.Insert(SessionLocator.Current().GetScore(), SessionLocator.Current().GetDepth());
 			}
 			Music.Stop();
 			if (highlightIndex == -1)

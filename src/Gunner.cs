@@ -1,6 +1,6 @@
 /// <summary>
 /// Enemy that drops in from above the screen, then alternates between firing a pattern and moving
-/// to a new random point. It counts itself in the session's brz while alive.
+/// to a new random point. It counts itself in the session's EnemyCount while alive.
 /// </summary>
 class Gunner : Actor, IENDamaged, IWGHanged {
     private const int ScoreValue = 200;
@@ -24,7 +24,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
         targetLink = new TargetList(this);
         patternEmitter = new BulletPatternRunner();
         // Balanced by the decrement in Remove. Both must stay paired, or the count drifts.
-        SessionLocator.Current().ComboCount++;
+        SessionLocator.Current().EnemyCount++;
         VecMath.Set(out position, x, -64f, 0f);
         target = position;
         target.Y = VecMath.RandomBetween(200f, 320f);
@@ -42,7 +42,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
     {
         hitTarget.Unlink();
         targetLink.Unlink();
-        SessionLocator.Current().ComboCount--;
+        SessionLocator.Current().EnemyCount--;
         base.Remove();
     }
     ~Gunner()
@@ -86,8 +86,8 @@ class Gunner : Actor, IENDamaged, IWGHanged {
         // the target.
         position = ECvec.Add(position, ECvec.Scale(offset, 0.015625f));
         patternEmitter.UpdatePattern(ref position, 0f);
-        // Picks the body cell that faces the side the session's brs point is on.
-        if (SessionLocator.Current().Target.X < position.X) {
+        // Picks the body cell that faces the side the session's PlayerPosition is on.
+        if (SessionLocator.Current().PlayerPosition.X < position.X) {
             bodyCell = (Ids.CellKind)100;
         } else {
             bodyCell = (Ids.CellKind)101;

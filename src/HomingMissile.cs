@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 /// <summary>
-/// Collectible that flies out, scrolls with the stage, then homes to the target once collecting is
+/// Collectible that flies out, scrolls with the stage, then homes to the player once collecting is
 /// enabled.
 /// </summary>
 internal class HomingMissile : Actor
@@ -48,27 +48,27 @@ internal class HomingMissile : Actor
                 {
                     return false;
                 }
-                if (SessionLocator.Current().IsEnabled)
+                if (SessionLocator.Current().CanCollect)
                 {
                     this.phase++;
                 }
                 break;
             case 2:
                 {
-                    ECvec toTarget = ECvec.Subtract(SessionLocator.Current().Target, this.position);
+                    ECvec toTarget = ECvec.Subtract(SessionLocator.Current().PlayerPosition, this.position);
                     VecMath.Normalize(ref toTarget);
                     // Homes at a fixed 12 units per update whatever the distance.
                     this.position = ECvec.Add(this.position, ECvec.Scale(toTarget, 12f));
                     break;
                 }
         }
-        if (this.armed && !SessionLocator.Current().IsPaused)
+        if (this.armed && !SessionLocator.Current().IsGameOver)
         {
-            ECvec toTarget = ECvec.Subtract(SessionLocator.Current().Target, this.position);
-            // Collected within 48 units of the target unless the session is paused.
+            ECvec toTarget = ECvec.Subtract(SessionLocator.Current().PlayerPosition, this.position);
+            // Collected within 48 units of the player unless the game is over.
             if (VecMath.SqrLength(ref toTarget) < VecMath.Square(48f))
             {
-                SessionLocator.Current().UpdateLevel();
+                SessionLocator.Current().AddExp();
                 return false;
             }
         }
@@ -84,17 +84,17 @@ internal class HomingMissile : Actor
     }
 
     /// <summary>
-    /// Spawns multiplier/24 groups (at least 1) of `rings` items, laid out on rings holding 8, 16,
+    /// Spawns depth/24 groups (at least 1) of `rings` items, laid out on rings holding 8, 16,
     /// 24 and so on.
     /// </summary>
     public static void FireMissileRing(ref ECvec origin, int rings)
     {
-        int remaining = SessionLocator.Current().GetMultiplier() / 24;
+        int remaining = SessionLocator.Current().GetDepth() / 24;
         if (remaining < 1)
         {
             remaining = 1;
         }
-        // E.g. multiplier 50 and 3 rings give 6 items: a single ring of 6, because the first ring
+        // E.g. depth 50 and 3 rings give 6 items: a single ring of 6, because the first ring
         // holds up to 8.
         remaining *= rings;
         float ring = 1f;

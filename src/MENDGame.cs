@@ -163,7 +163,7 @@ internal class SegmentedWorm : Actor
 			head.Mode = Creature.HeadMode.Stunned;
 		}
 		// Prey is looked for only while the player has life left.
-		if (SessionLocator.Current().Level > 0)
+		if (SessionLocator.Current().Life > 0)
 		{
 			uint found = TargetList.FindNearest(position, 32f);
 			if (found > 0u)

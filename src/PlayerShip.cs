@@ -90,7 +90,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	}
 
 	private void StartFeedback(Attack kind) {
-		// No rumble is started while the session flag bsc is set; the same flag also turns off
+		// No rumble is started while the session flag IsDemo is set; the same flag also turns off
 		// stick input elsewhere.
 		if (!SessionLocator.Current().IsDemo) {
 			InputRecorder g = InputRecorder.GetInstance();
@@ -209,8 +209,8 @@ internal class PlayerShip : Actor, IENDamaged {
 		ComputeGripPoint(ref grip);
 		Arena.Position = grip;
 		// Publishes the position and detached state for other actors, such as Tracker, to read.
-		SessionLocator.Current().Target = Position;
-		SessionLocator.Current().IsEnabled = !(Body.Mode == Creature.HeadMode.Attached);
+		SessionLocator.Current().PlayerPosition = Position;
+		SessionLocator.Current().CanCollect = !(Body.Mode == Creature.HeadMode.Attached);
 
 		feedback.Tick2();
 
@@ -389,15 +389,15 @@ internal class PlayerShip : Actor, IENDamaged {
 		}
 
 		// Boost when the tracker is low enough and lies within 48 on y and 56 on x: an upward
-		// kick, a score of 100, and bry tells the tracker to drop.
-		if (SessionLocator.Current().IsLocked && hitCooldown == 0) {
-			ECvec d = ECvec.Subtract(SessionLocator.Current().PreviousTarget, Position);
+		// kick, a score of 100, and DropTracker tells the tracker to drop.
+		if (SessionLocator.Current().TrackerInReach && hitCooldown == 0) {
+			ECvec d = ECvec.Subtract(SessionLocator.Current().TrackerPosition, Position);
 			if (d.Y < 48f && VecMath.Abs(d.X) < 56f) {
 				hitCooldown = 3;
 				StartFeedback(Attack.Spread);
 				Velocity.Y = -16f;
 				FlashTimer = 32;
-				SessionLocator.Current().IsHidden = true;
+				SessionLocator.Current().DropTracker = true;
 				SessionLocator.Current().AddScore(100);
 				SoundManager.Request(SoundManager.SoundEffect.Boost);
 			}
@@ -508,7 +508,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			Timer = 8;
 			InvulnTimer = 180;
 			DeadTimer = 48;
-			SessionLocator.Current().Level -= 1;
+			SessionLocator.Current().Life -= 1;
 			SoundManager.Request(SoundManager.SoundEffect.Hit);
 			StateTick++;
 			break;
@@ -524,7 +524,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			float side = facing == Facing2.Left ? -1f : 1f;
 			VecMath.Set(out Velocity, -6f * side, -6f, 0f);
 			ShieldUp = true;
-			if (SessionLocator.Current().Level > 0) {
+			if (SessionLocator.Current().Life > 0) {
 				state = PlayerState.Grounded;
 			} else {
 				state = PlayerState.Finished;
@@ -540,9 +540,9 @@ internal class PlayerShip : Actor, IENDamaged {
 		VecMath.Set(out Velocity, -3f * side, -16f, 0f);
 		InvulnTimer = 180;
 		DeadTimer = 48;
-		SessionLocator.Current().Level -= 1;
+		SessionLocator.Current().Life -= 1;
 		SoundManager.Request(SoundManager.SoundEffect.Hit);
-		if (SessionLocator.Current().Level > 0) {
+		if (SessionLocator.Current().Life > 0) {
 			state = PlayerState.Grounded;
 		} else {
 			state = PlayerState.Finished;
@@ -557,7 +557,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		if (StateTick == 0) {
 			InvulnTimer = 3600;
 			DeadTimer = 3600;
-			SessionLocator.Current().IsPaused = true;
+			SessionLocator.Current().IsGameOver = true;
 			StateTick++;
 		}
 
@@ -579,7 +579,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			break;
 		case 3:
 			if (--Timer <= 0) {
-				SessionLocator.Current().IsVisible = false;
+				SessionLocator.Current().IsPlaying = false;
 				StateTick++;
 			}
 			break;

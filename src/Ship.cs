@@ -49,7 +49,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
         {
             case 0:
                 {
-                    ECvec toTarget = ECvec.Subtract(SessionLocator.Current().Target, this.position);
+                    ECvec toTarget = ECvec.Subtract(SessionLocator.Current().PlayerPosition, this.position);
                     // Steering stops within 4 units of the target, where normalizing a near-zero
                     // vector would give unstable turning.
                     if (VecMath.SqrLength(ref toTarget) > VecMath.Square(4f))

@@ -15,11 +15,11 @@ internal class Spawner : Actor {
 	};
 
 	/// <summary>
-	/// Counts live spawners in session field bsa; Remove undoes the count, so every spawner must be
+	/// Counts live spawners in session field SpawnerCount; Remove undoes the count, so every spawner must be
 	/// removed.
 	/// </summary>
 	public Spawner(SpawnPattern pattern, int total) : base(0) {
-		SessionLocator.Current().BestCombo++;
+		SessionLocator.Current().SpawnerCount++;
 		Pattern = pattern;
 		Side = VecMath.RandomSigned() > 0f ? 0 : 1;
 		Phase = 0;
@@ -30,7 +30,7 @@ internal class Spawner : Actor {
 	}
 
 	public override void Remove() {
-		SessionLocator.Current().BestCombo--;
+		SessionLocator.Current().SpawnerCount--;
 		base.Remove();
 	}
 

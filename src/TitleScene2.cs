@@ -57,7 +57,7 @@ class TitleScene2 : SceneBase2
         this.index = 0;
         // Title music starts during construction, so it begins before the first update.
         Music.Play("c70_5", false);
-        SessionLocator.Current().OverlayColor = new Color(123, 75, 75, 0);
+        SessionLocator.Current().ClearColor = new Color(123, 75, 75, 0);
     }
     ~TitleScene2()
     {
@@ -69,7 +69,7 @@ class TitleScene2 : SceneBase2
         // one exists.
         if (SessionLocator.Current() != null)
         {
-            SessionLocator.Current().OverlayColor = Color.Black;
+            SessionLocator.Current().ClearColor = Color.Black;
         }
         base.Shutdown();
     }

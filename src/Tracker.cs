@@ -34,19 +34,19 @@ internal class Tracker : Actor {
 		}
 
 		// A player boost knocks the tracker down by 8 and clears the flag.
-		if (SessionLocator.Current().IsHidden) {
-			SessionLocator.Current().IsHidden = false;
+		if (SessionLocator.Current().DropTracker) {
+			SessionLocator.Current().DropTracker = false;
 			Drift.Y = 8f;
 		}
 		// Sweeps the target 2 per tick, turning 64 to either side of the player's x.
 		if (Direction == 0) {
 			TargetY -= 2;
-			if (TargetY < SessionLocator.Current().Target.X - 64f) {
+			if (TargetY < SessionLocator.Current().PlayerPosition.X - 64f) {
 				Direction = 1;
 			}
 		} else {
 			TargetY += 2;
-			if (TargetY > SessionLocator.Current().Target.X + 64) {
+			if (TargetY > SessionLocator.Current().PlayerPosition.X + 64) {
 				Direction = 0;
 			}
 		}
@@ -64,13 +64,13 @@ internal class Tracker : Actor {
 		VecMath.SubtractScaled(ref Drift, 0.0625f, ref Drift, ref Drift);
 
 		VecMath.Add(ref Anchor, ref Drift, ref Anchor);
-		SessionLocator.Current().PreviousTarget = Anchor;
+		SessionLocator.Current().TrackerPosition = Anchor;
 
 		// Within 32 of the baseline the player can boost off it.
 		if (Anchor.Y < BaseY + 32f) {
-			SessionLocator.Current().IsLocked = true;
+			SessionLocator.Current().TrackerInReach = true;
 		} else {
-			SessionLocator.Current().IsLocked = false;
+			SessionLocator.Current().TrackerInReach = false;
 		}
 		return true;
 	}

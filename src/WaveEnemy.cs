@@ -73,7 +73,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
         trail = new BulletPatternRunner();
 
         //敵数加算
-        SessionLocator.Current().ComboCount += 1;
+        SessionLocator.Current().EnemyCount += 1;
 
         position = param;
 
@@ -109,12 +109,12 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
 
         // Both checks run in order, so a value over 200 ends on the d96/d97 cells even though the
         // first check also passed.
-        if (SessionLocator.Current().GetMultiplier() > 100)
+        if (SessionLocator.Current().GetDepth() > 100)
         {
             leftCell = Ids.CellKind.d94;
             rightCell = Ids.CellKind.d95;
         }
-        if (SessionLocator.Current().GetMultiplier() > 200)
+        if (SessionLocator.Current().GetDepth() > 200)
         {
             leftCell = Ids.CellKind.d96;
             rightCell = Ids.CellKind.d97;
@@ -146,7 +146,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
         targetList.Unlink();
 
         //敵数減算
-        SessionLocator.Current().ComboCount -= 1;
+        SessionLocator.Current().EnemyCount -= 1;
 
         base.Remove();
     }

@@ -28,12 +28,12 @@ public class RoundTests
             InputRecorder recorder = InputRecorder.GetInstance();
             Assert.False(session.IsDemo);
             Assert.True(recorder.IsRecording());
-            Assert.Equal((3, 0, 50), (session.Level, session.GetLevelTimer(), session.GetLevelInterval()));
-            float x = session.Target.X;
+            Assert.Equal((3, 0, 50), (session.Life, session.GetExp(), session.GetNextExp()));
+            float x = session.PlayerPosition.X;
             Set(Right, true);
             yield return 20;
             Set(Right, false);
-            Assert.True(session.Target.X > x + 20f);
+            Assert.True(session.PlayerPosition.X > x + 20f);
             Assert.Contains(recorder.GetInputBuffer(), v => v == 2048u);
             Assert.Empty(Actors<SegmentedWorm>());
             Set(Up, true);
@@ -41,7 +41,7 @@ public class RoundTests
             Set(Up, false);
             Assert.Single(Actors<SegmentedWorm>());
             Assert.Contains("SE_shoot", PlayingCues());
-            foreach (int f in Until(() => session.GetMultiplier() >= 1, 400)) yield return f;
+            foreach (int f in Until(() => session.GetDepth() >= 1, 400)) yield return f;
         }
     }
 
@@ -51,14 +51,14 @@ public class RoundTests
         GameState2 session = SessionLocator.Current();
         session.AddScore((int)score);
         // Nothing held: the player falls to the floor again and again and loses its lives.
-        foreach (int f in Until(() => !session.IsVisible, 6000)) yield return f;
-        Assert.Equal(0, session.Level);
+        foreach (int f in Until(() => !session.IsPlaying, 6000)) yield return f;
+        Assert.Equal(0, session.Life);
         GameplayScreen screen = (GameplayScreen)StateMachine.GetCurrent();
         foreach (int f in Until(() => Field<int>(screen, "revealedEntries") == 20, 600)) yield return f;
         Assert.Equal(0, Field<int>(screen, "highlightIndex"));
         session.ScoreTable.GetRecord(0, out uint first, out int depth);
         Assert.True(session.GetScore() >= score);
-        Assert.Equal((session.GetScore(), session.GetMultiplier()), (first, depth));
+        Assert.Equal((session.GetScore(), session.GetDepth()), (first, depth));
         foreach (int f in Tap(A)) yield return f;
         foreach (int f in Until(() => StateMachine.GetCurrent() is TitleScene2, 60)) yield return f;
     }

@@ -11,17 +11,17 @@ public class RuleTests
         InputRecorder.Create();
         GameState2 session = new GameState2();
         session.StartRound(false);
-        Assert.Equal(3, session.Level);
+        Assert.Equal(3, session.Life);
 
         session.AddScore(100);
         Assert.Equal(100u, session.GetScore());
         // 0.5 a tick against a step of 64: one metre every 128 ticks, none while paused.
-        for (int i = 0; i < 1280; i++) session.UpdateMultiplier();
-        Assert.Equal(10, session.GetMultiplier());
-        session.IsPaused = true;
-        for (int i = 0; i < 128; i++) session.UpdateMultiplier();
-        Assert.Equal(10, session.GetMultiplier());
-        session.IsPaused = false;
+        for (int i = 0; i < 1280; i++) session.UpdateDepth();
+        Assert.Equal(10, session.GetDepth());
+        session.IsGameOver = true;
+        for (int i = 0; i < 128; i++) session.UpdateDepth();
+        Assert.Equal(10, session.GetDepth());
+        session.IsGameOver = false;
         // From depth 10 the factor is 2; the score stops at 99999999.
         session.AddScore(100);
         Assert.Equal(300u, session.GetScore());
@@ -29,12 +29,12 @@ public class RuleTests
         Assert.Equal(99999999u, session.GetScore());
 
         // EX reaching NEXT gives a life and makes NEXT half as long again; lives stop at 20.
-        for (int i = 0; i < 50; i++) session.UpdateLevel();
-        Assert.Equal(4, session.Level);
-        Assert.Equal(0, session.GetLevelTimer());
-        Assert.Equal(75, session.GetLevelInterval());
-        for (int i = 0; i < 200000; i++) session.UpdateLevel();
-        Assert.Equal(20, session.Level);
+        for (int i = 0; i < 50; i++) session.AddExp();
+        Assert.Equal(4, session.Life);
+        Assert.Equal(0, session.GetExp());
+        Assert.Equal(75, session.GetNextExp());
+        for (int i = 0; i < 200000; i++) session.AddExp();
+        Assert.Equal(20, session.Life);
     }
 
     [Fact]
