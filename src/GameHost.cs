@@ -19,7 +19,7 @@ class GameHost {
     public static bool optionFlag = false;
     public static bool menuActive = false;
     public static bool isDebug = false;
-    public static bool isMuted = false;
+    public static bool pauseEnabled = false;
     public static bool isFrozen = false;
     /// <summary>
     /// Starts fully transparent black, so no fade shows until a fade behavior changes it.

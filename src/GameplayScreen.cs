@@ -4,8 +4,8 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 
 /// <summary>
-/// Game scene that runs play, then the ranking reveal; Phase.Playing is the ranking sequence after
-/// the run ends.
+/// Game scene that runs a round (Phase.Round), then the ranking reveal after the run ends
+/// (Phase.Ranking).
 /// </summary>
 internal class GameplayScreen : SceneBase2
 {
@@ -51,7 +51,7 @@ internal class GameplayScreen : SceneBase2
 		// stay at least 8 long.
 		rankLetters = new string[8] { "G", "A", "M", "E", "O", "V", "E", "R" };
 		pad = new CompositePad();
-		phase = Phase.Start;
+		phase = Phase.Round;
 		lastPhase = Phase.Finished;
 		phaseTime = 0;
 		stepCounter = 0;
@@ -109,14 +109,14 @@ internal class GameplayScreen : SceneBase2
 				cell = Ids.CellKind.CE_BELT0 + 15;
 			}
 		}
-		// Muted during the intro in normal play; unmuted once the intro ends.
-		GameHost.isMuted = !SessionLocator.Current().IsDemo;
+		// Pause is allowed while a live round runs, not in a demo; the ranking turns it off.
+		GameHost.pauseEnabled = !SessionLocator.Current().IsDemo;
 	}
 
 	public override void Shutdown()
 	{
 		pad.Destroy();
-		GameHost.isMuted = false;
+		GameHost.pauseEnabled = false;
 		base.Shutdown();
 	}
 
@@ -144,7 +144,7 @@ internal class GameplayScreen : SceneBase2
 		UpdateMusic();
 		SessionLocator.Current().UpdateDepth();
 		SessionLocator.Current().TickSoundCooldown();
-		// Resets phaseTime on the first tick of a new phase; UpdatePlaying treats phaseTime 0 as
+		// Resets phaseTime on the first tick of a new phase; UpdateRanking treats phaseTime 0 as
 		// entry.
 		if (phase != lastPhase)
 		{
@@ -153,7 +153,7 @@ internal class GameplayScreen : SceneBase2
 		}
 		switch (phase)
 		{
-		case Phase.Start:
+		case Phase.Round:
 			// In demo mode any held button in the mask leaves the demo.
 			if (SessionLocator.Current().IsDemo && pad.IsHeld(272u))
 			{
@@ -163,12 +163,12 @@ internal class GameplayScreen : SceneBase2
 			}
 			if (!SessionLocator.Current().IsPlaying)
 			{
-				phase = Phase.Playing;
-				GameHost.isMuted = false;
+				phase = Phase.Ranking;
+				GameHost.pauseEnabled = false;
 			}
 			break;
-		case Phase.Playing:
-			UpdatePlaying();
+		case Phase.Ranking:
+			UpdateRanking();
 			break;
 		}
 	}
@@ -234,7 +234,7 @@ internal class GameplayScreen : SceneBase2
 		DebugLog.LogText("SC:" + TextRenderer.FormatNumber((int)SessionLocator.Current().GetScore(), 8, '0'));
 		DebugLog.LogPair(30, 0);
 		DebugLog.LogText("DEP:" + TextRenderer.FormatNumber(SessionLocator.Current().GetDepth(), 4, ' ') + "m");
-		if (phase == Phase.Playing)
+		if (phase == Phase.Ranking)
 		{
 			DebugLog.LogCode(3);
 			for (int k = 0; k < revealedRows; k++)
@@ -497,7 +497,7 @@ internal class GameplayScreen : SceneBase2
 		}
 	}
 
-	private void UpdatePlaying()
+	private void UpdateRanking()
 	{
 		// Runs once on entering the phase: finishes the session, records the rank, and picks the
 		// jingle.
@@ -586,8 +586,8 @@ internal class GameplayScreen : SceneBase2
 
 	public enum Phase
 	{
-		Start = 0,
-		Playing = 1,
+		Round = 0,
+		Ranking = 1,
 		Finished = 2
 	}
 }

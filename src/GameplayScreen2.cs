@@ -113,9 +113,9 @@ class GameplayScreen2 : SceneBase
                     Behavior.State prg = texture.CurrentState;
                     if (prg == Behavior.State.Idle)
                     {
-                        if (GameHost.isMuted)
+                        if (GameHost.pauseEnabled)
                         {
-                            SoundManager.Request(SoundManager.SoundEffect.t);
+                            SoundManager.Request(SoundManager.SoundEffect.Cursor);
 
                             GameState.Paused = true;
 
@@ -132,7 +132,7 @@ class GameplayScreen2 : SceneBase
                     else
                     {
                         //戻る
-                        SoundManager.Request(SoundManager.SoundEffect.t);
+                        SoundManager.Request(SoundManager.SoundEffect.Cursor);
 
                         //ぽーずろっく
                         GameState.Paused = false;
@@ -180,7 +180,7 @@ class GameplayScreen2 : SceneBase
 
             // Centred on a 1280x720 screen with origin 320,240 and scaled by an option value in
             // percent.
-            batch.Draw(texture.GetTexture(), vsize / 2, new Rectangle(0, 0, (int)baseSize.X, (int)baseSize.Y), new Color(ki, ki, ki, fade), 0f, new Vector2(320f, 240f), new Vector2(1, 1) * Settings.GetValue(Settings.OptionId.i) / 100f, SpriteEffects.None, 0.0f);
+            batch.Draw(texture.GetTexture(), vsize / 2, new Rectangle(0, 0, (int)baseSize.X, (int)baseSize.Y), new Color(ki, ki, ki, fade), 0f, new Vector2(320f, 240f), new Vector2(1, 1) * Settings.GetValue(Settings.OptionId.SCREENSIZE) / 100f, SpriteEffects.None, 0.0f);
 
             batch.End();
         }

@@ -50,7 +50,7 @@ class PauseMenu : SceneBase
                 // Bits 272 (16 or 256) confirm the choice; it then waits 15 frames and finishes.
                 if ((keys & 272u) != 0)
                 {
-                    SoundManager.Request(SoundManager.SoundEffect.t);
+                    SoundManager.Request(SoundManager.SoundEffect.Cursor);
                     step++;
                 }
                 else
@@ -71,7 +71,7 @@ class PauseMenu : SceneBase
                         // Up or down toggles between the two entries, 0 and 1.
                         choice.Value ^= 0x1;
 
-                        SoundManager.Request(SoundManager.SoundEffect.t);
+                        SoundManager.Request(SoundManager.SoundEffect.Cursor);
                     }
                 }
                 break;

@@ -225,6 +225,5 @@ class Settings
 		BGM_VOLUME = Option2,
 		SE_VOLUME = Option3,
 		WALLPAPER = Option4,
-		i = Option1,
 	}
 }

@@ -40,7 +40,6 @@ class SoundManager
         MIDDLE_BOSS_BREAK = Bomb,
         CE_BREAK = Bomb,
         BOSS_BREAK = BombLarge,
-        t = Pi,
         Cursor = Pi,
         Decide = Start,
         CE_CAPTURE = Start,
