@@ -1,13 +1,13 @@
 using static Ids;
 
 /// <summary>
-/// Falling arrow projectile. It moves by a fixed step every update and registers a Bullet2 that is
+/// Falling arrow projectile. It moves by a fixed step every update and registers a DamagerBody that is
 /// kept in sync with it.
 /// </summary>
 class Bolt : Actor, IENDamager
 {
   const float StepLength = 16;
-  Bullet2 bullet;
+  DamagerBody bullet;
   protected ECvec Position;
   protected float Speed;
   protected ECvec Velocity;
@@ -16,7 +16,7 @@ class Bolt : Actor, IENDamager
   public Bolt(ECvec pos, float level)
     : base(11)
   {
-    this.bullet = new Bullet2( this, 0 );
+    this.bullet = new DamagerBody( this, 0 );
     this.Position = pos;
     this.Speed = level;
     // The angle gives the direction as (-sin, cos). Angle 0 points along positive Y, which is
@@ -48,9 +48,9 @@ class Bolt : Actor, IENDamager
     // placed at the overshoot point.
     if ( this.Position.Y > 432f )
     {
-      ECvec td = this.Position;
-      td.Y = 432f;
-      new Explosion( td, VecMath.RandomBetween( 1.4f, 1.8f ) );
+      ECvec blast = this.Position;
+      blast.Y = 432f;
+      new Explosion( blast, VecMath.RandomBetween( 1.4f, 1.8f ) );
       return false;
     }
     // Arming is checked after the move, so a hit takes effect on the next update, and the arrow

@@ -12,7 +12,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 	const float EDGE = 48.0f;
 	const float DIVIDE = 200.0f;
 
-	private Target2 target;
+	private DamagedBody target;
 	private TargetList targetList;
 	protected Target body;
 	protected ECvec position;
@@ -30,7 +30,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 	public Boss()
 		: base(5)
 	{
-		target = new Target2(this, 1u);
+		target = new DamagedBody(this, 1u);
 		targetList = new TargetList(this);
 		pattern = new BulletPatternRunner();
 
@@ -96,10 +96,10 @@ class Boss : Actor, IENDamaged, IWGHanged
 			if (body.Health <= 0)
 			{
 				temp = body.Position;
-				Projectile.FireBurst(ref temp, 2, 8);
+				Debris.FireBurst(ref temp, 2, 8);
 
 				temp = body.Position;
-				HomingMissile.FireMissileRing(ref temp, 16);
+				ExpItem.FireMissileRing(ref temp, 16);
 
 				SessionLocator.Current().AddScore(SCORE);
 
@@ -184,7 +184,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 	{
 	}
 
-	public bool TryHit(Bullet2 a_shot)
+	public bool TryHit(DamagerBody a_shot)
 	{
 		ECvec temp = ECvec.Subtract(a_shot.Position, body.Position);
 		float z = VecMath.SqrLength(ref temp);

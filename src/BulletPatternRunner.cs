@@ -17,7 +17,7 @@ class BulletPatternRunner
         delay = 0;
         firedCount = 0;
         // burstSize is fixed when the runner is built, from the current depth. For example,
-        // depth 64 gives 1 + 2 = 3. A GameState2 instance must already exist at that point.
+        // depth 64 gives 1 + 2 = 3. A Session instance must already exist at that point.
         burstSize = 1 + SessionLocator.Current().GetDepth() / 32;
     }
 

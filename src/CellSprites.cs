@@ -39,12 +39,12 @@ internal class CellSprites
                 // The origin is right/bottom rather than half of it because the source rectangle
                 // is doubled; e.g. a 16x16 cell uses a 32x32 source with origin (16, 16), its
                 // centre.
-                GameHost.Batch.Draw(CellSprites.Textures[(int)(cellSet.kind + 2)].GetTexture(), new Vector2(x, y), new Rectangle?(new Rectangle((int)cellSet.left * 2, (int)cellSet.top * 2, (int)cellSet.right * 2, (int)cellSet.bottom * 2)), color, 0f, new Vector2((float)cellSet.right, (float)cellSet.bottom), new Vector2(scale / 2f, scale / 2f), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
+                GameHost.Batch.Draw(CellSprites.Textures[(int)(cellSet.kind + 2)].GetTexture(), new Vector2(x, y), new Rectangle((int)cellSet.left * 2, (int)cellSet.top * 2, (int)cellSet.right * 2, (int)cellSet.bottom * 2), color, 0f, new Vector2((float)cellSet.right, (float)cellSet.bottom), new Vector2(scale / 2f, scale / 2f), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
                 return;
         }
         // The table's right and bottom are used as width and height, so the origin at half of each
         // puts the cell centre on the position.
-        GameHost.Batch.Draw(CellSprites.Textures[(int)cellSet.kind].GetTexture(), new Vector2(x, y), new Rectangle?(new Rectangle((int)cellSet.left, (int)cellSet.top, (int)cellSet.right, (int)cellSet.bottom)), color, 0f, new Vector2((float)cellSet.right / 2f, (float)cellSet.bottom / 2f), new Vector2(scale, scale), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
+        GameHost.Batch.Draw(CellSprites.Textures[(int)cellSet.kind].GetTexture(), new Vector2(x, y), new Rectangle((int)cellSet.left, (int)cellSet.top, (int)cellSet.right, (int)cellSet.bottom), color, 0f, new Vector2((float)cellSet.right / 2f, (float)cellSet.bottom / 2f), new Vector2(scale, scale), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
     }
 
     /// <summary>
@@ -57,10 +57,10 @@ internal class CellSprites
         switch (cellSet.kind)
         {
             case (Ids.Mode)5:
-                GameHost.Batch.Draw(CellSprites.Textures[(int)(cellSet.kind + 2)].GetTexture(), new Vector2(position.X, position.Y), new Rectangle?(new Rectangle((int)cellSet.left * 2, (int)cellSet.top * 2, (int)cellSet.right * 2, (int)cellSet.bottom * 2)), color, rotation, new Vector2((float)cellSet.right, (float)cellSet.bottom), new Vector2(scale / 2f, scale / 2f), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
+                GameHost.Batch.Draw(CellSprites.Textures[(int)(cellSet.kind + 2)].GetTexture(), new Vector2(position.X, position.Y), new Rectangle((int)cellSet.left * 2, (int)cellSet.top * 2, (int)cellSet.right * 2, (int)cellSet.bottom * 2), color, rotation, new Vector2((float)cellSet.right, (float)cellSet.bottom), new Vector2(scale / 2f, scale / 2f), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
                 return;
         }
-        GameHost.Batch.Draw(CellSprites.Textures[(int)cellSet.kind].GetTexture(), new Vector2(position.X, position.Y), new Rectangle?(new Rectangle((int)cellSet.left, (int)cellSet.top, (int)cellSet.right, (int)cellSet.bottom)), color, rotation, new Vector2((float)cellSet.right / 2f, (float)cellSet.bottom / 2f), new Vector2(scale, scale), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
+        GameHost.Batch.Draw(CellSprites.Textures[(int)cellSet.kind].GetTexture(), new Vector2(position.X, position.Y), new Rectangle((int)cellSet.left, (int)cellSet.top, (int)cellSet.right, (int)cellSet.bottom), color, rotation, new Vector2((float)cellSet.right / 2f, (float)cellSet.bottom / 2f), new Vector2(scale, scale), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
     }
 
     public static void DrawCell(Ids.CellKind cell, ECvec position, float scale, Color color)

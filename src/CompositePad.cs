@@ -130,13 +130,13 @@ class CompositePad : InputPad
     /// </summary>
     public Vector2 ClampToUnit(ref Vector2 value)
     {
-        float num = (float)Math.Sqrt((double)(value.X * value.X + value.Y * value.Y));
-        if (num > 1f)
+        float length = (float)Math.Sqrt(value.X * value.X + value.Y * value.Y);
+        if (length > 1f)
         {
-            num = 1f;
+            length = 1f;
         }
-        float num2 = (float)System.Math.Atan2((double)value.Y, (double)value.X);
-        return new Vector2((float)Math.Cos((double)num2) * num, (float)Math.Sin((double)num2) * num);
+        float angle = (float)System.Math.Atan2(value.Y, value.X);
+        return new Vector2((float)Math.Cos(angle) * length, (float)Math.Sin(angle) * length);
     }
     protected override void OnTick()
     {

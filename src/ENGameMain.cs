@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 /// Holds round state: score, depth, lives and EX, and the player position. A single instance is
 /// reached through Instance() and SessionLocator.Current().
 /// </summary>
-class GameState2
+class Session
 {
     public const float ScrollSpeedBase = 0.5f;
     public const float DepthStep = 64f;
@@ -38,7 +38,7 @@ class GameState2
     protected bool isDemo;
     protected Color clearColor;
     protected WGScoreTable scoreTable;
-    public GameState2()
+    public Session()
     {
         // The static instance is set before Reset so the object is reachable as soon as it is
         // built. Release clears it again.
@@ -51,7 +51,7 @@ class GameState2
         scoreTable.Close();
         instance = null;
     }
-    ~GameState2()
+    ~Session()
     {
     }
     /// <summary>
@@ -400,22 +400,22 @@ class GameState2
         }
         ByteCodec.Unused(ByteCodec.Compress(bytes));
     }
-    public static GameState2 Instance()
+    public static Session Instance()
     {
         return instance;
     }
     private static string demoTrack = "7b0HYBxJliUmL23Ke39K9UrX4HShCIBgEyTYkEAQ7MGIzeaS7B1pRyMpqyqBymVWZV1mFkDM7Z28995777333nvvvfe6O51OJ/ff/z9cZmQBbPbOStrJniGAqsgfP358Hz8ifo3f4Nf4NT7o/+b5df5f8v/f6Ne4GefY/7/p5ze4xf9/WM9v8HP8/6HnNvP5Pv//wOfXvOn/v857/P/Xjfz/1/wh/P8247jp/z+L/dz6uc183/b/m57bvH+b/294bkOXX/M30P//2A/p/7/mN/D/24xr6P+3gf91/z/Q543Pb/A1//8+z2146TfS//8G3v/1GRrb1/r/rzPw/46+6r54I9xv6P/83IZeP5v/N89vEPm/99xmPDfahNvA+Cb+7/f5dfr13vvg5zZz8HP9f+8ZpMmvE/n/D9v2d/+/Cd9v8v/v0ffXet5njn6Dgf/f8oni3Z3L2/w/RhP//z92y///Bhv+r/h9nYffjeFlvhtqs+n77nc3/f9D3vX/H5O92/x/Ez7fBF4x2N5n7/XcRgbw/99gw/83PBtxvw0t3/f/N/VxE07/X///h4736753Ex7fBMxNsG/7/6+jUzf9/zfQ/98Gb/zftB/6/21g/H/h/+9D69vA+6b+P9Dnz/rz69zy/7/RrxHVsTfxx9d9bqTXJrl5n/8busf+/2O3+P9v0Pm/h+PXefjdIXzM97E2/nf+993Pb/P/Te9u+tz//01j+ZD/e/1+I89v8EP6f+y5Se6+gcen16/5a33D/7+h7+C5jZ7ZNO7btus8wfh/jQ7+7/v/GDzv/1/7+Q1u+f/3eG7CdeP/32PMG/9v9LT5/693w/+9fn+N7v+Hnt+g8//YZ+bzWz43jutD//8b9P//jcz7b/Ce/zfPbWSyI283jtH//28w8P/bvPuz8X/0/WOR/9+EU+wd/P/X/Jr/vw2u+v9v5LnFvH4jz2/wHv/HE5P3Tf//NTr0uQ19f81f49fYSPv3nI/o+5vg3+b/7/P+1+nv67zzG/ws/v82/Xf//3Vg3vTO0P9/7Gv8/9d8z//H8P0m//++/XXb3+ad2Lu3afN1+7kNrB/9//+///+xyP9v897Pk//3BGXo+Q3+P/T/oec2fus34cP+v+T//694bkPnH/1f/u8/v4H8/0Z/ZcP/Y/C+1v+HntuM6Tb/v+VzmzH3/v8bdP7/Y9/Q/3/NH/L/bzPWr/P/X+eW/9+Qf7nx/4n3/+58DPz/Rp6M/D8K69f45v/fe36D/x/8X5/bjP9Getz2uY1u+ND//0be/3+Dgf9HntuM2/6/Kyvm/7dZV3rftaYP/f9txvOz8f/f4D3/P/TObfq66f+36R///7Fb/v/X/Fn6v4fzBz+/wc/e/7/23Pjv/mz9P9Lvjc9vcLv/37rPm+Z50/+7sG76v//uj32D/9803k1j/yb+/8Po99f8Wf7/bXDw/n+r5zb2733/b57f4D3+7z+36eMb+P+N/ur7/v/X+Gb+f+PzG3zD/8dzC3p9rf/rc+O4fwP9v+/nd/9v2vx/+f+/xgf+/zax0s/G/2+D2zfx/99g4P+3efc2/x+CH/v/j93i/7/me/7/Njjq/298biN//2//f+e5DV1u9f9fZ+D/5vsP4fEh2O/7/9v09U3g+//h/wfPbzDw/1s8t+kr+P83MH8b4d0Gh+7/b6Onh/jkN/gG//9jv8bNeu5n6/+3oZP//5vg/dgt/t8d/2369f7/vs9tYP7o//8/+f+H2ocPefd94d7mvdvCMv+/IY8ZAPKeG/t8n///mgP/v827X/f/HzrvMTi3aX+b/38ITv6cvs97Q///Nb3/36b9pv//Bt/A/2/Rzzfx3Kafb+r/P9Tn17nh//pEcf0NNvz/x36W/v9r/hD/PzTuD/w/PzfRfcN83KaPjf+P6ZPb/r8D60OfG3H9f9P/b0GP/9///zf4Bv//a/6/6P8/dsv/b4JxG/p5/9/03Ob9jf/v4hb7/23gvO//fy7yIT/beZjfYOD/t3n3Q/8/1Lf+/32eG/t6j/8PPr9B//8Bvvj/TY9n795Lz/4G7/H/28D7urA/pJ8P+X+s/6H/e+/9UB6Sy1/j19P/b/Jvbvr/b/RrDOYbN9IGPHRDbNv7f8fWv88T9Dv0f7/dDf//OX0i87AR/1/zZ/H/Q33+sPF43///2Ib/3+b9rwv7m4D/of3/6P8//P//mu/3/5uUTbfJjf83OvQWfX/w/2+Dz23gfF3Yt+nvZ7v9bd75kP/7f5jnNvb66/z/N7jh//psxPe2tva27d63vw+Bhf//Bj+E///YLf4fwe1n/bkNj5j/4/kNNvz/azwb5+U267s/+v//K//PeOk8fpPPjbJs/v8hdEl+lv//G/x/6P+/xnv+/ybabvr/beDHdP9t9b8ZU/f/t3n3NnA+FO7X+P+Pnh89P3p+fjz/Dw==";
-    private static GameState2 instance = null;
+    private static Session instance = null;
 }
 /// <summary>
-/// A thin accessor that returns the GameState2 singleton, which may be null before construction or
+/// A thin accessor that returns the Session singleton, which may be null before construction or
 /// after Release.
 /// </summary>
 class SessionLocator
 {
-    public static GameState2 Current()
+    public static Session Current()
     {
-        return GameState2.Instance();
+        return Session.Instance();
     }
     public SessionLocator()
     {
@@ -465,7 +465,7 @@ struct ECvec
 class Bullet : Actor, IENDamager
 {
     private const float DefaultSpeed = 4f;
-    private Bullet2 body;
+    private DamagerBody body;
     protected Bullet.BulletKind kind;
     protected ECvec position;
     protected float angle;
@@ -475,7 +475,7 @@ class Bullet : Actor, IENDamager
     protected bool shouldSplit;
     public Bullet(int kindValue, ref ECvec startPosition, float startAngle, float speed) : base((int)Actor.LayerId.Layer13)
     {
-        body = new Bullet2(this, 1u);
+        body = new DamagerBody(this, 1u);
         kind = (BulletKind)kindValue;
         position = startPosition;
         angle = startAngle;
@@ -934,12 +934,12 @@ abstract class StateMachine
     /// </summary>
     public void RunPhases()
     {
-        Bullet2 bullet;
-        Target2 target;
+        DamagerBody bullet;
+        DamagedBody target;
         uint bucket = 0u;
         for (; bucket < 2u; bucket++)
         {
-            bullet = Bullet2.GetBucket(bucket);
+            bullet = DamagerBody.GetBucket(bucket);
             for (; bullet != null; bullet = bullet.GetNext())
             {
                 if (bullet.IsActive)
@@ -951,7 +951,7 @@ abstract class StateMachine
         bucket = 0u;
         for (; bucket < 3u; bucket++)
         {
-            target = Target2.GetBucket(bucket);
+            target = DamagedBody.GetBucket(bucket);
             for (; target != null; target = target.GetNext())
             {
                 if (target.IsHittable)
@@ -960,12 +960,12 @@ abstract class StateMachine
                 }
             }
         }
-        bullet = Bullet2.GetBucket(0u);
+        bullet = DamagerBody.GetBucket(0u);
         for (; bullet != null; bullet = bullet.GetNext())
         {
             if (bullet.IsActive)
             {
-                target = Target2.GetBucket(1u);
+                target = DamagedBody.GetBucket(1u);
                 for (; target != null; target = target.GetNext())
                 {
                     if (target.IsHittable && target.CanHit(bullet))
@@ -977,12 +977,12 @@ abstract class StateMachine
                 }
             }
         }
-        bullet = Bullet2.GetBucket(1u);
+        bullet = DamagerBody.GetBucket(1u);
         for (; bullet != null; bullet = bullet.GetNext())
         {
             if (bullet.IsActive)
             {
-                target = Target2.GetBucket(0u);
+                target = DamagedBody.GetBucket(0u);
                 for (; target != null; target = target.GetNext())
                 {
                     if (target.IsHittable && target.CanHit(bullet))
@@ -992,12 +992,12 @@ abstract class StateMachine
                 }
             }
         }
-        bullet = Bullet2.GetBucket(0u);
+        bullet = DamagerBody.GetBucket(0u);
         for (; bullet != null; bullet = bullet.GetNext())
         {
             if (bullet.IsActive)
             {
-                target = Target2.GetBucket(2u);
+                target = DamagedBody.GetBucket(2u);
                 for (; target != null; target = target.GetNext())
                 {
                     if (target.IsHittable && target.CanHit(bullet))
@@ -1007,12 +1007,12 @@ abstract class StateMachine
                 }
             }
         }
-        bullet = Bullet2.GetBucket(1u);
+        bullet = DamagerBody.GetBucket(1u);
         for (; bullet != null; bullet = bullet.GetNext())
         {
             if (bullet.IsActive)
             {
-                target = Target2.GetBucket(2u);
+                target = DamagedBody.GetBucket(2u);
                 for (; target != null; target = target.GetNext())
                 {
                     if (target.IsHittable && target.CanHit(bullet))
@@ -1025,7 +1025,7 @@ abstract class StateMachine
         bucket = 0u;
         for (; bucket < 2u; bucket++)
         {
-            bullet = Bullet2.GetBucket(bucket);
+            bullet = DamagerBody.GetBucket(bucket);
             for (; bullet != null; bullet = bullet.GetNext())
             {
                 if (bullet.IsActive)
@@ -1037,7 +1037,7 @@ abstract class StateMachine
         bucket = 0u;
         for (; bucket < 3u; bucket++)
         {
-            target = Target2.GetBucket(bucket);
+            target = DamagedBody.GetBucket(bucket);
             for (; target != null; target = target.GetNext())
             {
                 if (target.IsHittable)
@@ -1055,8 +1055,8 @@ abstract class StateMachine
     {
         RefCounted.Reset();
         Actor.InitLists();
-        Bullet2.InitBuckets();
-        Target2.InitBuckets();
+        DamagerBody.InitBuckets();
+        DamagedBody.InitBuckets();
     }
     ~StateMachine()
     {

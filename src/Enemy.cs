@@ -12,7 +12,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 	const float RADIUS = 32;
 	const float SCALING = 2;
 
-	private Target2 target;
+	private DamagedBody target;
 	private TargetList targetList;
 	protected ECvec position;
 	protected float targetX;
@@ -30,7 +30,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 	public Enemy(ECvec a_pos)
 		: base(5)
 	{
-		target = new Target2(this, 1u);
+		target = new DamagedBody(this, 1u);
 		targetList = new TargetList(this);
 		pattern = new BulletPatternRunner();
 
@@ -91,8 +91,8 @@ class Enemy : Actor, IENDamaged, IWGHanged
 
 			if (lives <= 0)
 			{
-				Projectile.FireBurst(ref position, 0.7f, 8);
-				HomingMissile.FireMissileRing(ref position, 3);
+				Debris.FireBurst(ref position, 0.7f, 8);
+				ExpItem.FireMissileRing(ref position, 3);
 
 				// １体撃破ボーナス
 				SessionLocator.Current().AddScore(SCORE);
@@ -212,7 +212,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 	/// <summary>
 	/// 当たり判定
 	/// </summary>
-	public bool TryHit(Bullet2 a_shot)
+	public bool TryHit(DamagerBody a_shot)
 	{
 		ECvec temp = ECvec.Subtract(a_shot.Position, position);
 		float r = VecMath.SqrLength(ref temp);

@@ -24,26 +24,26 @@ class FpsOverlay : Behavior
 			fpsCnt = 0;
 		}
 
-		DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
+		DebugText.SetColor(Microsoft.Xna.Framework.Color.White);
 		// Rows 21..18 show frame rate, trial state, HUD count and live Behavior count.
-		DebugLog.LogPair(35, 21);
-		DebugLog.LogCode(4);
-		DebugLog.LogText("" + fps.ToString("d2") + "fps");
+		DebugText.SetCursor(35, 21);
+		DebugText.SetScale(4);
+		DebugText.Write("" + fps.ToString("d2") + "fps");
 
-		DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
-		DebugLog.LogPair(35, 20);
-		DebugLog.LogCode(4);
-		DebugLog.LogText(TrialMode.IsTrial().ToString());
+		DebugText.SetColor(Microsoft.Xna.Framework.Color.White);
+		DebugText.SetCursor(35, 20);
+		DebugText.SetScale(4);
+		DebugText.Write(TrialMode.IsTrial().ToString());
 		
-		DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
-		DebugLog.LogPair(35, 19);
-		DebugLog.LogCode(4);
-		DebugLog.LogText(GameRoot.Current.HudPanel.Count.ToString());
+		DebugText.SetColor(Microsoft.Xna.Framework.Color.White);
+		DebugText.SetCursor(35, 19);
+		DebugText.SetScale(4);
+		DebugText.Write(GameRoot.Current.HudPanel.Count.ToString());
 		
-		DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
-		DebugLog.LogPair(35, 18);
-		DebugLog.LogCode(4);
-		DebugLog.LogText(Behavior.LiveCount.ToString());
+		DebugText.SetColor(Microsoft.Xna.Framework.Color.White);
+		DebugText.SetCursor(35, 18);
+		DebugText.SetScale(4);
+		DebugText.Write(Behavior.LiveCount.ToString());
 		
 	}
 }

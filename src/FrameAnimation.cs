@@ -61,9 +61,9 @@ class FrameAnimation : Actor
                     frameTicks = 0;
                     if ((int)frame > (int)Ids.CellKind.d48)
                     {
-                        // When the sequence ends, a stationary HomingMissile is spawned at the
+                        // When the sequence ends, a stationary ExpItem is spawned at the
                         // last position.
-                        new HomingMissile(ref position, VecMath.GetZero());
+                        new ExpItem(ref position, VecMath.GetZero());
                         return false;
                     }
                 }
@@ -77,7 +77,7 @@ class FrameAnimation : Actor
                     frameTicks = 0;
                     if ((int)frame > (int)Ids.CellKind.d52)
                     {
-                        new HomingMissile(ref position, VecMath.GetZero());
+                        new ExpItem(ref position, VecMath.GetZero());
                         return false;
                     }
                 }

@@ -24,7 +24,7 @@ class GameHost {
     /// <summary>
     /// Starts fully transparent black, so no fade shows until a fade behavior changes it.
     /// </summary>
-    public static Microsoft.Xna.Framework.Color fadeColor = new Microsoft.Xna.Framework.Color((byte)0, (byte)0, (byte)0, (byte)0);
+    public static Microsoft.Xna.Framework.Color fadeColor = new Microsoft.Xna.Framework.Color(0, 0, 0, 0);
     public static TextureHandle whitePixel;
     public static double totalTime;
     public static void Initialize(Microsoft.Xna.Framework.Game game, GraphicsDeviceManager graphics, ContentManager content, GraphicsDevice device)

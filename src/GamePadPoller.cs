@@ -183,13 +183,13 @@ class GamePadPoller
 		// Squared values are compared so no square root is taken inside the dead zone.
 		if (m2 > deadzone * deadzone) {
 			float m = (float)System.Math.Sqrt(m2);
-			float lmz = (m - deadzone) / (1 - deadzone);
-			if (lmz > 1) {
-				lmz = 1;
+			float scaled = (m - deadzone) / (1 - deadzone);
+			if (scaled > 1) {
+				scaled = 1;
 			}
 			float at = (float)System.Math.Atan2(ts.Y, ts.X);
 			return new Microsoft.Xna.Framework.Vector2(
-				(float)System.Math.Cos(at) * lmz, (float)System.Math.Sin(at) * lmz);
+				(float)System.Math.Cos(at) * scaled, (float)System.Math.Sin(at) * scaled);
 		} else {
 			return new Microsoft.Xna.Framework.Vector2(0, 0);
 		}

@@ -15,18 +15,18 @@ internal class GameScene : SceneBase
 
     private StateFactory stateFactory;
 
-    private GameState2 gameState;
+    private Session gameState;
 
     public GameScene(bool option, int width, int height, int frameRate, bool enabled)
     {
         GameScene.instance = this;
         this.stateFactory = new StageFactory();
-        this.gameState = new GameState2();
+        this.gameState = new Session();
         this.LoadResources();
         this.LoadAudio();
         TextRenderer.Create(145, 8);
         InputRecorder.Create();
-        // The machine starts at choice 0, which the factory maps to TitleScene2.
+        // The machine starts at choice 0, which the factory maps to IntroScene.
         StateMachine.Setup(this.stateFactory, 0);
     }
 

@@ -6,7 +6,7 @@ class GameState
     /// <summary>
     /// ポーズレンダーターゲット
     /// </summary>
-    public static GameplayScreen2 gameplayScreen;
+    public static PauseScreen gameplayScreen;
     public static Group menu;
 
     /// <summary>
@@ -14,7 +14,7 @@ class GameState
     /// </summary>
     public static bool paused;
 
-    public static GameplayScreen2 GameplayScreen
+    public static PauseScreen GameplayScreen
     {
         get
         {

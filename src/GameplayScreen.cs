@@ -209,20 +209,20 @@ internal class GameplayScreen : SceneBase2
 		}
 		CellSprites.PrepareFrame();
 		CellSprites.ResetFrame();
-		DebugLog.LogColor(Color.White);
-		DebugLog.LogCode(2);
-		DebugLog.LogPair(1, 0);
-		DebugLog.LogText("EX:" + TextRenderer.FormatNumber(SessionLocator.Current().GetExp(), 4, '0'));
-		DebugLog.LogPair(8, 0);
-		DebugLog.LogText("/" + TextRenderer.FormatNumber(SessionLocator.Current().GetNextExp(), 4, '0'));
-		DebugLog.LogPair(1, 1);
-		DebugLog.LogText("LIFE:");
+		DebugText.SetColor(Color.White);
+		DebugText.SetScale(2);
+		DebugText.SetCursor(1, 0);
+		DebugText.Write("EX:" + TextRenderer.FormatNumber(SessionLocator.Current().GetExp(), 4, '0'));
+		DebugText.SetCursor(8, 0);
+		DebugText.Write("/" + TextRenderer.FormatNumber(SessionLocator.Current().GetNextExp(), 4, '0'));
+		DebugText.SetCursor(1, 1);
+		DebugText.Write("LIFE:");
 		int x = 6;
 		int y = 1;
 		for (int j = 0; j < SessionLocator.Current().Life; j++)
 		{
-			DebugLog.LogPair(x, y);
-			DebugLog.LogText("#");
+			DebugText.SetCursor(x, y);
+			DebugText.Write("#");
 			x++;
 			if (x > 10)
 			{
@@ -230,48 +230,48 @@ internal class GameplayScreen : SceneBase2
 				y++;
 			}
 		}
-		DebugLog.LogPair(16, 0);
-		DebugLog.LogText("SC:" + TextRenderer.FormatNumber((int)SessionLocator.Current().GetScore(), 8, '0'));
-		DebugLog.LogPair(30, 0);
-		DebugLog.LogText("DEP:" + TextRenderer.FormatNumber(SessionLocator.Current().GetDepth(), 4, ' ') + "m");
+		DebugText.SetCursor(16, 0);
+		DebugText.Write("SC:" + TextRenderer.FormatNumber((int)SessionLocator.Current().GetScore(), 8, '0'));
+		DebugText.SetCursor(30, 0);
+		DebugText.Write("DEP:" + TextRenderer.FormatNumber(SessionLocator.Current().GetDepth(), 4, ' ') + "m");
 		if (phase == Phase.Ranking)
 		{
-			DebugLog.LogCode(3);
+			DebugText.SetScale(3);
 			for (int k = 0; k < revealedRows; k++)
 			{
-				DebugLog.LogPair(6 + k * 2, 4);
-				DebugLog.LogText(rankLetters[k]);
+				DebugText.SetCursor(6 + k * 2, 4);
+				DebugText.Write(rankLetters[k]);
 			}
-			DebugLog.LogCode(2);
+			DebugText.SetScale(2);
 			for (int l = 0; l < revealedEntries; l++)
 			{
 				SessionLocator.Current().ScoreTable.GetRecord(l, out uint eScore, out int nDeep);
 				// Bit 2 of blinkTick toggles the highlight every 4 ticks.
 				if (l == highlightIndex && (blinkTick >> 2 & 1) != 0)
 				{
-					DebugLog.LogColor(new Color(96, 255, 128, 255));
+					DebugText.SetColor(new Color(96, 255, 128, 255));
 				}
 				// Entries 0 to 9 go in the left column, later ones in a right column at the same
 				// rows.
 				if (l < 10)
 				{
-					DebugLog.LogPair(2, 10 + l * 2);
-					DebugLog.LogText(TextRenderer.FormatNumber(l + 1, 2, ' '));
-					DebugLog.LogPair(5, 10 + l * 2);
-					DebugLog.LogText(TextRenderer.FormatNumber((int)eScore, 8, '0'));
-					DebugLog.LogPair(13, 10 + l * 2);
-					DebugLog.LogText(TextRenderer.FormatNumber(nDeep, 4, ' ') + "m");
+					DebugText.SetCursor(2, 10 + l * 2);
+					DebugText.Write(TextRenderer.FormatNumber(l + 1, 2, ' '));
+					DebugText.SetCursor(5, 10 + l * 2);
+					DebugText.Write(TextRenderer.FormatNumber((int)eScore, 8, '0'));
+					DebugText.SetCursor(13, 10 + l * 2);
+					DebugText.Write(TextRenderer.FormatNumber(nDeep, 4, ' ') + "m");
 				}
 				else
 				{
-					DebugLog.LogPair(22, 10 + (l - 10) * 2);
-					DebugLog.LogText(TextRenderer.FormatNumber(l + 1, 2, ' '));
-					DebugLog.LogPair(25, 10 + (l - 10) * 2);
-					DebugLog.LogText(TextRenderer.FormatNumber((int)eScore, 8, '0'));
-					DebugLog.LogPair(33, 10 + (l - 10) * 2);
-					DebugLog.LogText(TextRenderer.FormatNumber(nDeep, 4, ' ') + "m");
+					DebugText.SetCursor(22, 10 + (l - 10) * 2);
+					DebugText.Write(TextRenderer.FormatNumber(l + 1, 2, ' '));
+					DebugText.SetCursor(25, 10 + (l - 10) * 2);
+					DebugText.Write(TextRenderer.FormatNumber((int)eScore, 8, '0'));
+					DebugText.SetCursor(33, 10 + (l - 10) * 2);
+					DebugText.Write(TextRenderer.FormatNumber(nDeep, 4, ' ') + "m");
 				}
-				DebugLog.LogColor(Color.White);
+				DebugText.SetColor(Color.White);
 			}
 		}
 		CellSprites.PrepareFrame();
@@ -382,7 +382,7 @@ internal class GameplayScreen : SceneBase2
 			}
 			else
 			{
-				_ = new Projectile2(position);
+				_ = new Petal(position);
 			}
 		}
 	}
@@ -577,7 +577,7 @@ internal class GameplayScreen : SceneBase2
 					GameRoot.Current.HudPanel.Add(indicator, sequence);
 					// Save runs on a worker thread next to a 60-tick countdown; the indicator
 					// fades once both end.
-					sequence.Add(new Group(true).Add(new DelegateThreadTask(new DelegateThreadTask.WorkItem(SessionLocator.Current().ScoreTable.Save)), new Countdown(60))).Add(new DelegateTask(new DelegateTask.TaskAction(indicator.ResetFade)));
+					sequence.Add(new Group(true).Add(new DelegateThreadTask(SessionLocator.Current().ScoreTable.Save), new Countdown(60))).Add(new DelegateTask(indicator.ResetFade));
 				}
 			}
 			break;

@@ -7,7 +7,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
     private const int MissileCount = 3;
     private const int MaxHitPoints = 4;
     private const float HitRadius = 32f;
-    private Target2 hitTarget;
+    private DamagedBody hitTarget;
     private TargetList targetLink;
     protected ECvec position;
     protected ECvec target;
@@ -20,7 +20,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
     protected int hitPoints;
     protected bool wasHit;
     public Gunner(float x) : base(5) {
-        hitTarget = new Target2(this, 1u);
+        hitTarget = new DamagedBody(this, 1u);
         targetLink = new TargetList(this);
         patternEmitter = new BulletPatternRunner();
         // Balanced by the decrement in Remove. Both must stay paired, or the count drifts.
@@ -56,8 +56,8 @@ class Gunner : Actor, IENDamaged, IWGHanged {
             hitPoints--;
             wasHit = false;
             if (hitPoints <= 0) {
-                Projectile.FireBurst(ref position, 1f, 8);
-                HomingMissile.FireMissileRing(ref position, 3);
+                Debris.FireBurst(ref position, 1f, 8);
+                ExpItem.FireMissileRing(ref position, 3);
                 SessionLocator.Current().AddScore(200);
                 SoundManager.Request((SoundManager.SoundEffect)9);
                 return false;
@@ -116,7 +116,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
     public void OnDeath()
     {
     }
-    public bool TryHit(Bullet2 bullet)
+    public bool TryHit(DamagerBody bullet)
     {
         ECvec delta = ECvec.Subtract(bullet.Position, position);
         float distanceSquared = VecMath.SqrLength(ref delta);

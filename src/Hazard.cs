@@ -14,7 +14,7 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 
 	private const float HitRadius = 32f;
 
-	private Target2 hitTarget;
+	private DamagedBody hitTarget;
 
 	private TargetList targetEntry;
 
@@ -44,7 +44,7 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 
 	public Hazard(Target owner, float startAngle, float speed, float radius) : base(4)
 	{
-		hitTarget = new Target2(this, 1u);
+		hitTarget = new DamagedBody(this, 1u);
 		targetEntry = new TargetList(this);
 		trail = new BulletPatternRunner();
 		target = owner;
@@ -88,8 +88,8 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 			hitThisFrame = false;
 			if (hitCount <= 0)
 			{
-				Projectile.FireBurst(ref position, 0.7f, 3);
-				HomingMissile.FireMissileRing(ref position, MissileCount);
+				Debris.FireBurst(ref position, 0.7f, 3);
+				ExpItem.FireMissileRing(ref position, MissileCount);
 				SessionLocator.Current().AddScore(ScoreValue);
 				target.Health -= Durability;
 				SoundManager.Request(SoundManager.SoundEffect.CE_BREAK);
@@ -100,8 +100,8 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 		// without the break sound.
 		if (target.Health <= 0)
 		{
-			Projectile.FireBurst(ref position, 0.7f, 3);
-			HomingMissile.FireMissileRing(ref position, MissileCount);
+			Debris.FireBurst(ref position, 0.7f, 3);
+			ExpItem.FireMissileRing(ref position, MissileCount);
 			SessionLocator.Current().AddScore(ScoreValue);
 			target.Health -= Durability;
 			return false;
@@ -141,7 +141,7 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 	{
 	}
 
-	public bool TryHit(Bullet2 shot)
+	public bool TryHit(DamagerBody shot)
 	{
 		ECvec offset = ECvec.Subtract(shot.Position, position);
 		float distanceSquared = VecMath.SqrLength(ref offset);

@@ -165,12 +165,12 @@ abstract class InputPad : Behavior, IVSync
     /// </summary>
     private Vector2 ApplyDeadZone(ref Vector2 stick, float deadZone)
     {
-        float num = stick.X * stick.X + stick.Y * stick.Y;
-        if (num > deadZone)
+        float squaredLength = stick.X * stick.X + stick.Y * stick.Y;
+        if (squaredLength > deadZone)
         {
-            float num2 = (num - deadZone) / (1f - deadZone);
-            float num3 = (float)System.Math.Atan2((double)stick.Y, (double)stick.X);
-            return new Vector2((float)System.Math.Cos((double)num3) * num2, (float)System.Math.Sin((double)num3) * num2);
+            float scaled = (squaredLength - deadZone) / (1f - deadZone);
+            float angle = (float)System.Math.Atan2(stick.Y, stick.X);
+            return new Vector2((float)System.Math.Cos(angle) * scaled, (float)System.Math.Sin(angle) * scaled);
         }
         return new Vector2(0f, 0f);
     }

@@ -56,10 +56,10 @@ internal class LoadingIndicator : Behavior {
 			for (int dot = 0; dot < ticks / 20 % 4; dot++) {
 				line += ".";
 			}
-			DebugLog.LogCode(3);
-			DebugLog.LogColor(Color.White);
-			DebugLog.LogPair(x, y);
-			DebugLog.LogText(line);
+			DebugText.SetScale(3);
+			DebugText.SetColor(Color.White);
+			DebugText.SetCursor(x, y);
+			DebugText.Write(line);
 		}
 	}
 

@@ -140,18 +140,18 @@ class ManualScreen : SceneBase
 											m_tempSprites[content] = temp;
 										}
 
-										TextureSprite goh = new TextureSprite(
+										TextureSprite picture = new TextureSprite(
 											temp,
 											new Vector2Data(0, 0),
 											new Vector2Data(temp.GetTexture().Width, temp.GetTexture().Height)
 											);
 
-										GetSceneObjects().Add(goh);
+										GetSceneObjects().Add(picture);
 
-										goh.SetOrigin(0, 0);
+										picture.SetOrigin(0, 0);
 
 										m_data.Add(
-											new PositionedItem(goh, new Vector2(start + m_linespacing, top))
+											new PositionedItem(picture, new Vector2(start + m_linespacing, top))
 											);
 
 										top += temp.GetTexture().Height;
@@ -159,20 +159,20 @@ class ManualScreen : SceneBase
 										break;
 
 									case "box":
-										TextureSprite ch = new TextureSprite(
+										TextureSprite box = new TextureSprite(
 											GameHost.whitePixel,
 											new Vector2Data(0, 0),
 											new Vector2Data(1, 1)
 											);
 
-										GetSceneObjects().Add(ch);
+										GetSceneObjects().Add(box);
 
-										ch.SetOrigin(0, 0);
-										ch.SetScale(100);
-										ch.SetTint(Color.Red);
+										box.SetOrigin(0, 0);
+										box.SetScale(100);
+										box.SetTint(Color.Red);
 
 										m_data.Add(
-											new PositionedItem(ch, new Vector2(start + m_linespacing, top))
+											new PositionedItem(box, new Vector2(start + m_linespacing, top))
 											);
 										top += 100;
 										break;
@@ -275,8 +275,8 @@ class ManualScreen : SceneBase
 		Color now_color = Color.White;
 		int centering = -1;
 
-		float max_scale = 0;
-		Vector2 scale = new Vector2(0, 0);
+		float row_width = 0;
+		Vector2 cursor = new Vector2(0, 0);
 
 		while (a_line.Length != 0)
 		{
@@ -308,60 +308,60 @@ class ManualScreen : SceneBase
 
 				int length = (pos == -1) ? a_line.Length : pos;
 
-				string _a = a_line.Substring(0, length);
+				string _text = a_line.Substring(0, length);
 				// FitLength gives -1 when nothing fits in the rest of the row, 0 when all fits,
 				// else the count that fits; -1 just starts a new row.
-				int _p = spfont.FitLength(_a, LINE_SIZE - scale.X);
+				int _fit = spfont.FitLength(_text, LINE_SIZE - cursor.X);
 
 				string dis_text;
 
-				switch (_p)
+				switch (_fit)
 				{
 					// Start a fresh row with no text drawn, then retry the same text.
-					case -1: scale.X = 0; max_scale = 0; scale.Y += m_linespacing; continue;
-					case 0: dis_text = _a; break;
-					default: dis_text = _a.Substring(0, _p); break;
+					case -1: cursor.X = 0; row_width = 0; cursor.Y += m_linespacing; continue;
+					case 0: dis_text = _text; break;
+					default: dis_text = _text.Substring(0, _fit); break;
 				}
 
-				Vector2 start = scale + a_start;
+				Vector2 start = cursor + a_start;
 
 				Vector2 _size = spfont.Measure(dis_text);
-				max_scale += _size.X;
+				row_width += _size.X;
 
 				if (centering == 0)
 				{
-					start.X = (1280 / 2) - (max_scale / 2);
+					start.X = (1280 / 2) - (row_width / 2);
 				}
 
 				// A black copy offset by (2, 2) is drawn first as a shadow under the colored text.
-				TextLabel x1 = new TextLabel(spfont);
-				x1.SetText(dis_text);
-				x1.SetTint(Color.Black);
+				TextLabel label = new TextLabel(spfont);
+				label.SetText(dis_text);
+				label.SetTint(Color.Black);
 
-				GetSceneObjects().Add(x1);
+				GetSceneObjects().Add(label);
 
 				m_data.Add(new PositionedItem(
-					x1,
+					label,
 					start + new Vector2(2, 2)));
 
-				x1 = new TextLabel(spfont);
-				x1.SetText(dis_text);
-				x1.SetTint(now_color);
+				label = new TextLabel(spfont);
+				label.SetText(dis_text);
+				label.SetTint(now_color);
 
-				GetSceneObjects().Add(x1);
+				GetSceneObjects().Add(label);
 				m_data.Add(new PositionedItem(
-					x1,
+					label,
 					start));
 
-				if (_p > 0)
+				if (_fit > 0)
 				{
-					scale.X = 0;
-					max_scale = 0;
-					scale.Y += m_linespacing;
+					cursor.X = 0;
+					row_width = 0;
+					cursor.Y += m_linespacing;
 				}
 				else
 				{
-					scale.X += _size.X;
+					cursor.X += _size.X;
 				}
 
 				a_line = a_line.Substring(dis_text.Length);
@@ -376,9 +376,9 @@ class ManualScreen : SceneBase
 
 				if ((firstMark >= 0) && (firstMark < lastMark))
 				{
-					string _a = a_line.Substring(firstMark + 1, lastMark - firstMark - 1);
+					string _scale_text = a_line.Substring(firstMark + 1, lastMark - firstMark - 1);
 
-					helper_scale = float.Parse(_a, System.Globalization.CultureInfo.InvariantCulture);
+					helper_scale = float.Parse(_scale_text, System.Globalization.CultureInfo.InvariantCulture);
 				}
 
 				string button_type;
@@ -403,15 +403,15 @@ class ManualScreen : SceneBase
 				GetSceneObjects().Add(_tex);
 
 				// Icon x is offset by half its scaled width, matching a centered origin.
-				m_data.Add(new PositionedItem(_tex, scale + a_start + new Vector2(_size.X * helper_scale / 2, 16)));
+				m_data.Add(new PositionedItem(_tex, cursor + a_start + new Vector2(_size.X * helper_scale / 2, 16)));
 
-				max_scale += _size.X * helper_scale;
-				scale.X += _size.X * helper_scale;
+				row_width += _size.X * helper_scale;
+				cursor.X += _size.X * helper_scale;
 			}
 		}
 
 		// Y holds the extra height from wrapped rows, which the caller adds to the line spacing.
-		return scale;
+		return cursor;
 	}
 
 	private ButtonIcons m_draw_xbox_font = null;

@@ -7,10 +7,10 @@ class MenuButton : MenuItem
 		: base(a_str)
 	{
 		// テキスト追加
-		items.Add(new TextLabel2(a_str, a_x, a_y, Height));
+		items.Add(new TileLabel(a_str, a_x, a_y, Height));
 
 		// タスクワークに追加
-		foreach (TextLabel2 task in items)
+		foreach (TileLabel task in items)
 		{
 			GetSceneObjects().Add(task);
 		}

@@ -59,5 +59,5 @@ abstract class MenuItem : SceneBase
 
 	string m_title;
 	Color m_col = Color.White;
-	protected List<TextLabel2> items = new List<TextLabel2>();
+	protected List<TileLabel> items = new List<TileLabel>();
 }

@@ -11,20 +11,20 @@ class PauseMenu : SceneBase
     private PlayerInput input;
 
     /*ポーズメニューに表示する情報*/
-    private List<TextLabel2> labels = new List<TextLabel2>();
+    private List<TileLabel> labels = new List<TileLabel>();
 
     /// <summary>
-    /// Choice is a shared box so GameplayScreen2 can read the selection after the menu ends.
+    /// Choice is a shared box so PauseScreen can read the selection after the menu ends.
     /// </summary>
     public PauseMenu(Box<int> status)
     {
         choice = status;
 
-        GetSceneObjects().Add(new TextLabel2("PAUSE", 13, 5, 5));
-        labels.Add(new TextLabel2("RESUME", 19, 14, 3));
-        labels.Add(new TextLabel2("RETURN TO TITLE", 19, 16, 3));
+        GetSceneObjects().Add(new TileLabel("PAUSE", 13, 5, 5));
+        labels.Add(new TileLabel("RESUME", 19, 14, 3));
+        labels.Add(new TileLabel("RETURN TO TITLE", 19, 16, 3));
 
-        foreach (TextLabel2 s in labels)
+        foreach (TileLabel s in labels)
         {
             GetSceneObjects().Add(s);
         }

@@ -14,7 +14,7 @@ using Microsoft.Xna.Framework.Graphics;
 /// </summary>
 internal class PlayerShip : Actor, IENDamaged {
 	public PlayerShip() : base(9) {
-		target = new Target2(this, 0);
+		target = new DamagedBody(this, 0);
 		Body = new Creature();
 		Arena = new Joint();
 		ActiveHitbox = null;
@@ -24,7 +24,7 @@ internal class PlayerShip : Actor, IENDamaged {
 
 		Angle = 0f;
 		SpinVelocity = 0f;
-		facing = Facing2.Left;
+		facing = Facing.Left;
 		prevFacing = facing;
 		AimWeight = 1f;
 		Aim = VecMath.GetZero();
@@ -262,7 +262,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	/// Hit if the bullet lies within 8 plus its speed, so a fast bullet cannot pass through between
 	/// frames.
 	/// </summary>
-	public bool TryHit(Bullet2 a) {
+	public bool TryHit(DamagerBody a) {
 		ECvec d = ECvec.Subtract(a.Position, Position);
 		float e = VecMath.SqrLength(ref d);
 		if (e < VecMath.Square(8f + a.Speed)) {
@@ -300,7 +300,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		}
 		if (move < 0f) {
 			if (ShieldTimer == 0) {
-				facing = Facing2.Left;
+				facing = Facing.Left;
 				BodySprite = Ids.CellKind.BodyLeft;
 			}
 			Velocity.X -= 0.25f;
@@ -309,7 +309,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			if (Position.X + Velocity.X < 0f) {
 				Position.X = 0f;
 				VecMath.Set(out Velocity, 12f, -6f, 0f);
-				facing = Facing2.Right;
+				facing = Facing.Right;
 				ShieldTimer = 48;
 				SoundManager.Request(SoundManager.SoundEffect.Bounce);
 				StartFeedback(Attack.Single);
@@ -317,14 +317,14 @@ internal class PlayerShip : Actor, IENDamaged {
 		}
 		else if (move > 0f) {
 			if (ShieldTimer == 0) {
-				facing = Facing2.Right;
+				facing = Facing.Right;
 				BodySprite = Ids.CellKind.BodyRight;
 			}
 			Velocity.X += 0.25f;
 			if (Position.X + Velocity.X > 640f) {
 				Position.X = 640f;
 				VecMath.Set(out Velocity, -12f, -6f, 0f);
-				facing = Facing2.Left;
+				facing = Facing.Left;
 				ShieldTimer = 48;
 				SoundManager.Request(SoundManager.SoundEffect.Bounce);
 				StartFeedback(Attack.Single);
@@ -334,7 +334,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			// Bits 8 to 11 give a 4-bit direction pad value that indexes aimAngles; a value of 0
 			// falls back to the stick or to the facing.
 			uint pad = InputHelper.GetButtons() / 256u & 15u;
-			float launchAngle = facing == Facing2.Left ? 1.5707964f : 4.712389f;
+			float launchAngle = facing == Facing.Left ? 1.5707964f : 4.712389f;
 			if (pad != 0u) {
 				launchAngle = aimAngles[pad];
 			} else {
@@ -521,7 +521,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		// After the stun the player is thrown away from its facing, and ends up Finished if no
 		// lives are left.
 		if (--Timer <= 0) {
-			float side = facing == Facing2.Left ? -1f : 1f;
+			float side = facing == Facing.Left ? -1f : 1f;
 			VecMath.Set(out Velocity, -6f * side, -6f, 0f);
 			ShieldUp = true;
 			if (SessionLocator.Current().Life > 0) {
@@ -536,7 +536,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	/// Runs for one tick only: an upward throw, a life lost, then back to Grounded or Finished.
 	/// </summary>
 	private void UpdateLaunched() {
-		float side = facing == Facing2.Left ? -1f : 1f;
+		float side = facing == Facing.Left ? -1f : 1f;
 		VecMath.Set(out Velocity, -3f * side, -16f, 0f);
 		InvulnTimer = 180;
 		DeadTimer = 48;
@@ -596,7 +596,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	/// </summary>
 	private void ComputeGripPoint(ref ECvec point) {
 		RotationTransform rotation = new RotationTransform();
-		float side = facing == Facing2.Left ? -1f : 1f;
+		float side = facing == Facing.Left ? -1f : 1f;
 		VecMath.Set(out point, side * 16f, 0f, 0f);
 		rotation.SetRotation(Angle);
 		rotation.TransformPoint(ref point);
@@ -609,33 +609,33 @@ internal class PlayerShip : Actor, IENDamaged {
 		int blink = (int)(FrameCount >> 3 & 1);
 
 		if (Body.Mode == Creature.HeadMode.Ready) {
-			HeadSprite = facing == Facing2.Left ? Ids.CellKind.HeadLeft : Ids.CellKind.HeadRight;
+			HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadLeft : Ids.CellKind.HeadRight;
 			HeadSprite += blink;
 			VecMath.Set(out SpriteOffset, -7f, -18f + blink, 0f);
 
 			if (FlashTimer > 0) {
-				HeadSprite = facing == Facing2.Left ? Ids.CellKind.HeadBoostLeft : Ids.CellKind.HeadBoostRight;
+				HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadBoostLeft : Ids.CellKind.HeadBoostRight;
 				VecMath.Set(out SpriteOffset, -7f, -22f, 0f);
 				FlashTimer--;
 			}
 			// Later checks override earlier ones: hurt beats bounce beats boost.
 			if (ShieldTimer > 0) {
-				HeadSprite = facing == Facing2.Left ? Ids.CellKind.HeadBounceLeft : Ids.CellKind.HeadBounceRight;
+				HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadBounceLeft : Ids.CellKind.HeadBounceRight;
 				VecMath.Set(out SpriteOffset, -2f, -18f, 0f);
 				ShieldTimer--;
 			}
 			if (DeadTimer > 0) {
-				HeadSprite = facing == Facing2.Left ? Ids.CellKind.HeadHurtLeft : Ids.CellKind.HeadHurtRight;
+				HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadHurtLeft : Ids.CellKind.HeadHurtRight;
 				HeadSprite += blink;
 				VecMath.Set(out SpriteOffset, -12f, -18f + blink, 0f);
 				DeadTimer--;
 			}
 		} else {
-			HeadSprite = facing == Facing2.Left ? Ids.CellKind.HeadDeadLeft : Ids.CellKind.HeadDeadRight;
+			HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadDeadLeft : Ids.CellKind.HeadDeadRight;
 			VecMath.Set(out SpriteOffset, -7f, -18f, 0f);
 		}
 		if (state == PlayerState.Swinging && ShotTime > 0) {
-			HeadSprite = facing == Facing2.Left ? Ids.CellKind.HeadAimLeft : Ids.CellKind.HeadAimRight;
+			HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadAimLeft : Ids.CellKind.HeadAimRight;
 			VecMath.Set(out SpriteOffset, -7f, -17f, 0f);
 		}
 
@@ -677,12 +677,12 @@ internal class PlayerShip : Actor, IENDamaged {
 
 	private void UpdateTail() {
 		RotationTransform rotation = new RotationTransform();
-		ShadowSprite = facing == Facing2.Left ? Ids.CellKind.ShadowLeft : Ids.CellKind.ShadowRight;
+		ShadowSprite = facing == Facing.Left ? Ids.CellKind.ShadowLeft : Ids.CellKind.ShadowRight;
 
 		ECvec tail;
 		ECvec drag;
 		ECvec torque;
-		float side = facing == Facing2.Left ? -1f : 1f;
+		float side = facing == Facing.Left ? -1f : 1f;
 		// Mirrors the sprite offset for facing before rotating it, so TailAnchor follows the head.
 		SpriteOffset.X *= side;
 
@@ -717,7 +717,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	private const int GameOverTime = 3600;
 	private const int BoostScore = 100;
 
-	private Target2 target;
+	private DamagedBody target;
 	protected Creature Body;
 	protected Joint Arena;
 	protected Joint ActiveHitbox;
@@ -725,8 +725,8 @@ internal class PlayerShip : Actor, IENDamaged {
 	protected ECvec Velocity;
 	protected float Angle;
 	protected float SpinVelocity;
-	private Facing2 facing;
-	private Facing2 prevFacing;
+	private Facing facing;
+	private Facing prevFacing;
 	protected float AimWeight;
 	protected ECvec Aim;
 	protected bool ShieldUp;
@@ -776,7 +776,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		Idle,
 	}
 
-	private enum Facing2 {
+	private enum Facing {
 		Left,
 		Right,
 		Center,

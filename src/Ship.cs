@@ -15,7 +15,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
 {
     public Ship(ref ECvec start) : base(5)
     {
-        this.hitTarget = new Target2(this, 1U);
+        this.hitTarget = new DamagedBody(this, 1U);
         this.targetLink = new TargetList(this);
         this.position = start;
         // Starts rotated by pi so that its forward vector (-sin, cos) points up the screen.
@@ -71,8 +71,8 @@ internal class Ship : Actor, IENDamaged, IWGHanged
                         this.wasHit = false;
                         if (this.hitsLeft <= 0)
                         {
-                            Projectile.FireBurst(ref this.position, 0.7f, 8);
-                            HomingMissile.FireMissileRing(ref this.position, 3);
+                            Debris.FireBurst(ref this.position, 0.7f, 8);
+                            ExpItem.FireMissileRing(ref this.position, 3);
                             SessionLocator.Current().AddScore(200);
                             SoundManager.Request((SoundManager.SoundEffect)9);
                             this.frame = (Ids.CellKind)62;
@@ -132,7 +132,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
     /// The hit test uses a 40-unit radius plus the bullet speed, so fast bullets cannot pass
     /// through between frames.
     /// </summary>
-    public bool TryHit(Bullet2 bullet)
+    public bool TryHit(DamagerBody bullet)
     {
         ECvec offset = ECvec.Subtract(bullet.Position, this.position);
         float distance = VecMath.SqrLength(ref offset);
@@ -164,7 +164,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
 
     private const float HitRadius = 40f;
 
-    private Target2 hitTarget;
+    private DamagedBody hitTarget;
 
     private TargetList targetLink;
 

@@ -13,11 +13,11 @@ class SolidRect : Sprite
 	public SolidRect( float x, float y, float sx, float sy, Color bg )
 		: this( new Vector2Data( x, y ), new Vector2Data( sx, sy ), bg ) { }
 
-	public SolidRect( Vector2Data cp, Vector2Data bp, Color bg )
+	public SolidRect( Vector2Data position, Vector2Data size, Color bg )
 	{
-		this.Position.X = cp.X;
-		this.Position.Y = cp.Y;
-		this.size = new Vector2Data( bp.X, bp.Y );
+		this.Position.X = position.X;
+		this.Position.Y = position.Y;
+		this.size = new Vector2Data( size.X, size.Y );
 		this.Tint.Value = bg;
 	}
 
@@ -27,7 +27,7 @@ class SolidRect : Sprite
 	{
 		// Fully transparent rectangles are skipped, so no draw call is made for them.
 		if( this.Tint.Value.A > 0 ){
-			GameHost.Batch.Draw( GameHost.whitePixel.GetTexture(), new Vector2( this.Position.X, this.Position.Y ), new Rectangle?(new Rectangle( 0, 0, 1, 1 )), this.Tint.Value, this.Rotation, new Vector2( this.Origin.X, this.Origin.Y ), new Vector2( this.Scale.X * this.size.X, this.Scale.Y * this.size.Y ), SpriteEffects.None, 0f );
+			GameHost.Batch.Draw( GameHost.whitePixel.GetTexture(), new Vector2( this.Position.X, this.Position.Y ), new Rectangle( 0, 0, 1, 1 ), this.Tint.Value, this.Rotation, new Vector2( this.Origin.X, this.Origin.Y ), new Vector2( this.Scale.X * this.size.X, this.Scale.Y * this.size.Y ), SpriteEffects.None, 0f );
 		}
 	}
 }

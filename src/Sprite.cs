@@ -64,10 +64,10 @@ abstract class Sprite : Behavior
 	}
 
 	//拡大縮小メソッド
-	public void SetScale( float ax )
+	public void SetScale( float scale )
 	{
 		// Sets the same factor on both axes. A negative value flips the sprite in TextureSprite.
-		Scale.X = Scale.Y = ax;
+		Scale.X = Scale.Y = scale;
 	}
 
 	//色調変更メソッド

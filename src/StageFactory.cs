@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 /// <summary>
-/// Maps choice ids to states: 0 is TitleScene2, 1 is TitleScene, 2 is GameplayScreen.
+/// Maps choice ids to states: 0 is IntroScene, 1 is TitleScene, 2 is GameplayScreen.
 /// </summary>
 internal class StageFactory : StateFactory
 {
@@ -16,7 +16,7 @@ internal class StageFactory : StateFactory
         switch ((Ids.Choice)choice)
         {
             case (Ids.Choice)0:
-                state = new TitleScene2();
+                state = new IntroScene();
                 break;
             case (Ids.Choice)1:
                 state = new TitleScene();

@@ -7,10 +7,10 @@ class StorageStatusTask : Behavior
     //デバッグ表示を行う
     protected override void OnApply()
     {
-        DebugLog.LogCode(4);
-        DebugLog.LogPair(0, 0);
+        DebugText.SetScale(4);
+        DebugText.SetCursor(0, 0);
         // Shows whether a connected storage device is selected.
-        DebugLog.LogText("StorageConnect:" + StorageHelper.IsDeviceReady());
+        DebugText.Write("StorageConnect:" + StorageHelper.IsDeviceReady());
 
         base.OnApply();
     }

@@ -32,18 +32,18 @@ class TextureSprite : Sprite
 		SpriteEffects se = SpriteEffects.None;
 		// SpriteBatch is given a positive scale, so a negative component is turned into a flip
 		// flag. A scale of -1 on X draws the cut mirrored at the same size.
-		Vector2 av = new Vector2( Scale.X, Scale.Y );
-		if( av.X < 0 )
+		Vector2 scale = new Vector2( Scale.X, Scale.Y );
+		if( scale.X < 0 )
 		{
-			av.X = -av.X;
+			scale.X = -scale.X;
 			se = se | SpriteEffects.FlipHorizontally;
 		}
-		if ( av.Y < 0 )
+		if ( scale.Y < 0 )
 		{
-			av.Y = -av.Y;
+			scale.Y = -scale.Y;
 			se = se | SpriteEffects.FlipVertically;
 		}
 
-		GameHost.Batch.Draw( texture.GetTexture(), new Vector2( Position.X, Position.Y ), new Rectangle?(this.sourceRect), this.Tint.Value, this.Rotation, new Vector2( this.Origin.X, this.Origin.Y ), av, se, 0f );
+		GameHost.Batch.Draw( texture.GetTexture(), new Vector2( Position.X, Position.Y ), this.sourceRect, this.Tint.Value, this.Rotation, new Vector2( this.Origin.X, this.Origin.Y ), scale, se, 0f );
 	}
 }

@@ -107,13 +107,13 @@ class TitleScene : SceneBase2 {
     {
         CellSprites.DrawCell((Ids.CellKind)5, 320f, 240f, logoScale, Microsoft.Xna.Framework.Color.White);
         CellSprites.DrawCell((Ids.CellKind)6, 320f, 160f + VecMath.Sin(waveAngle) * 8f, 2f, new Microsoft.Xna.Framework.Color(1f, 1f, 1f, textAlpha));
-        DebugLog.LogCode(2);
-        DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
-        DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
-        DebugLog.LogPair(6, 27);
-        DebugLog.LogText("(C) 2006,2010 EXAMPLE STUDIO");
-        DebugLog.LogPair(20, 28);
-        DebugLog.LogText("MOUNT PUNCH");
+        DebugText.SetScale(2);
+        DebugText.SetColor(Microsoft.Xna.Framework.Color.White);
+        DebugText.SetColor(Microsoft.Xna.Framework.Color.White);
+        DebugText.SetCursor(6, 27);
+        DebugText.Write("(C) 2006,2010 EXAMPLE STUDIO");
+        DebugText.SetCursor(20, 28);
+        DebugText.Write("MOUNT PUNCH");
         menuGroup.Apply();
         CellSprites.PrepareFrame();
         CellSprites.ResetFrame();

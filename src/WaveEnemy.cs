@@ -19,7 +19,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
     //ENにWGが近づくスピード
     private const float ApproachSpeed = 2f;
 
-    private Target2 target;
+    private DamagedBody target;
     private TargetList targetList;
     
     protected ECvec position;
@@ -67,7 +67,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
 
     public WaveEnemy(ref ECvec param) : base(5)
     {
-        target = new Target2(this, 1u);
+        target = new DamagedBody(this, 1u);
         targetList = new TargetList(this);
 
         trail = new BulletPatternRunner();
@@ -166,8 +166,8 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
             if (lives <= 0)
             {
                 //ここにお肉スポーン処理
-                Projectile.FireBurst(ref position, 0.7f, 8);
-                HomingMissile.FireMissileRing(ref position, 3);
+                Debris.FireBurst(ref position, 0.7f, 8);
+                ExpItem.FireMissileRing(ref position, 3);
 
                 //破壊摘出
                 SessionLocator.Current().AddScore(150);
@@ -299,7 +299,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
     {
     }
 
-    public bool TryHit(Bullet2 param)
+    public bool TryHit(DamagerBody param)
     {
         ECvec en2wg = ECvec.Subtract(param.Position, position);
 

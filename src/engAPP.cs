@@ -10,7 +10,7 @@ internal interface IENDamaged {
 	///
 	///
 	/// <param name="target">Damager.</param>
-	bool TryHit(Bullet2 target);
+	bool TryHit(DamagerBody target);
 
 	void OnDamageTaken();
 

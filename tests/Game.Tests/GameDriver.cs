@@ -149,7 +149,7 @@ static class GameDriver
     /// <summary>Skips the intro panels with A and waits for the title menu.</summary>
     public static IEnumerable<int> ToTitleMenu()
     {
-        foreach (int f in Until(() => StateMachine.GetCurrent() is TitleScene2)) yield return f;
+        foreach (int f in Until(() => StateMachine.GetCurrent() is IntroScene)) yield return f;
         yield return 10;
         foreach (int f in Tap(A)) yield return f;
         foreach (int f in Until(AtTitleMenu)) yield return f;

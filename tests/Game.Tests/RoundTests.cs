@@ -24,7 +24,7 @@ public class RoundTests
         {
             foreach (int f in ToTitleMenu()) yield return f;
             foreach (int f in StartRound()) yield return f;
-            GameState2 session = SessionLocator.Current();
+            Session session = SessionLocator.Current();
             InputRecorder recorder = InputRecorder.GetInstance();
             Assert.False(session.IsDemo);
             Assert.True(recorder.IsRecording());
@@ -48,7 +48,7 @@ public class RoundTests
     static IEnumerable<int> PlayToRanking(uint score)
     {
         foreach (int f in StartRound()) yield return f;
-        GameState2 session = SessionLocator.Current();
+        Session session = SessionLocator.Current();
         session.AddScore((int)score);
         // Nothing held: the player falls to the floor again and again and loses its lives.
         foreach (int f in Until(() => !session.IsPlaying, 6000)) yield return f;
@@ -60,7 +60,7 @@ public class RoundTests
         Assert.True(session.GetScore() >= score);
         Assert.Equal((session.GetScore(), session.GetDepth()), (first, depth));
         foreach (int f in Tap(A)) yield return f;
-        foreach (int f in Until(() => StateMachine.GetCurrent() is TitleScene2, 60)) yield return f;
+        foreach (int f in Until(() => StateMachine.GetCurrent() is IntroScene, 60)) yield return f;
     }
 
     [Fact]
@@ -114,7 +114,7 @@ public class RoundTests
     static string Shown(int item)
     {
         List<MenuItem> items = Field<List<MenuItem>>(First(GameState.Menu), "titlemenuItem");
-        return Field<List<TextLabel2>>(items[item], "items")[1].Text.Trim();
+        return Field<List<TileLabel>>(items[item], "items")[1].Text.Trim();
     }
 
     [Fact]

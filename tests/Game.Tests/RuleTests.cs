@@ -9,7 +9,7 @@ public class RuleTests
     public void SessionScoreLivesAndDepth()
     {
         InputRecorder.Create();
-        GameState2 session = new GameState2();
+        Session session = new Session();
         session.StartRound(false);
         Assert.Equal(3, session.Life);
 
@@ -103,7 +103,7 @@ public class RuleTests
     public void DemoTrackDecodesIntoRecorderInput()
     {
         InputRecorder.Create();
-        new GameState2().StartRound(true);
+        new Session().StartRound(true);
         InputRecorder recorder = InputRecorder.GetInstance();
         Assert.False(recorder.IsRecording());
         Assert.Equal(0u, recorder.GetBufferPosition());
@@ -155,7 +155,7 @@ public class RuleTests
     class Mark : IENDamaged
     {
         public int Tested;
-        public bool TryHit(Bullet2 shot) { Tested++; return true; }
+        public bool TryHit(DamagerBody shot) { Tested++; return true; }
         public void OnDamageTaken() { }
         public void OnDeath() { }
     }
@@ -165,7 +165,7 @@ public class RuleTests
     {
         VecMath.InitConstants();
         InputRecorder.Create();
-        GameState2 session = new GameState2();
+        Session session = new Session();
         session.StartRound(false);
         Phases phases = new Phases();
         ECvec at = new ECvec(320f, 100f);
@@ -173,7 +173,7 @@ public class RuleTests
         _ = new Bullet(0, ref at, 0f, 0f);
         Mark[] marks = { new Mark(), new Mark(), new Mark() };
         for (uint bucket = 0; bucket < 3; bucket++)
-            new Target2(marks[bucket], bucket).IsHittable = true;
+            new DamagedBody(marks[bucket], bucket).IsHittable = true;
 
         Assert.True(bolt.Update());
         phases.RunPhases();

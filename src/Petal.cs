@@ -4,14 +4,14 @@ using Microsoft.Xna.Framework.Graphics;
 /// <summary>
 /// 華[0]
 /// </summary>
-class Projectile2 : Actor, IWGHanged
+class Petal : Actor, IWGHanged
 {
 	public TargetList effects;
 	protected ECvec position;
 	protected Ids.CellKind cell;
 	protected int frame;
 
-	public Projectile2(ECvec a_pos) :
+	public Petal(ECvec a_pos) :
 		base(7)
 	{
 		effects = new TargetList(this);
@@ -30,7 +30,7 @@ class Projectile2 : Actor, IWGHanged
 		base.Remove();
 	}
 
-	~Projectile2()
+	~Petal()
 	{
 	}
 

@@ -13,15 +13,15 @@ class VibrationOption : MenuItem
 	///
 	/// <param name="t">メニュー内容.</param>
 	/// <param name="arg">格納する参照アドレス.</param>
-	/// <param name="_1">座標x.</param>
-	/// <param name="_2">座標y.</param>
-	/// <param name="_3">引数ごとのコンバート文字列.</param>
-	public VibrationOption(string t, Box<int> arg, int _1, int _2, string[] _3) : base(t) {
+	/// <param name="x">座標x.</param>
+	/// <param name="y">座標y.</param>
+	/// <param name="texts">引数ごとのコンバート文字列.</param>
+	public VibrationOption(string t, Box<int> arg, int x, int y, string[] texts) : base(t) {
 		this.arg = arg;
-		str = _3;
-		items.Add(new TextLabel2(Label, _1, _2, Height));
-		items.Add(new TextLabel2(str[0], _1 + 22, _2, Height));
-		foreach (TextLabel2 l in items) {
+		str = texts;
+		items.Add(new TileLabel(Label, x, y, Height));
+		items.Add(new TileLabel(str[0], x + 22, y, Height));
+		foreach (TileLabel l in items) {
 			GetSceneObjects().Add(l);
 		}
 		// The stored value indexes str directly, so it must already lie within the array.
@@ -79,17 +79,17 @@ class NumericOption : MenuItem
 	///
 	/// <param name="t">メニュー内容.</param>
 	/// <param name="arg">格納する参照アドレス.</param>
-	/// <param name="_1">座標x.</param>
-	/// <param name="_2">座標y.</param>
-	/// <param name="_3">引数での最小値.</param>
-	/// <param name="_4">引数での最大値.</param>
-	public NumericOption(string t, Box<int> arg, int _1, int _2, int _3, int _4) : base(t) {
+	/// <param name="x">座標x.</param>
+	/// <param name="y">座標y.</param>
+	/// <param name="min">引数での最小値.</param>
+	/// <param name="max">引数での最大値.</param>
+	public NumericOption(string t, Box<int> arg, int x, int y, int min, int max) : base(t) {
 		valueHolder = arg;
-		int_min = _3;
-		int_max = _4;
-		items.Add(new TextLabel2(Label, _1, _2, Height));
-		items.Add(new TextLabel2(valueHolder.Value.ToString(), _1 + 22, _2, Height));
-		foreach (TextLabel2 l in items) {
+		int_min = min;
+		int_max = max;
+		items.Add(new TileLabel(Label, x, y, Height));
+		items.Add(new TileLabel(valueHolder.Value.ToString(), x + 22, y, Height));
+		foreach (TileLabel l in items) {
 			GetSceneObjects().Add(l);
 		}
 		items[1].Text = TextFormat.PadLeft(valueHolder.Value.ToString(), 3, 3);
@@ -129,11 +129,11 @@ class StorageOption : MenuItem
 {
 	private SettingsMenu tm;
 
-	public StorageOption(SettingsMenu tm, string t, int _1, int _2)
+	public StorageOption(SettingsMenu tm, string t, int x, int y)
 		: base(t) {
 			this.tm = tm;
-			items.Add(new TextLabel2(t, _1, _2, Height));
-			foreach (TextLabel2 l in items) {
+			items.Add(new TileLabel(t, x, y, Height));
+			foreach (TileLabel l in items) {
 				GetSceneObjects().Add(l);
 			}
 	}
@@ -141,7 +141,7 @@ class StorageOption : MenuItem
 	public override int HandleInput(uint pushButton, uint triggerButton) {
 		// A (16) opens device selection and loads settings once selection finishes.
 		if ((triggerButton & 16) != 0) {
-			tm.GetPhaseTasks().Add(new StorageHelper.DeviceSelectTask(), new DelegateTask(new DelegateTask.TaskAction(OnDeviceSelected)));
+			tm.GetPhaseTasks().Add(new StorageHelper.DeviceSelectTask(), new DelegateTask(OnDeviceSelected));
 		}
 		return 0;
 	}
@@ -151,15 +151,15 @@ class StorageOption : MenuItem
 			// The container is opened and settings are loaded on worker threads, alongside a
 			// 60-tick countdown so the indicator stays up at least that long. Then the values are
 			// applied and the indicator fades.
-			Sequence mc = new Sequence(true);
-			LoadingIndicator JE = new LoadingIndicator("LOADING", 36, 26);
-			GameRoot.Current.HudPanel.Add(JE, mc);
-			mc.Add(new Group(true).Add(
+			Sequence loading = new Sequence(true);
+			LoadingIndicator indicator = new LoadingIndicator("LOADING", 36, 26);
+			GameRoot.Current.HudPanel.Add(indicator, loading);
+			loading.Add(new Group(true).Add(
 					new Sequence(true).Add(
-						new DelegateThreadTask(new DelegateThreadTask.WorkItem(SessionLocator.Current().ScoreTable.Load)),
-						new DelegateThreadTask(new DelegateThreadTask.WorkItem(LoadSettings))),
+						new DelegateThreadTask(SessionLocator.Current().ScoreTable.Load),
+						new DelegateThreadTask(LoadSettings)),
 					new Countdown(60)))
-				.Add(new DelegateTask(new DelegateTask.TaskAction(ApplyLoadedSettings)), new DelegateTask(new DelegateTask.TaskAction(JE.ResetFade)));
+				.Add(new DelegateTask(ApplyLoadedSettings), new DelegateTask(indicator.ResetFade));
 			tm.GetPhaseTasks().Add(GameRoot.Current.HudPanel.CreateWatcher());
 		}
 	}
@@ -201,7 +201,7 @@ class SettingsMenu : SceneBase
 	///
 	public SettingsMenu() {
 		GetSceneObjects().Add(new SolidRect(new Vector2Data(0, 0), new Vector2Data(1280, 720), new Microsoft.Xna.Framework.Color(0, 0, 0, 192)));
-		GetSceneObjects().Add(new TextLabel2("OPTION", 10, 2, 6));
+		GetSceneObjects().Add(new TileLabel("OPTION", 10, 2, 6));
 
 		int a = 14, b = 10;
 		/* ----- メニューの追加 ----- */
@@ -289,13 +289,13 @@ class SettingsMenu : SceneBase
 			switch (titlemenuItem[titlemenuSelect].HandleInput(ctrDash.GetPressed(), ctrDash.GetHeld())) {
 			case 1:
 				if (OptionSaveTrigger() && StorageHelper.DeviceSelected && StorageHelper.IsDeviceReady()) {
-					Sequence mc = new Sequence(true);
-					LoadingIndicator JE = new LoadingIndicator("SAVING", 36, 26);
-					GameRoot.Current.HudPanel.Add(JE, mc);
-					mc.Add(new Group(true).Add(
-							new DelegateThreadTask(new DelegateThreadTask.WorkItem(Settings.Save)),
+					Sequence loading = new Sequence(true);
+					LoadingIndicator indicator = new LoadingIndicator("SAVING", 36, 26);
+					GameRoot.Current.HudPanel.Add(indicator, loading);
+					loading.Add(new Group(true).Add(
+							new DelegateThreadTask(Settings.Save),
 							new Countdown(60)))
-						.Add(new DelegateTask(new DelegateTask.TaskAction(JE.ResetFade)));
+						.Add(new DelegateTask(indicator.ResetFade));
 				}
 				GetPhaseTasks().Add(CreateWrapper());
 				break;
@@ -353,9 +353,9 @@ class SettingsMenu : SceneBase
 			for (int i = 0; i < (count / 20) % 4; ++i) {
 				s += ".";
 			}
-			DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
-			DebugLog.LogPair(36, 26);
-			DebugLog.LogText(s);
+			DebugText.SetColor(Microsoft.Xna.Framework.Color.White);
+			DebugText.SetCursor(36, 26);
+			DebugText.Write(s);
 			base.OnApply();
 		}
 	}
@@ -368,9 +368,9 @@ class SettingsMenu : SceneBase
 ///
 class ExitOption : MenuItem
 {
-	public ExitOption(string t, int _1, int _2) : base(t) {
-		items.Add(new TextLabel2(t, _1, _2, Height));
-		foreach (TextLabel2 l in items) {
+	public ExitOption(string t, int x, int y) : base(t) {
+		items.Add(new TileLabel(t, x, y, Height));
+		foreach (TileLabel l in items) {
 			GetSceneObjects().Add(l);
 		}
 	}
@@ -390,7 +390,7 @@ class ExitOption : MenuItem
 ///
 class VolumeOption : NumericOption
 {
-	public VolumeOption(string t, Box<int> arg, int _1, int _2, int _3, int _4) : base(t, arg, _1, _2, _3, _4) {
+	public VolumeOption(string t, Box<int> arg, int x, int y, int min, int max) : base(t, arg, x, y, min, max) {
 	}
 
 	/// <summary>
@@ -428,8 +428,8 @@ class SeVolumeOption : NumericOption
 	bool focus;
 	int count;
 
-	public SeVolumeOption(string t, Box<int> arg, int _1, int _2, int _3, int _4)
-		: base(t, arg, _1, _2, _3, _4)
+	public SeVolumeOption(string t, Box<int> arg, int x, int y, int min, int max)
+		: base(t, arg, x, y, min, max)
 	{ }
 
 	public override void SetActive(bool focus) {

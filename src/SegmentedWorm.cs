@@ -436,7 +436,7 @@ internal class Segment : IENDamaged
 {
 	private const float HitRadius = 28f;
 
-	private Target2 hitTarget;
+	private DamagedBody hitTarget;
 
 	protected Creature head;
 
@@ -450,7 +450,7 @@ internal class Segment : IENDamaged
 
 	public Segment(Creature owner, ECvec start)
 	{
-		hitTarget = new Target2(this, 0u);
+		hitTarget = new DamagedBody(this, 0u);
 		head = owner;
 		RefCounted.AddRef(head);
 		previous = null;
@@ -545,7 +545,7 @@ internal class Segment : IENDamaged
 	{
 	}
 
-	public bool TryHit(Bullet2 shot)
+	public bool TryHit(DamagerBody shot)
 	{
 		ECvec offset = ECvec.Subtract(shot.Position, anchor.Position);
 		float distanceSquared = VecMath.SqrLength(ref offset);

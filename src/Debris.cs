@@ -6,9 +6,9 @@ using Microsoft.Xna.Framework.Graphics;
 /// Debris sprite that waits out a negative timer, then animates from its start frame until frame 60
 /// and removes itself.
 /// </summary>
-internal class Projectile : Actor
+internal class Debris : Actor
 {
-    public Projectile(ref ECvec position, ECvec velocity, float angle, float speed, int timer) : base(6)
+    public Debris(ref ECvec position, ECvec velocity, float angle, float speed, int timer) : base(6)
     {
         this.position = position;
         this.velocity = velocity;
@@ -21,7 +21,7 @@ internal class Projectile : Actor
         this.timer = timer;
     }
 
-    ~Projectile()
+    ~Debris()
     {
     }
 
@@ -73,7 +73,7 @@ internal class Projectile : Actor
     public static void FireBurst(ref ECvec origin, float scale, int count)
     {
         // Constructing an Actor is enough to register it; the reference is not kept.
-        Projectile projectile = new Projectile(ref origin, VecMath.GetZero(), VecMath.RandomSignedScaled(3.1415927f), scale, 0);
+        Debris projectile = new Debris(ref origin, VecMath.GetZero(), VecMath.RandomSignedScaled(3.1415927f), scale, 0);
         ECvec direction, spawn, velocity;
         float angle = VecMath.RandomSignedScaled(3.1415927f);
         // With count 8 the step is pi/4, so the ring pieces are 45 degrees apart from a random
@@ -84,7 +84,7 @@ internal class Projectile : Actor
             VecMath.Set(out direction, -VecMath.Sin(angle), VecMath.Cos(angle), 0f);
             spawn = ECvec.Add(origin, ECvec.Scale(ECvec.Scale(direction, 64f), scale));
             VecMath.ScaleTo(0.125f * scale, direction, out velocity);
-            projectile = new Projectile(ref spawn, velocity, VecMath.RandomSignedScaled(3.1415927f), scale * VecMath.RandomBetween(0.75f, 1.25f), VecMath.RandomInt(-16, 0));
+            projectile = new Debris(ref spawn, velocity, VecMath.RandomSignedScaled(3.1415927f), scale * VecMath.RandomBetween(0.75f, 1.25f), VecMath.RandomInt(-16, 0));
             angle += step;
         }
         int j;

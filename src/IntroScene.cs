@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Input;
 /// Title screen: after a pause, fades in four quarter-screen panels one at a time, holds each,
 /// fades them all out, then requests state 1.
 /// </summary>
-class TitleScene2 : SceneBase2
+class IntroScene : SceneBase2
 {
     protected class Koma
     {
@@ -23,17 +23,17 @@ class TitleScene2 : SceneBase2
     /// </summary>
     protected int step;
     private int timer;
-    protected TitleScene2.Koma[] sprites;
+    protected IntroScene.Koma[] sprites;
     private int index;
     private CompositePad pad = new CompositePad();
-    public TitleScene2()
+    public IntroScene()
     {
-        this.sprites = new TitleScene2.Koma[]
+        this.sprites = new IntroScene.Koma[]
 		{
-			new TitleScene2.Koma(),
-			new TitleScene2.Koma(),
-			new TitleScene2.Koma(),
-			new TitleScene2.Koma()
+			new IntroScene.Koma(),
+			new IntroScene.Koma(),
+			new IntroScene.Koma(),
+			new IntroScene.Koma()
 		};
         this.step = 0;
         this.timer = 0;
@@ -59,7 +59,7 @@ class TitleScene2 : SceneBase2
         Music.Play("c70_5", false);
         SessionLocator.Current().ClearColor = new Color(123, 75, 75, 0);
     }
-    ~TitleScene2()
+    ~IntroScene()
     {
     }
     public override void Shutdown()

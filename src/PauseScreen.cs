@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 /// <summary>
 /// ポーズメニュー専用
 /// </summary>
-class GameplayScreen2 : SceneBase
+class PauseScreen : SceneBase
 {
     private Group group;
 
@@ -29,7 +29,7 @@ class GameplayScreen2 : SceneBase
 
     private Box<int> pauseChoice = new Box<int>(0);
 
-    public GameplayScreen2(Vector2 baseRenderTargetSize, Behavior backGround, Effect eff)
+    public PauseScreen(Vector2 baseRenderTargetSize, Behavior backGround, Effect eff)
     {
         baseSize = baseRenderTargetSize;
 

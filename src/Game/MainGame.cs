@@ -66,11 +66,11 @@ namespace Game
             VecMath.InitConstants();
             Actor.InitLists();
             InputRecorder.Create();
-            this.gameState = new GameState2();
+            this.gameState = new Session();
             LinkedEntityList scene = new Group();
             // Gameplay runs in a 640x480 logical space at 60 frames per second inside the 1280x720
             // window.
-            GameState.GameplayScreen = new GameplayScreen2(new Vector2(640f, 480f), new GameScene(false, 640, 480, 60, true), null);
+            GameState.GameplayScreen = new PauseScreen(new Vector2(640f, 480f), new GameScene(false, 640, 480, 60, true), null);
             scene.Add(GameState.GameplayScreen);
             GameState.Menu = new Group();
             scene.Add(GameState.Menu);
@@ -135,7 +135,7 @@ namespace Game
                         this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
                         // A 1x1 white texel centred and stretched to 1.5 times the screen covers
                         // it fully, tinted with the fade colour's alpha.
-                        this.spriteBatch.Draw(GameHost.whitePixel.GetTexture(), new Vector2(1280f, 720f) / 2f, new Rectangle?(new Rectangle(0, 0, 1, 1)), GameHost.fadeColor, 0f, new Vector2(0.5f, 0.5f), new Vector2(1280f, 720f) * 1.5f, SpriteEffects.None, 0f);
+                        this.spriteBatch.Draw(GameHost.whitePixel.GetTexture(), new Vector2(1280f, 720f) / 2f, new Rectangle(0, 0, 1, 1), GameHost.fadeColor, 0f, new Vector2(0.5f, 0.5f), new Vector2(1280f, 720f) * 1.5f, SpriteEffects.None, 0f);
                         this.spriteBatch.End();
                     }
                 }
@@ -147,6 +147,6 @@ namespace Game
 
         private SpriteBatch spriteBatch;
 
-        private GameState2 gameState;
+        private Session gameState;
     }
 }

@@ -73,10 +73,10 @@ class BlinkingLabel : Behavior
 	///
 	protected override void OnApply() {
 		// The colour is reset to white afterwards so later text is not tinted.
-		DebugLog.LogColor(col);
-		DebugLog.LogPair(menuPosX, menuPosY);
-		DebugLog.LogText(title);
-		DebugLog.LogColor(Microsoft.Xna.Framework.Color.White);
+		DebugText.SetColor(col);
+		DebugText.SetCursor(menuPosX, menuPosY);
+		DebugText.Write(title);
+		DebugText.SetColor(Microsoft.Xna.Framework.Color.White);
 		base.OnApply();
 	}
 }
@@ -227,7 +227,7 @@ class MainMenu : SceneBase
 			GameRoot.Current.HudPanel.Add(new Sequence(true).Add(
 				GameHost.CreateFade(new Microsoft.Xna.Framework.Color(0, 0, 0, 255), 15),
 				new Countdown(3),
-				new DelegateTask(new DelegateTask.TaskAction(GameHost.gameHost.Exit))));
+				new DelegateTask(GameHost.gameHost.Exit)));
 			GetPhaseTasks().Add(new EmptyTask());
 			break;
       default:

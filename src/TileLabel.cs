@@ -1,9 +1,9 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-class TextLabel2 : Behavior
+class TileLabel : Behavior
 {
-	public TextLabel2(string a_str, int a_x, int a_y, int a_scl)
+	public TileLabel(string a_str, int a_x, int a_y, int a_scl)
 	{
 		m_str = a_str;
 		m_pos_x = a_x;
@@ -11,7 +11,7 @@ class TextLabel2 : Behavior
 		m_scl = a_scl;
 	}
 
-	public TextLabel2(string a_str, int a_x, int a_y)
+	public TileLabel(string a_str, int a_x, int a_y)
 		: this(a_str, a_x, a_y, 1)
 	{
 	}
@@ -38,11 +38,11 @@ class TextLabel2 : Behavior
 	/// </summary>
 	protected override void OnApply()
 	{
-		DebugLog.LogColor(m_col);
-		DebugLog.LogCode(m_scl);
-		DebugLog.LogPair(m_pos_x, m_pos_y);
-		DebugLog.LogText(m_str);
-		DebugLog.LogColor(Color.White);
+		DebugText.SetColor(m_col);
+		DebugText.SetScale(m_scl);
+		DebugText.SetCursor(m_pos_x, m_pos_y);
+		DebugText.Write(m_str);
+		DebugText.SetColor(Color.White);
 		base.OnApply();
 	}
 

@@ -5,9 +5,9 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 /// <summary>
-/// Same intrusive bucket scheme as Bullet2, but with three buckets holding hittable targets.
+/// Same intrusive bucket scheme as DamagerBody, but with three buckets holding hittable targets.
 /// </summary>
-class Target2
+class DamagedBody
 {
     public enum Kind
     {
@@ -18,23 +18,23 @@ class Target2
     }
 
     protected bool isHittable;
-    private static Target2[] buckets;
+    private static DamagedBody[] buckets;
     private IENDamaged damaged;
     private uint bucket;
-    private Target2 prev;
-    private Target2 next;
+    private DamagedBody prev;
+    private DamagedBody next;
     /// <summary>
     /// New targets start not hittable and are pushed onto the front of their bucket list.
     /// </summary>
-    public Target2(IENDamaged owner, uint bucketIndex)
+    public DamagedBody(IENDamaged owner, uint bucketIndex)
     {
         this.damaged = owner;
         this.bucket = bucketIndex;
         this.isHittable = false;
         this.prev = null;
         // Throws if InitBuckets has not run or bucketIndex is 3 or more.
-        this.next = Target2.buckets[this.bucket];
-        Target2.buckets[this.bucket] = this;
+        this.next = DamagedBody.buckets[this.bucket];
+        DamagedBody.buckets[this.bucket] = this;
         if (this.next != null)
         {
             this.next.prev = this;
@@ -56,7 +56,7 @@ class Target2
         }
         else
         {
-            Target2.buckets[this.bucket] = this.next;
+            DamagedBody.buckets[this.bucket] = this.next;
         }
     }
     public void OnCreated()
@@ -70,7 +70,7 @@ class Target2
     /// <summary>
     /// The hit decision is left entirely to the owner's TryHit.
     /// </summary>
-    public bool CanHit(Bullet2 bullet)
+    public bool CanHit(DamagerBody bullet)
     {
         return this.damaged.TryHit(bullet);
     }
@@ -87,10 +87,10 @@ class Target2
     }
     public static void InitBuckets()
     {
-        Target2.buckets = new Target2[3];
+        DamagedBody.buckets = new DamagedBody[3];
         for (int i = 0; i < 3; i++)
         {
-            Target2.buckets[i] = null;
+            DamagedBody.buckets[i] = null;
         }
     }
     /// <summary>
@@ -100,19 +100,19 @@ class Target2
     {
         for (int i = 0; i < 3; i++)
         {
-            while (Target2.buckets[i] != null)
+            while (DamagedBody.buckets[i] != null)
             {
-                Target2.buckets[i].Unlink();
+                DamagedBody.buckets[i].Unlink();
             }
         }
-        Target2.buckets = null;
+        DamagedBody.buckets = null;
     }
-    public Target2 GetNext()
+    public DamagedBody GetNext()
     {
         return this.next;
     }
-    public static Target2 GetBucket(uint index)
+    public static DamagedBody GetBucket(uint index)
     {
-        return Target2.buckets[index];
+        return DamagedBody.buckets[index];
     }
 }

@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Input;
 /// Each instance sits in one of two static intrusive lists chosen by bucket index; InitBuckets must
 /// run before any instance is built.
 /// </summary>
-class Bullet2
+class DamagerBody
 {
     public enum State
     {
@@ -22,24 +22,24 @@ class Bullet2
     private float speed;
     private ECvec velocity;
     private int level;
-    private static Bullet2[] buckets;
+    private static DamagerBody[] buckets;
     private IENDamager damager;
     private uint bucket;
-    private Bullet2 prev;
-    private Bullet2 next;
+    private DamagerBody prev;
+    private DamagerBody next;
     /// <summary>
     /// Pushes the new shot onto the front of its bucket list, so GetBucket returns the newest shot
     /// first.
     /// </summary>
-    public Bullet2(IENDamager owner, uint bucketIndex)
+    public DamagerBody(IENDamager owner, uint bucketIndex)
     {
         this.damager = owner;
         this.bucket = bucketIndex;
         this.active = false;
         this.prev = null;
         // Throws if InitBuckets has not run or bucketIndex is 2 or more.
-        this.next = Bullet2.buckets[this.bucket];
-        Bullet2.buckets[this.bucket] = this;
+        this.next = DamagerBody.buckets[this.bucket];
+        DamagerBody.buckets[this.bucket] = this;
         if (this.next != null)
         {
             this.next.prev = this;
@@ -67,7 +67,7 @@ class Bullet2
         {
             // With no predecessor this shot was the head, so the bucket head moves on to the
             // following shot.
-            Bullet2.buckets[this.bucket] = this.next;
+            DamagerBody.buckets[this.bucket] = this.next;
         }
     }
     public void OnCreated()
@@ -142,10 +142,10 @@ class Bullet2
     /// </summary>
     public static void InitBuckets()
     {
-        Bullet2.buckets = new Bullet2[2];
+        DamagerBody.buckets = new DamagerBody[2];
         for (int i = 0; i < 2; i++)
         {
-            Bullet2.buckets[i] = null;
+            DamagerBody.buckets[i] = null;
         }
     }
     /// <summary>
@@ -156,19 +156,19 @@ class Bullet2
     {
         for (int i = 0; i < 2; i++)
         {
-            while (Bullet2.buckets[i] != null)
+            while (DamagerBody.buckets[i] != null)
             {
-                Bullet2.buckets[i].Unlink();
+                DamagerBody.buckets[i].Unlink();
             }
         }
-        Bullet2.buckets = null;
+        DamagerBody.buckets = null;
     }
-    public Bullet2 GetNext()
+    public DamagerBody GetNext()
     {
         return this.next;
     }
-    public static Bullet2 GetBucket(uint index)
+    public static DamagerBody GetBucket(uint index)
     {
-        return Bullet2.buckets[index];
+        return DamagerBody.buckets[index];
     }
 }

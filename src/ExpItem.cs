@@ -7,9 +7,9 @@ using Microsoft.Xna.Framework.Graphics;
 /// Collectible that flies out, scrolls with the stage, then homes to the player once collecting is
 /// enabled.
 /// </summary>
-internal class HomingMissile : Actor
+internal class ExpItem : Actor
 {
-    public HomingMissile(ref ECvec position, ECvec velocity) : base(3)
+    public ExpItem(ref ECvec position, ECvec velocity) : base(3)
     {
         this.position = position;
         this.velocity = velocity;
@@ -23,7 +23,7 @@ internal class HomingMissile : Actor
         this.radius = 1f;
     }
 
-    ~HomingMissile()
+    ~ExpItem()
     {
     }
 
@@ -112,7 +112,7 @@ internal class HomingMissile : Actor
                 // Ring n spawns at radius 16n and moves outward at speed n.
                 ECvec spawn = ECvec.Add(origin, ECvec.Scale(direction, 16f * ring));
                 VecMath.ScaleTo(ring, direction, out velocity);
-                new HomingMissile(ref spawn, velocity);
+                new ExpItem(ref spawn, velocity);
                 angle += step;
             }
             ring += 1f;
