@@ -46,10 +46,10 @@ class Bolt : Actor, IENDamager
       return false;
     // Crossing Y 432 counts as hitting the ground. The explosion is clamped to that line, not
     // placed at the overshoot point.
-    if ( this.Position.Y > 432f )
+    if ( this.Position.Y > GameConfig.GroundLevel )
     {
       ECvec blast = this.Position;
-      blast.Y = 432f;
+      blast.Y = GameConfig.GroundLevel;
       new Explosion( blast, VecMath.RandomBetween( 1.4f, 1.8f ) );
       return false;
     }
@@ -70,9 +70,9 @@ class Bolt : Actor, IENDamager
   /// <summary>
   /// Resets the armed state and syncs the bullet position.
   /// </summary>
-  public void Strike() { this.Armed = false; this.bullet.Position = this.Position; }
+  public void BeginHitTest() { this.Armed = false; this.bullet.Position = this.Position; }
 
-  public void ReleaseStrike() { }
+  public void EndHitTest() { }
 
-  public void ResetStrike() { this.Armed = true; }
+  public void OnHit() { this.Armed = true; }
 }

@@ -139,7 +139,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 
 			case 2:
 				// One full circle every 1200 updates, turning the way given by the sign of speed.
-				angle += VecMath.Inverse(1200) * 6.2831855f * speed;
+				angle += VecMath.Inverse(1200) * MathConstants.TwoPi * speed;
 				break;
 		}
 
@@ -175,12 +175,12 @@ class Boss : Actor, IENDamaged, IWGHanged
 			Color.White);
 	}
 
-	public void OnDamageTaken()
+	public void BeginHitTest()
 	{
 		wasHit = false;
 	}
 
-	public void OnDeath()
+	public void EndHitTest()
 	{
 	}
 
@@ -228,12 +228,12 @@ class Boss : Actor, IENDamaged, IWGHanged
 			// Rings hold 5, 10, 15 ... hazards, each 48 further out and orbiting the opposite way
 			// from the previous one.
 			count = total > ringMax ? ringMax : total;
-			angleStart = VecMath.RandomSignedScaled(3.1415927f);
-			step = 6.2831855f / count;
+			angleStart = VecMath.RandomSignedScaled(MathConstants.Pi);
+			step = MathConstants.TwoPi / count;
 
 			for (int n = 0; n < count; n++)
 			{
-				new Hazard(body, angleStart, VecMath.Inverse(320) * 3.1415927f * direction, distance);
+				new Hazard(body, angleStart, VecMath.Inverse(320) * MathConstants.Pi * direction, distance);
 				angleStart += step;
 			}
 

@@ -13,7 +13,7 @@ class BouncingShot : Actor {
         velocity = initialVelocity;
         rotation = VecMath.RandomSigned();
         // Spins between pi/8 and pi/4 per frame, in a random direction.
-        spinSpeed = VecMath.RandomBetween(0.3926991f, 0.7853982f) * VecMath.Sign(VecMath.RandomSigned());
+        spinSpeed = VecMath.RandomBetween(MathConstants.PiOver8, MathConstants.QuarterPi) * VecMath.Sign(VecMath.RandomSigned());
         scale = size;
         spriteCell = (Ids.CellKind)61;
     }
@@ -22,9 +22,9 @@ class BouncingShot : Actor {
     }
     public override bool Update()
     {
-        if (position.Y > 432f) {
+        if (position.Y > GameConfig.GroundLevel) {
             ECvec impact = position;
-            impact.Y = 432f;
+            impact.Y = GameConfig.GroundLevel;
             new Explosion(impact, scale);
             return false;
         }

@@ -196,8 +196,8 @@ class BulletPatternRunner
             count = burstSize * 2 + 3;
             count = count > 48 ? 48 : count;
             // A random starting angle in [-pi, pi) makes each volley's rotation vary.
-            angle = VecMath.RandomSignedScaled(3.1415927f);
-            step = 6.2831855f / count;
+            angle = VecMath.RandomSignedScaled(MathConstants.Pi);
+            step = MathConstants.TwoPi / count;
             for (index = 0; index < count; index++)
             {
                 new Bullet((int)Bullet.BulletKind.Aimed, ref position, angle, 1.5f);
@@ -233,8 +233,8 @@ class BulletPatternRunner
                         // The last ring takes only what remains, so its spacing comes from its
                         // actual count rather than its capacity.
                         ringCount = remaining > ringCapacity ? ringCapacity : remaining;
-                        ringAngle = VecMath.RandomSignedScaled(3.1415927f);
-                        ringStep = 6.2831855f / ringCount;
+                        ringAngle = VecMath.RandomSignedScaled(MathConstants.Pi);
+                        ringStep = MathConstants.TwoPi / ringCount;
                         for (index = 0; index < ringCount; index++)
                         {
                             VecMath.Set(out offset, -VecMath.Sin(ringAngle), VecMath.Cos(ringAngle), 0f);

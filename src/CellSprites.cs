@@ -35,7 +35,7 @@ internal class CellSprites
         {
             // Kind 5 cells read from the sheet two slots higher (slot 7) at double the table
             // coordinates, then draw at half scale so they appear the same size as ordinary cells.
-            case (Ids.Mode)5:
+            case Ids.Mode.R320:
                 // The origin is right/bottom rather than half of it because the source rectangle
                 // is doubled; e.g. a 16x16 cell uses a 32x32 source with origin (16, 16), its
                 // centre.
@@ -56,7 +56,7 @@ internal class CellSprites
         EScellSet cellSet = CellTable.CellSets[(int)cell];
         switch (cellSet.kind)
         {
-            case (Ids.Mode)5:
+            case Ids.Mode.R320:
                 GameHost.Batch.Draw(CellSprites.Textures[(int)(cellSet.kind + 2)].GetTexture(), new Vector2(position.X, position.Y), new Rectangle((int)cellSet.left * 2, (int)cellSet.top * 2, (int)cellSet.right * 2, (int)cellSet.bottom * 2), color, rotation, new Vector2((float)cellSet.right, (float)cellSet.bottom), new Vector2(scale / 2f, scale / 2f), (cellSet.flags != 0U) ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0f);
                 return;
         }

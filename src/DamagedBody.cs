@@ -59,13 +59,13 @@ class DamagedBody
             DamagedBody.buckets[this.bucket] = this.next;
         }
     }
-    public void OnCreated()
+    public void BeginHitTest()
     {
-        this.damaged.OnDamageTaken();
+        this.damaged.BeginHitTest();
     }
-    public void OnTicked()
+    public void EndHitTest()
     {
-        this.damaged.OnDeath();
+        this.damaged.EndHitTest();
     }
     /// <summary>
     /// The hit decision is left entirely to the owner's TryHit.

@@ -70,17 +70,17 @@ class DamagerBody
             DamagerBody.buckets[this.bucket] = this.next;
         }
     }
-    public void OnCreated()
+    public void BeginHitTest()
     {
-        this.damager.Strike();
+        this.damager.BeginHitTest();
     }
-    public void OnTicked()
+    public void EndHitTest()
     {
-        this.damager.ReleaseStrike();
+        this.damager.EndHitTest();
     }
-    public void OnRemoved()
+    public void OnHit()
     {
-        this.damager.ResetStrike();
+        this.damager.OnHit();
     }
     public bool IsActive
     {

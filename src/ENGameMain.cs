@@ -551,16 +551,16 @@ class Bullet : Actor, IENDamager
     {
         CellSprites.DrawCellAt(frame, position, angle, 2f, Color.White);
     }
-    public void Strike()
+    public void BeginHitTest()
     {
         // This cancels a pending split and moves the collision body to the current drawn position.
         shouldSplit = false;
         body.Position = position;
     }
-    public void ReleaseStrike()
+    public void EndHitTest()
     {
     }
-    public void ResetStrike()
+    public void OnHit()
     {
         shouldSplit = true;
     }
@@ -838,10 +838,10 @@ abstract class StateMachine
     protected static int activeState;
     protected static StateMachine current;
     private static StateFactory factory;
-    public abstract void Enter();
-    public abstract void Execute();
-    public abstract void Render();
-    public abstract void Pause();
+    public abstract void Update();
+    public abstract void LateUpdate();
+    public abstract void HitTest();
+    public abstract void Draw();
     public static void Setup(StateFactory stateFactory, int initialState)
     {
         stateFlags = 0u;
@@ -928,9 +928,9 @@ abstract class StateMachine
         }
     }
     /// <summary>
-    /// The phase order matters. First every live body gets OnCreated. Then collisions are tested:
+    /// The phase order matters. First every live body gets BeginHitTest. Then collisions are tested:
     /// bullet bucket 0 against target bucket 1, bullet bucket 1 against target bucket 0, and both
-    /// bullet buckets against target bucket 2. Last, every live body gets OnTicked.
+    /// bullet buckets against target bucket 2. Last, every live body gets EndHitTest.
     /// </summary>
     public void RunPhases()
     {
@@ -944,7 +944,7 @@ abstract class StateMachine
             {
                 if (bullet.IsActive)
                 {
-                    bullet.OnCreated();
+                    bullet.BeginHitTest();
                 }
             }
         }
@@ -956,7 +956,7 @@ abstract class StateMachine
             {
                 if (target.IsHittable)
                 {
-                    target.OnCreated();
+                    target.BeginHitTest();
                 }
             }
         }
@@ -972,7 +972,7 @@ abstract class StateMachine
                     {
                         // The hit is reported once for every matching target, so a bullet
                         // overlapping two targets is reported twice.
-                        bullet.OnRemoved();
+                        bullet.OnHit();
                     }
                 }
             }
@@ -987,7 +987,7 @@ abstract class StateMachine
                 {
                     if (target.IsHittable && target.CanHit(bullet))
                     {
-                        bullet.OnRemoved();
+                        bullet.OnHit();
                     }
                 }
             }
@@ -1002,7 +1002,7 @@ abstract class StateMachine
                 {
                     if (target.IsHittable && target.CanHit(bullet))
                     {
-                        bullet.OnRemoved();
+                        bullet.OnHit();
                     }
                 }
             }
@@ -1017,7 +1017,7 @@ abstract class StateMachine
                 {
                     if (target.IsHittable && target.CanHit(bullet))
                     {
-                        bullet.OnRemoved();
+                        bullet.OnHit();
                     }
                 }
             }
@@ -1030,7 +1030,7 @@ abstract class StateMachine
             {
                 if (bullet.IsActive)
                 {
-                    bullet.OnTicked();
+                    bullet.EndHitTest();
                 }
             }
         }
@@ -1042,7 +1042,7 @@ abstract class StateMachine
             {
                 if (target.IsHittable)
                 {
-                    target.OnTicked();
+                    target.EndHitTest();
                 }
             }
         }

@@ -165,7 +165,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 
 		// Bobs 2 units up and down; 0.2617994 is pi/12, a full wave every 24 updates.
 		position.Y = baseY + VecMath.Sin(wavePhase) * SCALING;
-		wavePhase += 0.2617994f;
+		wavePhase += MathConstants.PiOver12;
 
 
 		float speed;
@@ -199,12 +199,12 @@ class Enemy : Actor, IENDamaged, IWGHanged
 	}
 
 
-	public void OnDamageTaken()
+	public void BeginHitTest()
 	{
 		wasHit = false;
 	}
 
-	public void OnDeath()
+	public void EndHitTest()
 	{
 	}
 

@@ -74,7 +74,7 @@ internal class ExpItem : Actor
         }
         // The draw scale pulses between 1.75 and 2.25; the step of pi/12 gives a 24-update cycle.
         this.radius = 2f + VecMath.Sin(this.angleStep) * 0.25f;
-        this.angleStep += 0.2617994f;
+        this.angleStep += MathConstants.PiOver12;
         return true;
     }
 
@@ -102,8 +102,8 @@ internal class ExpItem : Actor
         while (remaining > 0)
         {
             int countInRing = (remaining <= perRing) ? remaining : perRing;
-            float angle = VecMath.RandomSignedScaled(3.1415927f);
-            float step = 6.2831855f / (float)countInRing;
+            float angle = VecMath.RandomSignedScaled(MathConstants.Pi);
+            float step = MathConstants.TwoPi / (float)countInRing;
             ECvec direction;
             ECvec velocity;
             for (int k = 0; k < countInRing; k++)

@@ -1,5 +1,5 @@
 /// <summary>
-/// Sends the Behavior tick and apply calls on to a StateMachine's Enter and Pause.
+/// Sends the Behavior tick and apply calls on to a StateMachine's Update and Draw.
 /// </summary>
 class ForwardingScene : Behavior {
     private StateMachine stateMachine;
@@ -9,10 +9,10 @@ class ForwardingScene : Behavior {
     }
     protected override void OnTick()
     {
-        stateMachine.Enter();
+        stateMachine.Update();
     }
     protected override void OnApply()
     {
-        stateMachine.Pause();
+        stateMachine.Draw();
     }
 }

@@ -61,7 +61,7 @@ internal class GameScene : SceneBase
     {
         if (StateMachine.GetCurrent() != null)
         {
-            StateMachine.GetCurrent().Pause();
+            StateMachine.GetCurrent().Draw();
         }
     }
 
@@ -74,11 +74,11 @@ internal class GameScene : SceneBase
             StateMachine.EnterRequested();
         }
         InputHelper.PollInput();
-        // The call order is fixed: Enter, Render, Execute, then RequestChange, after the clear
+        // The call order is fixed: Update, HitTest, LateUpdate, then RequestChange, after the clear
         // colour is taken from the session.
-        StateMachine.GetCurrent().Enter();
-        StateMachine.GetCurrent().Render();
-        StateMachine.GetCurrent().Execute();
+        StateMachine.GetCurrent().Update();
+        StateMachine.GetCurrent().HitTest();
+        StateMachine.GetCurrent().LateUpdate();
         GameHost.clearColor = SessionLocator.Current().ClearColor;
         StateMachine.GetCurrent().RequestChange();
         if (!StateMachine.IsActive() || !result)

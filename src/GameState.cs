@@ -6,7 +6,7 @@ class GameState
     /// <summary>
     /// ポーズレンダーターゲット
     /// </summary>
-    public static PauseScreen gameplayScreen;
+    public static PauseScreen pauseScreen;
     public static Group menu;
 
     /// <summary>
@@ -14,15 +14,15 @@ class GameState
     /// </summary>
     public static bool paused;
 
-    public static PauseScreen GameplayScreen
+    public static PauseScreen PauseScreen
     {
         get
         {
-            return gameplayScreen;
+            return pauseScreen;
         }
         set
         {
-            gameplayScreen = value;
+            pauseScreen = value;
         }
     }
 

@@ -124,7 +124,7 @@ internal class GameplayScreen : SceneBase2
 	{
 	}
 
-	public override void Enter()
+	public override void Update()
 	{
 		// Playback is on only for the shared update in demo mode, then switched off again the same
 		// tick.
@@ -173,17 +173,17 @@ internal class GameplayScreen : SceneBase2
 		}
 	}
 
-	public override void Execute()
+	public override void LateUpdate()
 	{
 		LateUpdateAll();
 	}
 
-	public override void Render()
+	public override void HitTest()
 	{
 		RunPhases();
 	}
 
-	public override void Pause()
+	public override void Draw()
 	{
 		CellSprites.DrawCell(Ids.CellKind.CE_BG, 320f, 240f, 2f, Color.White);
 		Actor.DrawLayer(1);

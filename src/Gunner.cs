@@ -59,7 +59,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
                 Debris.FireBurst(ref position, 1f, 8);
                 ExpItem.FireMissileRing(ref position, 3);
                 SessionLocator.Current().AddScore(200);
-                SoundManager.Request((SoundManager.SoundEffect)9);
+                SoundManager.Request(SoundManager.SoundEffect.Bomb);
                 return false;
             }
         }
@@ -109,11 +109,11 @@ class Gunner : Actor, IENDamaged, IWGHanged {
         CellSprites.DrawCell(animCell, legPosition, 2f, Microsoft.Xna.Framework.Color.White);
         CellSprites.DrawCell(bodyCell, position, 2f, Microsoft.Xna.Framework.Color.White);
     }
-    public void OnDamageTaken()
+    public void BeginHitTest()
     {
         wasHit = false;
     }
-    public void OnDeath()
+    public void EndHitTest()
     {
     }
     public bool TryHit(DamagerBody bullet)

@@ -132,12 +132,12 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 		CellSprites.DrawCellAt(spriteId, position, angle, 2f, Color.White);
 	}
 
-	public void OnDamageTaken()
+	public void BeginHitTest()
 	{
 		hitThisFrame = false;
 	}
 
-	public void OnDeath()
+	public void EndHitTest()
 	{
 	}
 

@@ -73,7 +73,7 @@ class IntroScene : SceneBase2
         }
         base.Shutdown();
     }
-    public override void Enter()
+    public override void Update()
     {
         // The pad is polled through Tick2 every frame, before the steps, so button checks below
         // see this frame's input.
@@ -143,7 +143,7 @@ class IntroScene : SceneBase2
             StateMachine.RequestState(1);
         }
     }
-    public override void Pause()
+    public override void Draw()
     {
         for (int i = 0; i < 4; i++)
         {
@@ -153,10 +153,10 @@ class IntroScene : SceneBase2
         CellSprites.PrepareFrame();
         CellSprites.ResetFrame();
     }
-    public override void Render()
+    public override void HitTest()
     {
     }
-    public override void Execute()
+    public override void LateUpdate()
     {
     }
 }

@@ -94,9 +94,9 @@ class MainMenu : SceneBase
 	/// 選択している項目.
 	///
 	private int menuSelect;
-	private int scrollInterval;
+	private int idleFrames;
 	private int state;
-	private bool doneSign;
+	private bool finished;
 	private PlayerInput[] pads = new PlayerInput[4];
 
 	///
@@ -146,14 +146,14 @@ class MainMenu : SceneBase
 	/// 取得 : 終了フラグ.
 	///
 	public bool IsFinished {
-		get { return doneSign; }
+		get { return finished; }
 	}
 
 	///
 	/// 取得 : 入力の無いフレーム数.
 	///
-	public int HoldCount {
-		get { return scrollInterval; }
+	public int IdleFrames {
+		get { return idleFrames; }
 	}
 
 	///
@@ -180,9 +180,6 @@ class MainMenu : SceneBase
 				if (menuSelect == 0) {
 					for (int i = 0; i < pads.Length; ++i) {
 						if ((pads[i].GetHeld() & 272u) != 0) {
-							Microsoft.Xna.Framework.GamerServices.Gamer gamer =
-              Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[
-                  (Microsoft.Xna.Framework.PlayerIndex)i];
 							Music.Stop();
 							SoundManager.Request(SoundManager.SoundEffect.Decide);
 							menuItem[menuSelect].Restart();
@@ -203,23 +200,23 @@ class MainMenu : SceneBase
 			}
 			if ((button & 1u) != 0) {
 				SoundManager.Request(SoundManager.SoundEffect.Cursor);
-				// Up and down wrap around the item list; scrollInterval counts frames without
-				// either and is exposed as HoldCount.
+				// Up and down wrap around the item list; idleFrames counts frames without
+				// either and is exposed as IdleFrames.
 				menuSelect = (menuSelect - 1 + menuItem.Count) % menuItem.Count;
-				scrollInterval = 0;
+				idleFrames = 0;
 			} else if ((button & 2u) != 0) {
 				SoundManager.Request(SoundManager.SoundEffect.Cursor);
 				menuSelect = (menuSelect + 1) % menuItem.Count;
-				scrollInterval = 0;
+				idleFrames = 0;
 			} else {
-				scrollInterval++;
+				idleFrames++;
 			}
 			for (int i = 0; i < menuItem.Count; ++i) {
 				menuItem[i].Color = (i == menuSelect) ? Microsoft.Xna.Framework.Color.Red : Microsoft.Xna.Framework.Color.White;
 			}
 			break;
 		case 1:
-			doneSign = true;
+			finished = true;
 			break;
 		case 100:
 			GetSceneObjects().Add(new SolidRect(0, 0, 1280, 720, new Microsoft.Xna.Framework.Color(0, 0, 0, 0)));

@@ -19,7 +19,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		Arena = new Joint();
 		ActiveHitbox = null;
 
-		VecMath.Set(out Position, 320f, 0f, 0f);
+		VecMath.Set(out Position, StartX, StartY, 0f);
 		Velocity = VecMath.GetZero();
 
 		Angle = 0f;
@@ -172,7 +172,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		// A facing flip turns the body sprite half a turn.
 		if (facing != prevFacing) {
 			prevFacing = facing;
-			Spin += 3.1415927f;
+			Spin += MathConstants.Pi;
 		}
 
 		UpdateSprites();
@@ -251,11 +251,11 @@ internal class PlayerShip : Actor, IENDamaged {
 		}
 	}
 
-	public void OnDamageTaken() {
+	public void BeginHitTest() {
 		HitFlag = false;
 	}
 
-	public void OnDeath() {
+	public void EndHitTest() {
 	}
 
 	/// <summary>
@@ -265,7 +265,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	public bool TryHit(DamagerBody a) {
 		ECvec d = ECvec.Subtract(a.Position, Position);
 		float e = VecMath.SqrLength(ref d);
-		if (e < VecMath.Square(8f + a.Speed)) {
+		if (e < VecMath.Square(HitRadius + a.Speed)) {
 			HitFlag = true;
 			return true;
 		} else {
@@ -303,14 +303,14 @@ internal class PlayerShip : Actor, IENDamaged {
 				facing = Facing.Left;
 				BodySprite = Ids.CellKind.BodyLeft;
 			}
-			Velocity.X -= 0.25f;
+			Velocity.X -= Acceleration;
 			// Hitting a wall while pushing into it throws the player back at 12 sideways and 6 on
 			// y, and holds facing for 48 ticks.
 			if (Position.X + Velocity.X < 0f) {
 				Position.X = 0f;
-				VecMath.Set(out Velocity, 12f, -6f, 0f);
+				VecMath.Set(out Velocity, BounceSpeedX, BounceSpeedY, 0f);
 				facing = Facing.Right;
-				ShieldTimer = 48;
+				ShieldTimer = BounceTime;
 				SoundManager.Request(SoundManager.SoundEffect.Bounce);
 				StartFeedback(Attack.Single);
 			}
@@ -320,12 +320,12 @@ internal class PlayerShip : Actor, IENDamaged {
 				facing = Facing.Right;
 				BodySprite = Ids.CellKind.BodyRight;
 			}
-			Velocity.X += 0.25f;
+			Velocity.X += Acceleration;
 			if (Position.X + Velocity.X > 640f) {
 				Position.X = 640f;
-				VecMath.Set(out Velocity, -12f, -6f, 0f);
+				VecMath.Set(out Velocity, -BounceSpeedX, BounceSpeedY, 0f);
 				facing = Facing.Left;
-				ShieldTimer = 48;
+				ShieldTimer = BounceTime;
 				SoundManager.Request(SoundManager.SoundEffect.Bounce);
 				StartFeedback(Attack.Single);
 			}
@@ -334,7 +334,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			// Bits 8 to 11 give a 4-bit direction pad value that indexes aimAngles; a value of 0
 			// falls back to the stick or to the facing.
 			uint pad = InputHelper.GetButtons() / 256u & 15u;
-			float launchAngle = facing == Facing.Left ? 1.5707964f : 4.712389f;
+			float launchAngle = facing == Facing.Left ? MathConstants.HalfPi : 4.712389f;
 			if (pad != 0u) {
 				launchAngle = aimAngles[pad];
 			} else {
@@ -371,7 +371,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		}
 		// Crossing y 432 costs a life through Launched; hitCooldown 3 stops it from firing again
 		// on the next frames.
-		if (Position.Y > 432f && hitCooldown == 0) {
+		if (Position.Y > FloorY && hitCooldown == 0) {
 			hitCooldown = 3;
 			StartFeedback(Attack.Sweep);
 			HitFlag = false;
@@ -396,9 +396,9 @@ internal class PlayerShip : Actor, IENDamaged {
 				hitCooldown = 3;
 				StartFeedback(Attack.Spread);
 				Velocity.Y = -16f;
-				FlashTimer = 32;
+				FlashTimer = BoostTime;
 				SessionLocator.Current().DropTracker = true;
-				SessionLocator.Current().AddScore(100);
+				SessionLocator.Current().AddScore(BoostScore);
 				SoundManager.Request(SoundManager.SoundEffect.Boost);
 			}
 		}
@@ -429,8 +429,8 @@ internal class PlayerShip : Actor, IENDamaged {
 			VecMath.ScaleInPlace(1f, ref Aim);
 			VecMath.Add(ref Velocity, ref Aim, ref Velocity);
 			AimWeight = 0f;
-			ShotTime = 20;
-			AimAngle = aimAngle + 3.1415927f;
+			ShotTime = ShotDuration;
+			AimAngle = aimAngle + MathConstants.Pi;
 		} else if (!SessionLocator.Current().IsDemo) {
 			Vector2 stick = InputHelper.GetLeftThumbStick();
 			float strength = stick.X * stick.X + stick.Y * stick.Y;
@@ -444,8 +444,8 @@ internal class PlayerShip : Actor, IENDamaged {
 				VecMath.ScaleInPlace(strength, ref Aim);
 				VecMath.Add(ref Velocity, ref Aim, ref Velocity);
 				AimWeight = 0f;
-				ShotTime = 20;
-				AimAngle = aimAngle + 3.1415927f;
+				ShotTime = ShotDuration;
+				AimAngle = aimAngle + MathConstants.Pi;
 			}
 		}
 		Direction = pad;
@@ -477,7 +477,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			Body.targetReached = true;
 		}
 
-		if (Position.Y > 432f) {
+		if (Position.Y > FloorY) {
 			hitCooldown = 3;
 			StartFeedback(Attack.Sweep);
 			Body.targetReached = true;
@@ -506,8 +506,8 @@ internal class PlayerShip : Actor, IENDamaged {
 			Velocity = VecMath.GetZero();
 			ShieldUp = false;
 			Timer = 8;
-			InvulnTimer = 180;
-			DeadTimer = 48;
+			InvulnTimer = InvulnTime;
+			DeadTimer = HurtTime;
 			SessionLocator.Current().Life -= 1;
 			SoundManager.Request(SoundManager.SoundEffect.Hit);
 			StateTick++;
@@ -538,8 +538,8 @@ internal class PlayerShip : Actor, IENDamaged {
 	private void UpdateLaunched() {
 		float side = facing == Facing.Left ? -1f : 1f;
 		VecMath.Set(out Velocity, -3f * side, -16f, 0f);
-		InvulnTimer = 180;
-		DeadTimer = 48;
+		InvulnTimer = InvulnTime;
+		DeadTimer = HurtTime;
 		SessionLocator.Current().Life -= 1;
 		SoundManager.Request(SoundManager.SoundEffect.Hit);
 		if (SessionLocator.Current().Life > 0) {
@@ -555,8 +555,8 @@ internal class PlayerShip : Actor, IENDamaged {
 	/// </summary>
 	private void UpdateFinished() {
 		if (StateTick == 0) {
-			InvulnTimer = 3600;
-			DeadTimer = 3600;
+			InvulnTimer = GameOverTime;
+			DeadTimer = GameOverTime;
 			SessionLocator.Current().IsGameOver = true;
 			StateTick++;
 		}
@@ -568,9 +568,9 @@ internal class PlayerShip : Actor, IENDamaged {
 			}
 			break;
 		case 2:
-			if (Position.Y > 432f) {
+			if (Position.Y > FloorY) {
 				ECvec blast = Position;
-				blast.Y = 432f;
+				blast.Y = FloorY;
 				new Explosion(blast, 4f);
 				SoundManager.Request(SoundManager.SoundEffect.Explode);
 				Timer = 120;
@@ -660,7 +660,7 @@ internal class PlayerShip : Actor, IENDamaged {
 				VecMath.Set(out aim, -VecMath.Sin(Spin), VecMath.Cos(Spin), 0f);
 				VecMath.AddScaled(ref Position, 40f, ref aim, ref aim);
 				new Bolt(aim, Spin);
-				ShotCooldown = 4;
+				ShotCooldown = ShotInterval;
 				SoundManager.Request(SoundManager.SoundEffect.Shot);
 			}
 			ShotTime--;

@@ -537,11 +537,11 @@ internal class Segment : IENDamaged
 		RefCounted.AddRef(next);
 	}
 
-	public void OnDamageTaken()
+	public void BeginHitTest()
 	{
 	}
 
-	public void OnDeath()
+	public void EndHitTest()
 	{
 	}
 

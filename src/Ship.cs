@@ -19,7 +19,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
         this.targetLink = new TargetList(this);
         this.position = start;
         // Starts rotated by pi so that its forward vector (-sin, cos) points up the screen.
-        this.angle = 3.1415927f;
+        this.angle = MathConstants.Pi;
         this.phase = 0;
         this.frame = (Ids.CellKind)99;
         this.blinkTimer = 0;
@@ -74,7 +74,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
                             Debris.FireBurst(ref this.position, 0.7f, 8);
                             ExpItem.FireMissileRing(ref this.position, 3);
                             SessionLocator.Current().AddScore(200);
-                            SoundManager.Request((SoundManager.SoundEffect)9);
+                            SoundManager.Request(SoundManager.SoundEffect.Bomb);
                             this.frame = (Ids.CellKind)62;
                             // The ship stops being hittable and moves to phase 1, so the death
                             // burst and score happen only once.
@@ -119,12 +119,12 @@ internal class Ship : Actor, IENDamaged, IWGHanged
         CellSprites.DrawCell(this.frame, this.position, 2f, Color.White);
     }
 
-    public void OnDamageTaken()
+    public void BeginHitTest()
     {
         this.wasHit = false;
     }
 
-    public void OnDeath()
+    public void EndHitTest()
     {
     }
 

@@ -28,7 +28,7 @@ class TitleScene : SceneBase2 {
         menuGroup.Destroy();
         base.Shutdown();
     }
-    public override void Enter()
+    public override void Update()
     {
         // The menu group ticks before the state checks, so mainMenu's flags reflect this frame.
         menuGroup.Tick2();
@@ -50,7 +50,7 @@ class TitleScene : SceneBase2 {
             }
             // 600 idle frames, about ten seconds at 60 frames a second, starts the demo: StartRound(true)
             // and not the StartRound(false) of a normal start.
-            if (mainMenu.HoldCount >= 600) {
+            if (mainMenu.IdleFrames >= 600) {
                 Music.Stop();
                 SessionLocator.Current().StartRound(true);
                 StateMachine.RequestState(2);
@@ -73,7 +73,7 @@ class TitleScene : SceneBase2 {
                 case 2:
                     // SetFadeOut and SetFadeIn are paired around the manual: out when it opens and in once the
                     // menu stack is empty.
-                    GameState.GameplayScreen.SetFadeOut(15f);
+                    GameState.PauseScreen.SetFadeOut(15f);
                     GameState.Menu.Add(new ManualScreen());
                     state = 50;
                     break;
@@ -88,22 +88,19 @@ class TitleScene : SceneBase2 {
             break;
         case 50:
             if (GameState.Menu.Count == 0u) {
-                GameState.GameplayScreen.SetFadeIn(15f);
+                GameState.PauseScreen.SetFadeIn(15f);
                 state = 0;
             }
             break;
         }
         // The text fades in over 192 frames. The logo eases from scale 3 toward 2 by 1/256 of the
         // gap each frame.
-        textAlpha = VecMath.Min(textAlpha + 0.0052083335f, 1f);
-        waveAngle += 0.09817477f;
+        textAlpha = VecMath.Min(textAlpha + MathConstants.OneNinetySecond, 1f);
+        waveAngle += MathConstants.PiOver32;
         logoScale += (2f - logoScale) * 0.00390625f;
         UpdateAll();
     }
-    /// <summary>
-    /// Drawing happens here, not in Render.
-    /// </summary>
-    public override void Pause()
+    public override void Draw()
     {
         CellSprites.DrawCell((Ids.CellKind)5, 320f, 240f, logoScale, Microsoft.Xna.Framework.Color.White);
         CellSprites.DrawCell((Ids.CellKind)6, 320f, 160f + VecMath.Sin(waveAngle) * 8f, 2f, new Microsoft.Xna.Framework.Color(1f, 1f, 1f, textAlpha));
@@ -118,10 +115,10 @@ class TitleScene : SceneBase2 {
         CellSprites.PrepareFrame();
         CellSprites.ResetFrame();
     }
-    public override void Render()
+    public override void HitTest()
     {
     }
-    public override void Execute()
+    public override void LateUpdate()
     {
     }
 }

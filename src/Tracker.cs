@@ -55,9 +55,9 @@ internal class Tracker : Actor {
 
 		// A spring toward a baseline that bobs by ±4, damped by 1/16 per tick.
 		if (Anchor.Y > BaseY + VecMath.Sin(Phase)*4) {
-			Drift.Y += -0.16666667f;
+			Drift.Y += -MathConstants.Sixth;
 		} else {
-			Drift.Y += 0.16666667f;
+			Drift.Y += MathConstants.Sixth;
 		}
 		Phase += 0.125f;
 

@@ -172,7 +172,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
                 //破壊摘出
                 SessionLocator.Current().AddScore(150);
 
-                SoundManager.Request((SoundManager.SoundEffect)9);
+                SoundManager.Request(SoundManager.SoundEffect.Bomb);
 
                 return false;
             }
@@ -241,7 +241,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
                 // Bobs 2 units around baseY; an angle step of 0.2618 rad (pi/12) completes a bob
                 // every 24 frames.
                 position.Y = (baseY + VecMath.Sin(angle) * 2f);
-                angle += 0.2617994f;
+                angle += MathConstants.PiOver12;
 
                 // After 180 frames (720 * 0.25) the enemy hops upward with velocity -10.
                 if ((phaseTicks = phaseTicks + 1) >= (720 * 0.25f))
@@ -290,12 +290,12 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
         CellSprites.DrawCell(currentCell, position, 2f, Color.White);
     }
 
-    public void OnDamageTaken()
+    public void BeginHitTest()
     {
         hit = false;
     }
     
-    public void OnDeath()
+    public void EndHitTest()
     {
     }
 

@@ -12,9 +12,9 @@ internal interface IENDamaged {
 	/// <param name="target">Damager.</param>
 	bool TryHit(DamagerBody target);
 
-	void OnDamageTaken();
+	void BeginHitTest();
 
-	void OnDeath();
+	void EndHitTest();
 }
 
 ///
@@ -24,9 +24,9 @@ internal interface IENDamaged {
 /// 自分は、ダメージを与える側.
 ///
 internal interface IENDamager {
-	void Strike();
-	void ReleaseStrike();
-	void ResetStrike();
+	void BeginHitTest();
+	void EndHitTest();
+	void OnHit();
 }
 
 ///

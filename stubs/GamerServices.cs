@@ -66,22 +66,12 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
     }
 
-    public class Gamer
-    {
-        /// <summary>Nobody signs in: every index answers null.</summary>
-        public static SignedInGamerCollection SignedInGamers { get; } = new SignedInGamerCollection();
-    }
-
-    public class SignedInGamer : Gamer
+    /// <summary>Nobody signs in: the events never fire.</summary>
+    public class SignedInGamer
     {
         public PlayerIndex PlayerIndex { get; }
         public static event EventHandler<SignedInEventArgs> SignedIn { add { } remove { } }
         public static event EventHandler<SignedOutEventArgs> SignedOut { add { } remove { } }
-    }
-
-    public class SignedInGamerCollection
-    {
-        public SignedInGamer this[PlayerIndex index] { get { return null; } }
     }
 
     public class SignedInEventArgs : EventArgs

@@ -66,12 +66,12 @@ namespace Game
             VecMath.InitConstants();
             Actor.InitLists();
             InputRecorder.Create();
-            this.gameState = new Session();
+            this.session = new Session();
             LinkedEntityList scene = new Group();
             // Gameplay runs in a 640x480 logical space at 60 frames per second inside the 1280x720
             // window.
-            GameState.GameplayScreen = new PauseScreen(new Vector2(640f, 480f), new GameScene(false, 640, 480, 60, true), null);
-            scene.Add(GameState.GameplayScreen);
+            GameState.PauseScreen = new PauseScreen(new Vector2(GameConfig.ScreenWidth, GameConfig.ScreenHeight), new GameScene(false, GameConfig.ScreenWidth, GameConfig.ScreenHeight, 60, true), null);
+            scene.Add(GameState.PauseScreen);
             GameState.Menu = new Group();
             scene.Add(GameState.Menu);
             TaskRunner.SetCurrent(new GameRoot(scene, this));
@@ -124,7 +124,7 @@ namespace Game
                     this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
                     // The option value is a percentage; e.g. 80 gives a grey of 0.8 that dims the
                     // background cell drawn at the screen centre.
-                    float brightness = (float)Settings.GetValue((Settings.OptionId)4) / 100f;
+                    float brightness = Settings.GetValue(Settings.OptionId.WALLPAPER) / 100f;
                     CellSprites.DrawCell((Ids.CellKind)142, 640f, 360f, 1f, new Color(brightness, brightness, brightness, 1f));
                     this.spriteBatch.End();
                     this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp);
@@ -147,6 +147,6 @@ namespace Game
 
         private SpriteBatch spriteBatch;
 
-        private Session gameState;
+        private Session session;
     }
 }

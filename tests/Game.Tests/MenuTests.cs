@@ -70,7 +70,7 @@ public class MenuTests
             foreach (int f in Until(() => StateMachine.GetCurrent() is GameplayScreen)) yield return f;
             Assert.False(SessionLocator.Current().IsDemo);
             yield return 30;
-            Box<int> choice = Field<Box<int>>(GameState.GameplayScreen, "pauseChoice");
+            Box<int> choice = Field<Box<int>>(GameState.PauseScreen, "pauseChoice");
             foreach (int f in Tap(Start)) yield return f;
             Assert.True(GameState.Paused);
             Assert.Equal(0, choice.Value);
@@ -99,7 +99,7 @@ public class MenuTests
             foreach (int f in Until(() => GameState.Menu.Count == 1)) yield return f;
             yield return 5;
             ManualScreen manual = Assert.IsType<ManualScreen>(First(GameState.Menu));
-            foreach (int f in Until(() => GameState.GameplayScreen.Fade == 0f, 60)) yield return f;
+            foreach (int f in Until(() => GameState.PauseScreen.Fade == 0f, 60)) yield return f;
             // Button icons at 0.5, the picture at 1, the box at 100.
             List<float> scales = new List<float>();
             for (Behavior item = First(manual.GetSceneObjects()); item != null; item = item.Previous)
@@ -116,7 +116,7 @@ public class MenuTests
             Assert.InRange(Field<Vector2>(manual, "m_ui_shift").Y, 0f, scrolled - 1f);
             foreach (int f in Tap(B)) yield return f;
             foreach (int f in Until(() => GameState.Menu.Count == 0, 60)) yield return f;
-            foreach (int f in Until(() => GameState.GameplayScreen.Fade == 1f, 60)) yield return f;
+            foreach (int f in Until(() => GameState.PauseScreen.Fade == 1f, 60)) yield return f;
         }
     }
 }

@@ -146,18 +146,18 @@ public class RuleTests
 
     class Phases : StateMachine
     {
-        public override void Enter() { }
-        public override void Execute() { }
-        public override void Render() { }
-        public override void Pause() { }
+        public override void Update() { }
+        public override void LateUpdate() { }
+        public override void HitTest() { }
+        public override void Draw() { }
     }
 
     class Mark : IENDamaged
     {
         public int Tested;
         public bool TryHit(DamagerBody shot) { Tested++; return true; }
-        public void OnDamageTaken() { }
-        public void OnDeath() { }
+        public void BeginHitTest() { }
+        public void EndHitTest() { }
     }
 
     [Fact]
