@@ -29,7 +29,7 @@ abstract class Behavior
     /// <summary>
     /// Runs OnTick whether or not the behaviour is enabled; only Apply checks the flag.
     /// </summary>
-    public void Tick2()
+    public void Update()
     {
         this.OnTick();
     }

@@ -99,7 +99,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 				Debris.FireBurst(ref temp, 2, 8);
 
 				temp = body.Position;
-				ExpItem.FireMissileRing(ref temp, 16);
+				ExpItem.SpawnRings(ref temp, 16);
 
 				SessionLocator.Current().AddScore(SCORE);
 

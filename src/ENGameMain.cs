@@ -499,7 +499,7 @@ class Bullet : Actor, IENDamager
         shouldSplit = false;
         body.IsActive = true;
         body.Position = position;
-        body.Speed = 4f;
+        body.Speed = DefaultSpeed;
         body.Velocity = velocity;
         body.Level = 1;
     }

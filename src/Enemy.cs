@@ -92,7 +92,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 			if (lives <= 0)
 			{
 				Debris.FireBurst(ref position, 0.7f, 8);
-				ExpItem.FireMissileRing(ref position, 3);
+				ExpItem.SpawnRings(ref position, 3);
 
 				// １体撃破ボーナス
 				SessionLocator.Current().AddScore(SCORE);

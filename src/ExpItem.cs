@@ -87,7 +87,7 @@ internal class ExpItem : Actor
     /// Spawns depth/24 groups (at least 1) of `rings` items, laid out on rings holding 8, 16,
     /// 24 and so on.
     /// </summary>
-    public static void FireMissileRing(ref ECvec origin, int rings)
+    public static void SpawnRings(ref ECvec origin, int rings)
     {
         int remaining = SessionLocator.Current().GetDepth() / 24;
         if (remaining < 1)

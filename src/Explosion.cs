@@ -12,7 +12,7 @@ class Explosion : Actor {
         scale = size;
         // Raised 11 units per unit of scale so the explosion sits on the impact point instead of
         // being centered on it.
-        position.Y -= 11f * scale;
+        position.Y -= HeightOffset * scale;
         frameCell = (Ids.CellKind)111;
         frameTimer = 0;
     }

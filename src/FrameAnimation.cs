@@ -35,8 +35,8 @@ class FrameAnimation : Actor
         FrameSet eParam = (FrameSet)frameSet;
         switch (eParam)
         {
-            case FrameSet.Short: frame = Ids.CellKind.d45; break;
-            case FrameSet.Long: frame = Ids.CellKind.d49; break;
+            case FrameSet.Short: frame = Ids.CellKind.Cell45; break;
+            case FrameSet.Long: frame = Ids.CellKind.Cell49; break;
         }
 
         frameTicks = 0;
@@ -53,13 +53,13 @@ class FrameAnimation : Actor
         {
             case FrameSet.Short:
 
-                // Advances one cell every 6 frames: d45 to d48 takes 24 frames, d49 to d52
+                // Advances one cell every 6 frames: cells 45 to 48 take 24 frames, 49 to 52
                 // likewise.
                 if ((frameTicks = frameTicks + 1) >= 6)
                 {
                     frame = (Ids.CellKind)((int)frame + 1);
                     frameTicks = 0;
-                    if ((int)frame > (int)Ids.CellKind.d48)
+                    if ((int)frame > (int)Ids.CellKind.Cell48)
                     {
                         // When the sequence ends, a stationary ExpItem is spawned at the
                         // last position.
@@ -75,7 +75,7 @@ class FrameAnimation : Actor
                 {
                     frame = (Ids.CellKind)((int)frame + 1);
                     frameTicks = 0;
-                    if ((int)frame > (int)Ids.CellKind.d52)
+                    if ((int)frame > (int)Ids.CellKind.Cell52)
                     {
                         new ExpItem(ref position, VecMath.GetZero());
                         return false;

@@ -62,7 +62,7 @@ class GameHost {
         }
         protected override void OnTick()
         {
-            fade.Tick2();
+            fade.Update();
             GameHost.fadeColor = colorBox.Value;
             if (fade.CurrentState != 0) {
                 SetDone();

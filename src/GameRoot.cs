@@ -81,7 +81,7 @@ internal class GameRoot : SceneBase {
 
 		// The child does not tick while the guide shows or the window is inactive.
 		if (active) {
-			child.Tick2();
+			child.Update();
 		}
 	}
 

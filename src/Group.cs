@@ -20,7 +20,7 @@ internal class Group : LinkedEntityList
             switch (node.CurrentState)
             {
                 case Behavior.State.Idle:
-                    node.Tick2();
+                    node.Update();
                     break;
                 // Read the neighbour after Remove; Remove only relinks the neighbours and does not
                 // clear the removed node's own Previous link.

@@ -4,7 +4,7 @@
 /// </summary>
 class Gunner : Actor, IENDamaged, IWGHanged {
     private const int ScoreValue = 200;
-    private const int MissileCount = 3;
+    private const int ItemRings = 3;
     private const int MaxHitPoints = 4;
     private const float HitRadius = 32f;
     private DamagedBody hitTarget;
@@ -34,7 +34,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
         animCell = (Ids.CellKind)102;
         animTimer = 0;
         patternEmitter.Stop();
-        hitPoints = 4;
+        hitPoints = MaxHitPoints;
         wasHit = false;
         hitTarget.IsHittable = true;
     }
@@ -57,8 +57,8 @@ class Gunner : Actor, IENDamaged, IWGHanged {
             wasHit = false;
             if (hitPoints <= 0) {
                 Debris.FireBurst(ref position, 1f, 8);
-                ExpItem.FireMissileRing(ref position, 3);
-                SessionLocator.Current().AddScore(200);
+                ExpItem.SpawnRings(ref position, ItemRings);
+                SessionLocator.Current().AddScore(ScoreValue);
                 SoundManager.Request(SoundManager.SoundEffect.Bomb);
                 return false;
             }
@@ -122,7 +122,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
         float distanceSquared = VecMath.SqrLength(ref delta);
         // The hit distance grows with bullet speed so fast bullets don't pass through between
         // frames.
-        if (distanceSquared < VecMath.Square(32f + bullet.Speed)) {
+        if (distanceSquared < VecMath.Square(HitRadius + bullet.Speed)) {
             wasHit = true;
             return true;
         }

@@ -8,7 +8,7 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 {
 	private const int ScoreValue = 500;
 
-	private const int MissileCount = 2;
+	private const int ItemRings = 2;
 
 	private const int Durability = 16;
 
@@ -89,7 +89,7 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 			if (hitCount <= 0)
 			{
 				Debris.FireBurst(ref position, 0.7f, 3);
-				ExpItem.FireMissileRing(ref position, MissileCount);
+				ExpItem.SpawnRings(ref position, ItemRings);
 				SessionLocator.Current().AddScore(ScoreValue);
 				target.Health -= Durability;
 				SoundManager.Request(SoundManager.SoundEffect.CE_BREAK);
@@ -101,7 +101,7 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 		if (target.Health <= 0)
 		{
 			Debris.FireBurst(ref position, 0.7f, 3);
-			ExpItem.FireMissileRing(ref position, MissileCount);
+			ExpItem.SpawnRings(ref position, ItemRings);
 			SessionLocator.Current().AddScore(ScoreValue);
 			target.Health -= Durability;
 			return false;

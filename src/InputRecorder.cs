@@ -88,14 +88,14 @@ class InputRecorder {
         // slots in the same order they were written.
         if (isRecording) {
             // Once the buffer is full, further frames are dropped instead of wrapping round.
-            if (bufferPosition < 262144u) {
+            if (bufferPosition < BufferSize) {
                 inputBuffer[bufferPosition++] = buttons;
             }
         } else {
             // On the first playback frame there is no earlier value, so slot 0 is taken as the
             // previous mask and nothing reads as newly pressed on that frame.
             previousPlaybackButtons = ((bufferPosition == 0) ? inputBuffer[0] : playbackButtons);
-            if (bufferPosition < 262144u) {
+            if (bufferPosition < BufferSize) {
                 playbackButtons = inputBuffer[bufferPosition++];
             } else {
                 playbackButtons = 0u;
@@ -117,7 +117,7 @@ class InputRecorder {
         bufferPosition = 0u;
         isPlayback = false;
         isRecording = false;
-        inputBuffer = new uint[262144u];
+        inputBuffer = new uint[BufferSize];
         ClearBuffer();
     }
     protected virtual void Release()
@@ -126,7 +126,7 @@ class InputRecorder {
     }
     private void ClearBuffer()
     {
-        for (uint index = 0u; index < 262144u; index++) {
+        for (uint index = 0u; index < BufferSize; index++) {
             inputBuffer[index] = 0u;
         }
     }

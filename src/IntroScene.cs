@@ -75,9 +75,9 @@ class IntroScene : SceneBase2
     }
     public override void Update()
     {
-        // The pad is polled through Tick2 every frame, before the steps, so button checks below
+        // The pad is polled through Update every frame, before the steps, so button checks below
         // see this frame's input.
-        this.pad.Tick2();
+        this.pad.Update();
         int num = this.step;
         switch (num)
         {

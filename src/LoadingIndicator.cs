@@ -30,9 +30,9 @@ internal class LoadingIndicator : Behavior {
 	}
 
 	protected override void OnTick() {
-		fadeTween.Tick2();
+		fadeTween.Update();
 		backdrop.SetScale(1f, fade.Value);
-		backdrop.Tick2();
+		backdrop.Update();
 
 		switch (phase) {
 		case 0:

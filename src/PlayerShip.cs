@@ -100,43 +100,43 @@ internal class PlayerShip : Actor, IENDamaged {
 			case Attack.Spread:
 				rumble = new Sequence(true);
 				rumble.Add(new Group(true).Add(
-					new EasedFloatTween(feedback.GetTrack(0), 0.5f, 0.15f, 6),
-					new EasedFloatTween(feedback.GetTrack(1), 0.5f, 0.15f, 6)
+					new EasedFloatTween(feedback.GetMotor(0), 0.5f, 0.15f, 6),
+					new EasedFloatTween(feedback.GetMotor(1), 0.5f, 0.15f, 6)
 					));
 				rumble.Add(new Group(true).Add(
-					new EasedFloatTween(feedback.GetTrack(0), 0.15f, 0.3f, 6),
-					new EasedFloatTween(feedback.GetTrack(1), 0.15f, 0.3f, 6)
+					new EasedFloatTween(feedback.GetMotor(0), 0.15f, 0.3f, 6),
+					new EasedFloatTween(feedback.GetMotor(1), 0.15f, 0.3f, 6)
 					));
 				rumble.Add(new Group(true).Add(
-					new EasedFloatTween(feedback.GetTrack(0), 0.3f, 0f, 6),
-					new EasedFloatTween(feedback.GetTrack(1), 0.3f, 0f, 6)
+					new EasedFloatTween(feedback.GetMotor(0), 0.3f, 0f, 6),
+					new EasedFloatTween(feedback.GetMotor(1), 0.3f, 0f, 6)
 					));
 				break;
 			case Attack.Sweep:
 				rumble = new Sequence(true);
-				rumble.Add(new EasedFloatTween(feedback.GetTrack(0), 1f, 0.5f, 12));
-				rumble.Add(new EasedFloatTween(feedback.GetTrack(0), 0.5f, 0.75f, 6));
-				rumble.Add(new EasedFloatTween(feedback.GetTrack(0), 0.75f, 0.25f, 12));
-				rumble.Add(new EasedFloatTween(feedback.GetTrack(0), 0.25f, 0f, 6));
+				rumble.Add(new EasedFloatTween(feedback.GetMotor(0), 1f, 0.5f, 12));
+				rumble.Add(new EasedFloatTween(feedback.GetMotor(0), 0.5f, 0.75f, 6));
+				rumble.Add(new EasedFloatTween(feedback.GetMotor(0), 0.75f, 0.25f, 12));
+				rumble.Add(new EasedFloatTween(feedback.GetMotor(0), 0.25f, 0f, 6));
 				break;
 			case Attack.Pair:
 				rumble = new Sequence(true);
 				rumble.Add(new Group(true).Add(
-					new EasedFloatTween(feedback.GetTrack(0), 0.8f, 0.5f, 4),
-					new EasedFloatTween(feedback.GetTrack(1), 1f, 0f, 4)
+					new EasedFloatTween(feedback.GetMotor(0), 0.8f, 0.5f, 4),
+					new EasedFloatTween(feedback.GetMotor(1), 1f, 0f, 4)
 					));
-				rumble.Add(new EasedFloatTween(feedback.GetTrack(0), 0.5f, 0f, 8));
+				rumble.Add(new EasedFloatTween(feedback.GetMotor(0), 0.5f, 0f, 8));
 				break;
 			case Attack.Single:
 				rumble = new Sequence(true);
-				rumble.Add(new EasedFloatTween(feedback.GetTrack(1), 1f, 0f, 6));
+				rumble.Add(new EasedFloatTween(feedback.GetMotor(1), 1f, 0f, 6));
 				break;
 			}
 
 			// A new pattern clears any running one, so only one rumble sequence plays at a time.
 			if (rumble != null) {
-				feedback.GetMenu().Clear();
-				feedback.GetMenu().Add(rumble);
+				feedback.GetQueue().Clear();
+				feedback.GetQueue().Add(rumble);
 			}
 		}
 	}
@@ -212,7 +212,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		SessionLocator.Current().PlayerPosition = Position;
 		SessionLocator.Current().CanCollect = !(Body.Mode == Creature.HeadMode.Attached);
 
-		feedback.Tick2();
+		feedback.Update();
 
 		return Alive;
 	}
@@ -765,7 +765,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		4.712389f, 3.926991f, 5.4977875f, 0f,
 		0f, 0f, 0f, 0f,
 	};
-	private SoundController feedback = new SoundController();
+	private RumbleController feedback = new RumbleController();
 
 	private enum PlayerState {
 		Grounded,

@@ -90,7 +90,7 @@ class RenderedTexture : Behavior, ITexture
     protected override void OnTick()
     {
         // The source ticks first; once it reaches Done, both it and this filter end without drawing.
-        sourceBehavior.Tick2();
+        sourceBehavior.Update();
         
         //終わっとるんやったら
         if (sourceBehavior.CurrentState == Behavior.State.Done)

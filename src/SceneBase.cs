@@ -40,8 +40,8 @@ internal abstract class SceneBase : Behavior
             // Runs every frame while no phase task is queued, not only once.
             this.Setup();
         }
-        this.phaseTasks.Tick2();
-        this.sceneObjects.Tick2();
+        this.phaseTasks.Update();
+        this.sceneObjects.Update();
     }
 
     protected override void OnApply()

@@ -18,7 +18,7 @@ internal class Sequence : LinkedEntityList
         {
             // Saved before ticking because Remove destroys the node.
             Behavior following = node.Previous;
-            node.Tick2();
+            node.Update();
             switch (node.CurrentState)
             {
                 case Behavior.State.Idle:

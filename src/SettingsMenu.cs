@@ -127,11 +127,11 @@ class NumericOption : MenuItem
 ///
 class StorageOption : MenuItem
 {
-	private SettingsMenu tm;
+	private SettingsMenu menu;
 
-	public StorageOption(SettingsMenu tm, string t, int x, int y)
+	public StorageOption(SettingsMenu menu, string t, int x, int y)
 		: base(t) {
-			this.tm = tm;
+			this.menu = menu;
 			items.Add(new TileLabel(t, x, y, Height));
 			foreach (TileLabel l in items) {
 				GetSceneObjects().Add(l);
@@ -141,7 +141,7 @@ class StorageOption : MenuItem
 	public override int HandleInput(uint pushButton, uint triggerButton) {
 		// A (16) opens device selection and loads settings once selection finishes.
 		if ((triggerButton & 16) != 0) {
-			tm.GetPhaseTasks().Add(new StorageHelper.DeviceSelectTask(), new DelegateTask(OnDeviceSelected));
+			menu.GetPhaseTasks().Add(new StorageHelper.DeviceSelectTask(), new DelegateTask(OnDeviceSelected));
 		}
 		return 0;
 	}
@@ -160,7 +160,7 @@ class StorageOption : MenuItem
 						new DelegateThreadTask(LoadSettings)),
 					new Countdown(60)))
 				.Add(new DelegateTask(ApplyLoadedSettings), new DelegateTask(indicator.ResetFade));
-			tm.GetPhaseTasks().Add(GameRoot.Current.HudPanel.CreateWatcher());
+			menu.GetPhaseTasks().Add(GameRoot.Current.HudPanel.CreateWatcher());
 		}
 	}
 
@@ -171,7 +171,7 @@ class StorageOption : MenuItem
 	private void ApplyLoadedSettings() {
 		if (Settings.RestoreBackup()) {
 			// Reload with resave so loaded values aren't treated as unsaved changes.
-			tm.Reload(true);
+			menu.Reload(true);
 		}
 	}
 }
@@ -184,16 +184,16 @@ class SettingsMenu : SceneBase
 	///
 	/// 選択している項目.
 	///
-	private int titlemenuSelect;
+	private int menuSelect;
 	/// <summary>
 	/// Snapshot of the 10 setting values, compared by OptionSaveTrigger to decide whether to save.
 	/// </summary>
-	private int[] args_save = new int[10];
+	private int[] savedValues = new int[10];
 	///
 	/// メニュー項目.
 	///
-	private System.Collections.Generic.List<MenuItem> titlemenuItem = new System.Collections.Generic.List<MenuItem>();
-	private CompositePad ctrDash = new CompositePad();
+	private System.Collections.Generic.List<MenuItem> menuItems = new System.Collections.Generic.List<MenuItem>();
+	private CompositePad pad = new CompositePad();
 
 
 	///
@@ -205,35 +205,35 @@ class SettingsMenu : SceneBase
 
 		int a = 14, b = 10;
 		/* ----- メニューの追加 ----- */
-		titlemenuItem.Add(new VibrationOption("VIBRATION", Settings.GetSetting(Settings.OptionId.VIBRATION), a, b, new string[] { "OFF", " ON" }));
+		menuItems.Add(new VibrationOption("VIBRATION", Settings.GetSetting(Settings.OptionId.VIBRATION), a, b, new string[] { "OFF", " ON" }));
 		b += 2;
-		titlemenuItem.Add(new NumericOption("SCREEN SIZE", Settings.GetSetting(Settings.OptionId.SCREENSIZE), a, b, 100, 150));
+		menuItems.Add(new NumericOption("SCREEN SIZE", Settings.GetSetting(Settings.OptionId.SCREENSIZE), a, b, 100, 150));
 		b += 2;
-		titlemenuItem.Add(new VolumeOption("BGM VOLUME", Settings.GetSetting(Settings.OptionId.BGM_VOLUME), a, b, 0, 100));
+		menuItems.Add(new VolumeOption("BGM VOLUME", Settings.GetSetting(Settings.OptionId.BGM_VOLUME), a, b, 0, 100));
 		b += 2;
-		titlemenuItem.Add(new SeVolumeOption("SE VOLUME", Settings.GetSetting(Settings.OptionId.SE_VOLUME), a, b, 0, 100));
+		menuItems.Add(new SeVolumeOption("SE VOLUME", Settings.GetSetting(Settings.OptionId.SE_VOLUME), a, b, 0, 100));
 		b += 2;
-		titlemenuItem.Add(new NumericOption("WALLPAPER BRIGHTNESS", Settings.GetSetting(Settings.OptionId.WALLPAPER), a, b, 0, 100));
+		menuItems.Add(new NumericOption("WALLPAPER BRIGHTNESS", Settings.GetSetting(Settings.OptionId.WALLPAPER), a, b, 0, 100));
 		b += 2;
-		titlemenuItem.Add(new StorageOption(this, "STORAGE DEVICE SELECT", a, b));
+		menuItems.Add(new StorageOption(this, "STORAGE DEVICE SELECT", a, b));
 		b += 2;
-		titlemenuItem.Add(new ExitOption("EXIT", a, b + 1));
+		menuItems.Add(new ExitOption("EXIT", a, b + 1));
 
-		foreach (MenuItem io in titlemenuItem) {
+		foreach (MenuItem io in menuItems) {
 			GetSceneObjects().Add(io);
 		}
 
 		for (int i = 0; i < 10; ++i) {
-			args_save[i] = Settings.Values[i].Value;
+			savedValues[i] = Settings.Values[i].Value;
 		}
 
 		/* ----- init ----- */
-		ctrDash.ChildrenEnabled = true;
-		ctrDash.ChildrenVisible = true;
-		if (titlemenuItem[titlemenuSelect].IsSelectable) {
-			ctrDash.Configure(12, 15, 1);
+		pad.ChildrenEnabled = true;
+		pad.ChildrenVisible = true;
+		if (menuItems[menuSelect].IsSelectable) {
+			pad.Configure(12, 15, 1);
 		} else {
-			ctrDash.Configure(0, 0, 0);
+			pad.Configure(0, 0, 0);
 		}
 	}
 
@@ -241,7 +241,7 @@ class SettingsMenu : SceneBase
 		Music.Stop();
 		// Settings are applied when the screen closes, whether or not they were saved.
 		Settings.ApplyAll();
-		ctrDash.Destroy();
+		pad.Destroy();
 		base.OnDestroy();
 	}
 
@@ -250,12 +250,12 @@ class SettingsMenu : SceneBase
 	///
 	/// <param name="resave">比較用の値も読み直すか.</param>
 	public void Reload(bool resave) {
-		for (int i = 0; i < titlemenuItem.Count; ++i) {
-			titlemenuItem[i].HandleInput(0, 0);
+		for (int i = 0; i < menuItems.Count; ++i) {
+			menuItems[i].HandleInput(0, 0);
 		}
 		if (resave) {
 			for (int i = 0; i < 10; ++i) {
-				args_save[i] = Settings.Values[i].Value;
+				savedValues[i] = Settings.Values[i].Value;
 			}
 		}
 	}
@@ -264,29 +264,29 @@ class SettingsMenu : SceneBase
 	/// 処理.
 	///
 	protected override void Setup() {
-		ctrDash.Tick2();
+		pad.Update();
 		#region 処理
-		int saveSelect = titlemenuSelect;
+		int saveSelect = menuSelect;
 		// Up (1) and down (2) move focus; both at once fall through to the item.
-		switch ((ctrDash.GetHeld() & 3)) {
+		switch ((pad.GetHeld() & 3)) {
 		case 1:
 			/* ----- 指先の移動(up) ----- */
-			if ((titlemenuSelect = titlemenuSelect - 1) < 0) {
-				titlemenuSelect = titlemenuItem.Count - 1;
+			if ((menuSelect = menuSelect - 1) < 0) {
+				menuSelect = menuItems.Count - 1;
 			}
 			SoundManager.Request(SoundManager.SoundEffect.Cursor);
 			break;
 		case 2:
 			/* ----- 指先の移動(down) ----- */
-			if ((titlemenuSelect = titlemenuSelect + 1) >= titlemenuItem.Count) {
-				titlemenuSelect = 0;
+			if ((menuSelect = menuSelect + 1) >= menuItems.Count) {
+				menuSelect = 0;
 			}
 			SoundManager.Request(SoundManager.SoundEffect.Cursor);
 			break;
 		default:
 			// Only ExitOption returns 1. Saving happens only when something changed and a ready
 			// device is selected; leaving proceeds either way.
-			switch (titlemenuItem[titlemenuSelect].HandleInput(ctrDash.GetPressed(), ctrDash.GetHeld())) {
+			switch (menuItems[menuSelect].HandleInput(pad.GetPressed(), pad.GetHeld())) {
 			case 1:
 				if (OptionSaveTrigger() && StorageHelper.DeviceSelected && StorageHelper.IsDeviceReady()) {
 					Sequence loading = new Sequence(true);
@@ -303,17 +303,17 @@ class SettingsMenu : SceneBase
 			break;
 		}
 		// Focus moved: the pad helper is reconfigured for the new item's selectability.
-		if (titlemenuSelect != saveSelect) {
-			titlemenuItem[titlemenuSelect].SetActive(true);
-			titlemenuItem[saveSelect].SetActive(false);
-			if (titlemenuItem[titlemenuSelect].IsSelectable) {
-				ctrDash.Configure(12, 15, 1);
+		if (menuSelect != saveSelect) {
+			menuItems[menuSelect].SetActive(true);
+			menuItems[saveSelect].SetActive(false);
+			if (menuItems[menuSelect].IsSelectable) {
+				pad.Configure(12, 15, 1);
 			} else {
-				ctrDash.Configure(0, 0, 0);
+				pad.Configure(0, 0, 0);
 			}
 		}
-		for (int i = 0; i < titlemenuItem.Count; ++i) {
-			titlemenuItem[i].Color = (i == titlemenuSelect ? Microsoft.Xna.Framework.Color.Red : Microsoft.Xna.Framework.Color.White);
+		for (int i = 0; i < menuItems.Count; ++i) {
+			menuItems[i].Color = (i == menuSelect ? Microsoft.Xna.Framework.Color.Red : Microsoft.Xna.Framework.Color.White);
 		}
 		#endregion
 	}
@@ -324,7 +324,7 @@ class SettingsMenu : SceneBase
 	/// <returns>trigger ? true : false.</returns>
 	private bool OptionSaveTrigger() {
 		for (int i = 0; i < 10; ++i) {
-			if (Settings.Values[i].Value != args_save[i]) {
+			if (Settings.Values[i].Value != savedValues[i]) {
 				return true;
 			}
 		}

@@ -25,7 +25,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
         this.blinkTimer = 0;
         this.trail = new BulletPatternRunner();
         this.trail.Begin(1, 96);
-        this.hitsLeft = 8;
+        this.hitsLeft = MaxHits;
         this.wasHit = false;
         this.hitTarget.IsHittable = true;
     }
@@ -72,8 +72,8 @@ internal class Ship : Actor, IENDamaged, IWGHanged
                         if (this.hitsLeft <= 0)
                         {
                             Debris.FireBurst(ref this.position, 0.7f, 8);
-                            ExpItem.FireMissileRing(ref this.position, 3);
-                            SessionLocator.Current().AddScore(200);
+                            ExpItem.SpawnRings(ref this.position, ItemRings);
+                            SessionLocator.Current().AddScore(ScoreValue);
                             SoundManager.Request(SoundManager.SoundEffect.Bomb);
                             this.frame = (Ids.CellKind)62;
                             // The ship stops being hittable and moves to phase 1, so the death
@@ -136,7 +136,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
     {
         ECvec offset = ECvec.Subtract(bullet.Position, this.position);
         float distance = VecMath.SqrLength(ref offset);
-        float min = VecMath.Square(40f + bullet.Speed);
+        float min = VecMath.Square(HitRadius + bullet.Speed);
         if (distance < min)
         {
             this.wasHit = true;
@@ -158,7 +158,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
 
     private const int ScoreValue = 200;
 
-    private const int MissileRings = 3;
+    private const int ItemRings = 3;
 
     private const int MaxHits = 8;
 

@@ -50,7 +50,7 @@ class TaskRunner
         bool ready = current.CurrentState == Behavior.State.Idle;
         if (ready)
         {
-            current.Tick2();
+            current.Update();
         }
         return ready;
     }

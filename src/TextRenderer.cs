@@ -123,7 +123,7 @@ internal class TextRenderer
         // Defaults to scale 2 and white text.
         this.scale = 2;
         this.color = Color.White;
-        this.buffer = new char[2048];
+        this.buffer = new char[BufferSize];
     }
 
     ~TextRenderer()

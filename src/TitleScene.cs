@@ -31,7 +31,7 @@ class TitleScene : SceneBase2 {
     public override void Update()
     {
         // The menu group ticks before the state checks, so mainMenu's flags reflect this frame.
-        menuGroup.Tick2();
+        menuGroup.Update();
         if (state == 0) {
             if (!Music.IsPlaying()) {
                 Music.Play("c70_5", false);

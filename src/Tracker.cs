@@ -8,14 +8,14 @@ using Microsoft.Xna.Framework.Graphics;
 
 internal class Tracker : Actor {
 	/// <summary>
-	/// TargetY starts at the anchor's x and is used as a horizontal target.
+	/// TargetX starts at the anchor's x and is used as a horizontal target.
 	/// </summary>
 	public Tracker(ECvec position) : base(8) {
 		Anchor = position;
 		Drift = VecMath.GetZero();
 		BaseY = Anchor.Y;
 		Phase = 0f;
-		TargetY = Anchor.X;
+		TargetX = Anchor.X;
 		Direction = 0;
 		Frame = Ids.CellKind.TrackerFirst;
 		FrameTicks = 0;
@@ -40,18 +40,18 @@ internal class Tracker : Actor {
 		}
 		// Sweeps the target 2 per tick, turning 64 to either side of the player's x.
 		if (Direction == 0) {
-			TargetY -= 2;
-			if (TargetY < SessionLocator.Current().PlayerPosition.X - 64f) {
+			TargetX -= Step;
+			if (TargetX < SessionLocator.Current().PlayerPosition.X - Range) {
 				Direction = 1;
 			}
 		} else {
-			TargetY += 2;
-			if (TargetY > SessionLocator.Current().PlayerPosition.X + 64) {
+			TargetX += Step;
+			if (TargetX > SessionLocator.Current().PlayerPosition.X + Range) {
 				Direction = 0;
 			}
 		}
 
-		Drift.X = (TargetY - Anchor.X) * 0.03125f;
+		Drift.X = (TargetX - Anchor.X) * 0.03125f;
 
 		// A spring toward a baseline that bobs by ±4, damped by 1/16 per tick.
 		if (Anchor.Y > BaseY + VecMath.Sin(Phase)*4) {
@@ -89,7 +89,7 @@ internal class Tracker : Actor {
 	protected ECvec Drift;
 	protected float BaseY;
 	protected float Phase;
-	protected float TargetY;
+	protected float TargetX;
 	protected int Direction;
 	protected Ids.CellKind Frame;
 	protected int FrameTicks;

@@ -104,20 +104,20 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
             mode = 10;
         }
 
-        leftCell = Ids.CellKind.d92;
-        rightCell = Ids.CellKind.d93;
+        leftCell = Ids.CellKind.Cell92;
+        rightCell = Ids.CellKind.Cell93;
 
-        // Both checks run in order, so a value over 200 ends on the d96/d97 cells even though the
+        // Both checks run in order, so a value over 200 ends on cells 96 and 97 even though the
         // first check also passed.
         if (SessionLocator.Current().GetDepth() > 100)
         {
-            leftCell = Ids.CellKind.d94;
-            rightCell = Ids.CellKind.d95;
+            leftCell = Ids.CellKind.Cell94;
+            rightCell = Ids.CellKind.Cell95;
         }
         if (SessionLocator.Current().GetDepth() > 200)
         {
-            leftCell = Ids.CellKind.d96;
-            rightCell = Ids.CellKind.d97;
+            leftCell = Ids.CellKind.Cell96;
+            rightCell = Ids.CellKind.Cell97;
         }
 
         currentCell = leftCell;
@@ -167,7 +167,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
             {
                 //ここにお肉スポーン処理
                 Debris.FireBurst(ref position, 0.7f, 8);
-                ExpItem.FireMissileRing(ref position, 3);
+                ExpItem.SpawnRings(ref position, 3);
 
                 //破壊摘出
                 SessionLocator.Current().AddScore(150);
@@ -307,7 +307,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
 
         // The hit radius grows with bullet speed so fast bullets cannot step over the 32-unit body
         // between frames. Comparison is done on squared values.
-        float radius = VecMath.Square(32f + param.Speed);
+        float radius = VecMath.Square(ContactRadius + param.Speed);
 
         if (distance < radius)
         {

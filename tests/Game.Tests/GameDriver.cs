@@ -115,7 +115,7 @@ static class GameDriver
     public static void SelectStorage()
     {
         StorageHelper.SetContainerName("Chiebura");
-        StorageHelper.CreateDeviceTask().Tick2();
+        StorageHelper.CreateDeviceTask().Update();
     }
 
     /// <summary>Runs frames until the condition holds, failing after the given count.</summary>

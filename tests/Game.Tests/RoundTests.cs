@@ -113,7 +113,7 @@ public class RoundTests
 
     static string Shown(int item)
     {
-        List<MenuItem> items = Field<List<MenuItem>>(First(GameState.Menu), "titlemenuItem");
+        List<MenuItem> items = Field<List<MenuItem>>(First(GameState.Menu), "menuItems");
         return Field<List<TileLabel>>(items[item], "items")[1].Text.Trim();
     }
 

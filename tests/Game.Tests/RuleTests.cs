@@ -129,7 +129,7 @@ public class RuleTests
         done.SetDone();
         Group group = new Group();
         group.Add(idle, waiting, done);
-        group.Tick2();
+        group.Update();
         Assert.Equal((1, 0, 0), (idle.Ticks, waiting.Ticks, done.Ticks));
         Assert.Equal(2u, group.Count);
 
@@ -139,7 +139,7 @@ public class RuleTests
         passed.SetActive();
         Sequence sequence = new Sequence();
         sequence.Add(first, passed, blocking, later);
-        sequence.Tick2();
+        sequence.Update();
         Assert.Equal((1, 1, 1, 0), (first.Ticks, passed.Ticks, blocking.Ticks, later.Ticks));
         Assert.Equal(3u, sequence.Count);
     }

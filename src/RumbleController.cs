@@ -8,24 +8,24 @@ using Microsoft.Xna.Framework.Graphics;
 /// Feeds two motor values into controller rumble from a queue of tweens; track 0 is the left motor
 /// value, track 1 the right.
 /// </summary>
-internal class SoundController : Behavior {
+internal class RumbleController : Behavior {
 	protected override void OnDestroy() {
 		rumbleQueue.Destroy();
 		base.OnDestroy();
 	}
 
-	public Box<float> GetTrack(int index) {
+	public Box<float> GetMotor(int index) {
 		return motors[index];
 	}
 
-	public Group GetMenu() {
+	public Group GetQueue() {
 		return rumbleQueue;
 	}
 
 	protected override void OnTick() {
 		int player = (int)InputRecorder.GetInstance().PlayerIndex;
 
-		rumbleQueue.Tick2();
+		rumbleQueue.Update();
 		// Once the queue is empty, the motors are set to zero and the controller finishes.
 		if (rumbleQueue.Count == 0) {
 			GamePadPoller.Vibrate(player, 0f, 0f);
