@@ -127,7 +127,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 				break;
 
 			case 1:
-				if ((timer = timer - 1) <= 0)
+				if (--timer <= 0)
 				{
 					target.IsHittable = true;
 					body.Armed = true;
@@ -200,7 +200,7 @@ class Boss : Actor, IENDamaged, IWGHanged
 		return false;
 	}
 
-	public ECvec GetDirection()
+	public ECvec GetPosition()
 	{
 		return body.Position;
 	}

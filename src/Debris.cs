@@ -29,9 +29,7 @@ internal class Debris : Actor
     {
         if (this.phase == 0)
         {
-            int next;
-            this.timer = (next = this.timer + 1);
-            if (next >= 0)
+            if (++this.timer >= 0)
             {
                 this.timer = 0;
                 this.phase++;
@@ -39,11 +37,9 @@ internal class Debris : Actor
         }
         else
         {
-            int next;
-            this.timer = (next = this.timer + 1);
             // Advances one frame every third update, so frames 53 to 60 last about 24 updates in
             // all.
-            if (next > 2)
+            if (++this.timer > 2)
             {
                 this.frame += 1;
                 this.timer = 0;

@@ -231,7 +231,7 @@ class Enemy : Actor, IENDamaged, IWGHanged
 	/// <summary>
 	/// 画面情報取得
 	/// </summary>
-	public ECvec GetDirection()
+	public ECvec GetPosition()
 	{
 		return position;
 	}

@@ -33,10 +33,8 @@ internal class ExpItem : Actor
         {
             case 0:
                 this.position = ECvec.Add(this.position, this.velocity);
-                int next;
-                this.counter = (next = this.counter + 1);
                 // Flies outward for 8 updates before it is armed and can be collected.
-                if (next >= 8)
+                if (++this.counter >= 8)
                 {
                     this.armed = true;
                     this.phase++;

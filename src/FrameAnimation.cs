@@ -24,16 +24,15 @@ class FrameAnimation : Actor
         Extra
     }
 
-    public FrameAnimation(int param, ref ECvec posi, ref ECvec move) : base(11)
+    public FrameAnimation(int set, ref ECvec posi, ref ECvec move) : base(11)
     {
-        frameSet = param;
+        frameSet = set;
         position = posi;
         velocity = move;
 
         rotation = VecMath.RandomSignedScaled((float)Math.PI);
 
-        FrameSet eParam = (FrameSet)frameSet;
-        switch (eParam)
+        switch ((FrameSet)frameSet)
         {
             case FrameSet.Short: frame = Ids.CellKind.Cell45; break;
             case FrameSet.Long: frame = Ids.CellKind.Cell49; break;
@@ -48,14 +47,13 @@ class FrameAnimation : Actor
 
     public override bool Update()
     {
-        FrameSet eParam = (FrameSet)frameSet;
-        switch (eParam)
+        switch ((FrameSet)frameSet)
         {
             case FrameSet.Short:
 
                 // Advances one cell every 6 frames: cells 45 to 48 take 24 frames, 49 to 52
                 // likewise.
-                if ((frameTicks = frameTicks + 1) >= 6)
+                if (++frameTicks >= 6)
                 {
                     frame = (Ids.CellKind)((int)frame + 1);
                     frameTicks = 0;
@@ -71,7 +69,7 @@ class FrameAnimation : Actor
                 break;
             case FrameSet.Long:
 
-                if ((frameTicks = frameTicks + 1) >= 6)
+                if (++frameTicks >= 6)
                 {
                     frame = (Ids.CellKind)((int)frame + 1);
                     frameTicks = 0;

@@ -564,7 +564,7 @@ internal class GameplayScreen : SceneBase2
 		case 4:
 			blinkTick++;
 			// Leaves on button bit 0 or after 360 ticks of blinkTick.
-			if ((InputHelper.GetPressedButtons() & 1u) != 0u || blinkTick >= 360)
+			if ((InputHelper.GetPressedButtons() & InputHelper.ButtonA) != 0u || blinkTick >= 360)
 			{
 				SoundManager.Request(SoundManager.SoundEffect.CE_CAPTURE);
 				StateMachine.RequestState(0);

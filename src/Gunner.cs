@@ -128,7 +128,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
         }
         return false;
     }
-    public ECvec GetDirection()
+    public ECvec GetPosition()
     {
         return position;
     }

@@ -153,7 +153,7 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 		return false;
 	}
 
-	public ECvec GetDirection()
+	public ECvec GetPosition()
 	{
 		return position;
 	}

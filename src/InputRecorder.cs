@@ -47,39 +47,39 @@ class InputRecorder {
         buttons = 0u;
         GamePadState state = GamePad.GetState(playerIndex);
         if (state.DPad.Up == ButtonState.Pressed) {
-            buttons |= 256u;
+            buttons |= InputHelper.DPadUp;
         }
         if (state.DPad.Down == ButtonState.Pressed) {
-            buttons |= 512u;
+            buttons |= InputHelper.DPadDown;
         }
         if (state.DPad.Left == ButtonState.Pressed) {
-            buttons |= 1024u;
+            buttons |= InputHelper.DPadLeft;
         }
         if (state.DPad.Right == ButtonState.Pressed) {
-            buttons |= 2048u;
+            buttons |= InputHelper.DPadRight;
         }
         if (state.Buttons.A == ButtonState.Pressed) {
-            buttons |= 1u;
+            buttons |= InputHelper.ButtonA;
         }
         if (state.Buttons.B == ButtonState.Pressed) {
-            buttons |= 2u;
+            buttons |= InputHelper.ButtonB;
         }
         if (state.Buttons.Start == ButtonState.Pressed) {
-            buttons |= 16u;
+            buttons |= InputHelper.ButtonStart;
         }
         // The shoulders and the triggers share bit 1 with A, so the game cannot tell them apart.
         if (state.Buttons.LeftShoulder == ButtonState.Pressed) {
-            buttons |= 1u;
+            buttons |= InputHelper.ButtonA;
         }
         if (state.Buttons.RightShoulder == ButtonState.Pressed) {
-            buttons |= 1u;
+            buttons |= InputHelper.ButtonA;
         }
         // Triggers are analog; counting them as pressed past 0.5 gives them a digital threshold.
         if (state.Triggers.Left > 0.5f) {
-            buttons |= 1u;
+            buttons |= InputHelper.ButtonA;
         }
         if (state.Triggers.Right > 0.5f) {
-            buttons |= 1u;
+            buttons |= InputHelper.ButtonA;
         }
         leftThumbStick = state.ThumbSticks.Left;
         leftTrigger = state.Triggers.Left;

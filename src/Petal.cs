@@ -69,7 +69,7 @@ class Petal : Actor, IWGHanged
 	{
 	}
 
-	public ECvec GetDirection()
+	public ECvec GetPosition()
 	{
 		return position;
 	}

@@ -16,8 +16,8 @@ internal class PlayerShip : Actor, IENDamaged {
 	public PlayerShip() : base(9) {
 		target = new DamagedBody(this, 0);
 		Body = new Creature();
-		Arena = new Joint();
-		ActiveHitbox = null;
+		Link = new Joint();
+		WormFront = null;
 
 		VecMath.Set(out Position, StartX, StartY, 0f);
 		Velocity = VecMath.GetZero();
@@ -28,7 +28,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		prevFacing = facing;
 		AimWeight = 1f;
 		Aim = VecMath.GetZero();
-		ShieldUp = true;
+		GravityOn = true;
 
 		state = PlayerState.Grounded;
 		prevState = PlayerState.Idle;
@@ -43,9 +43,9 @@ internal class PlayerShip : Actor, IENDamaged {
 		ShadowSprite = Ids.CellKind.ShadowLeft;
 
 		FrameCount = 0;
-		FlashTimer = 0;
-		ShieldTimer = 0;
-		DeadTimer = 0;
+		BoostTimer = 0;
+		BounceTimer = 0;
+		HurtTimer = 0;
 		ShotCooldown = 0;
 		ShotTime = 0;
 		Tick = 0;
@@ -61,7 +61,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		// in Update.
 		ECvec grip = Body.TargetPosition;
 		ComputeGripPoint(ref grip);
-		grip = Arena.Position;
+		grip = Link.Position;
 		ComputeGripPoint(ref grip);
 
 		HitFlag = false;
@@ -74,14 +74,14 @@ internal class PlayerShip : Actor, IENDamaged {
 	}
 
 	/// <summary>
-	/// Releases the references it holds on the joints and the active hitbox, and stops the rumble
+	/// Releases the references it holds on the joints and the worm front, and stops the rumble
 	/// controller before the base removal.
 	/// </summary>
 	public override void Remove() {
-		if (ActiveHitbox != null) {
-			RefCounted.Release(ActiveHitbox);
+		if (WormFront != null) {
+			RefCounted.Release(WormFront);
 		}
-		RefCounted.Release(Arena);
+		RefCounted.Release(Link);
 		RefCounted.Release(Body);
 		target.Unlink();
 		target = null;
@@ -179,9 +179,9 @@ internal class PlayerShip : Actor, IENDamaged {
 		UpdateAim();
 
 		ECvec up;
-		// While the shield is up, a constant push of 0.125 along GetUp is added each tick;
+		// While gravity is on, a constant pull of 0.125 along GetUp is added each tick;
 		// velocity then loses 1/64 per tick as drag.
-		if (ShieldUp) {
+		if (GravityOn) {
 			up = VecMath.GetUp();
 			VecMath.AddScaled(ref Velocity, 0.125f, ref up, ref Velocity);
 		}
@@ -202,12 +202,12 @@ internal class PlayerShip : Actor, IENDamaged {
 		// sync to player
 		ECvec grip = Body.TargetPosition;
 		// Grip points are recomputed from the position after movement and written back to the line
-		// body and the arena joint.
+		// body and the link joint.
 		ComputeGripPoint(ref grip);
 		Body.TargetPosition = grip;
-		grip = Arena.Position;
+		grip = Link.Position;
 		ComputeGripPoint(ref grip);
-		Arena.Position = grip;
+		Link.Position = grip;
 		// Publishes the position and detached state for other actors, such as Tracker, to read.
 		SessionLocator.Current().PlayerPosition = Position;
 		SessionLocator.Current().CanCollect = !(Body.Mode == Creature.HeadMode.Attached);
@@ -262,10 +262,10 @@ internal class PlayerShip : Actor, IENDamaged {
 	/// Hit if the bullet lies within 8 plus its speed, so a fast bullet cannot pass through between
 	/// frames.
 	/// </summary>
-	public bool TryHit(DamagerBody a) {
-		ECvec d = ECvec.Subtract(a.Position, Position);
-		float e = VecMath.SqrLength(ref d);
-		if (e < VecMath.Square(HitRadius + a.Speed)) {
+	public bool TryHit(DamagerBody shot) {
+		ECvec offset = ECvec.Subtract(shot.Position, Position);
+		float distance = VecMath.SqrLength(ref offset);
+		if (distance < VecMath.Square(HitRadius + shot.Speed)) {
 			HitFlag = true;
 			return true;
 		} else {
@@ -284,10 +284,10 @@ internal class PlayerShip : Actor, IENDamaged {
 
 		float move = 0f;
 		// Button bits 1024 and 2048 take priority over the stick, whose deadzone is 0.3.
-		if ((InputHelper.GetButtons() & 1024u) != 0u) {
+		if ((InputHelper.GetButtons() & InputHelper.DPadLeft) != 0u) {
 			move = -1f;
 		}
-		else if ((InputHelper.GetButtons() & 2048u) != 0u) {
+		else if ((InputHelper.GetButtons() & InputHelper.DPadRight) != 0u) {
 			move = 1f;
 		}
 		else {
@@ -299,7 +299,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			}
 		}
 		if (move < 0f) {
-			if (ShieldTimer == 0) {
+			if (BounceTimer == 0) {
 				facing = Facing.Left;
 				BodySprite = Ids.CellKind.BodyLeft;
 			}
@@ -310,13 +310,13 @@ internal class PlayerShip : Actor, IENDamaged {
 				Position.X = 0f;
 				VecMath.Set(out Velocity, BounceSpeedX, BounceSpeedY, 0f);
 				facing = Facing.Right;
-				ShieldTimer = BounceTime;
+				BounceTimer = BounceTime;
 				SoundManager.Request(SoundManager.SoundEffect.Bounce);
 				StartFeedback(Attack.Single);
 			}
 		}
 		else if (move > 0f) {
-			if (ShieldTimer == 0) {
+			if (BounceTimer == 0) {
 				facing = Facing.Right;
 				BodySprite = Ids.CellKind.BodyRight;
 			}
@@ -325,12 +325,12 @@ internal class PlayerShip : Actor, IENDamaged {
 				Position.X = 640f;
 				VecMath.Set(out Velocity, -BounceSpeedX, BounceSpeedY, 0f);
 				facing = Facing.Left;
-				ShieldTimer = BounceTime;
+				BounceTimer = BounceTime;
 				SoundManager.Request(SoundManager.SoundEffect.Bounce);
 				StartFeedback(Attack.Single);
 			}
 		}
-		if ((Body.Mode == Creature.HeadMode.Ready) && (InputHelper.GetPressedButtons() & 1u) != 0u) {
+		if ((Body.Mode == Creature.HeadMode.Ready) && (InputHelper.GetPressedButtons() & InputHelper.ButtonA) != 0u) {
 			// Bits 8 to 11 give a 4-bit direction pad value that indexes aimAngles; a value of 0
 			// falls back to the stick or to the facing.
 			uint pad = InputHelper.GetButtons() / 256u & 15u;
@@ -351,15 +351,15 @@ internal class PlayerShip : Actor, IENDamaged {
 				}
 			}
 			Body.targetReached = false;
-			SegmentedWorm worm = new SegmentedWorm(Body, Position, launchAngle, Arena);
-			if (ActiveHitbox != null) {
-				RefCounted.Release(ActiveHitbox);
+			SegmentedWorm worm = new SegmentedWorm(Body, Position, launchAngle, Link);
+			if (WormFront != null) {
+				RefCounted.Release(WormFront);
 			}
-			ActiveHitbox = worm.FrontAnchor();
-			RefCounted.AddRef(ActiveHitbox);
-			FlashTimer = 0;
-			ShieldTimer = 0;
-			DeadTimer = 0;
+			WormFront = worm.FrontAnchor();
+			RefCounted.AddRef(WormFront);
+			BoostTimer = 0;
+			BounceTimer = 0;
+			HurtTimer = 0;
 
 			SoundManager.Request(SoundManager.SoundEffect.Launch);
 		}
@@ -396,7 +396,7 @@ internal class PlayerShip : Actor, IENDamaged {
 				hitCooldown = 3;
 				StartFeedback(Attack.Spread);
 				Velocity.Y = -16f;
-				FlashTimer = BoostTime;
+				BoostTimer = BoostTime;
 				SessionLocator.Current().DropTracker = true;
 				SessionLocator.Current().AddScore(BoostScore);
 				SoundManager.Request(SoundManager.SoundEffect.Boost);
@@ -460,7 +460,7 @@ internal class PlayerShip : Actor, IENDamaged {
 			Velocity = ECvec.Add(Velocity, ECvec.Scale(ECvec.Scale(offset, -1.05f), VecMath.Dot(offset, Velocity)));
 		}
 
-		offset = ECvec.Subtract(ActiveHitbox.Position, Body.TargetPosition);
+		offset = ECvec.Subtract(WormFront.Position, Body.TargetPosition);
 		length = VecMath.Length(ref offset);
 		if (length > 8f) {
 			VecMath.Normalize(ref offset);
@@ -472,7 +472,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		}
 
 		// Letting go of button bit 1 or the line retracting ends the swing.
-		if ((InputHelper.GetButtons() & 1u) == 0u || Body.Mode == Creature.HeadMode.Retracting) {
+		if ((InputHelper.GetButtons() & InputHelper.ButtonA) == 0u || Body.Mode == Creature.HeadMode.Retracting) {
 			state = PlayerState.Grounded;
 			Body.targetReached = true;
 		}
@@ -504,10 +504,10 @@ internal class PlayerShip : Actor, IENDamaged {
 		case 0:
 			Body.targetReached = true;
 			Velocity = VecMath.GetZero();
-			ShieldUp = false;
+			GravityOn = false;
 			Timer = 8;
 			InvulnTimer = InvulnTime;
-			DeadTimer = HurtTime;
+			HurtTimer = HurtTime;
 			SessionLocator.Current().Life -= 1;
 			SoundManager.Request(SoundManager.SoundEffect.Hit);
 			StateTick++;
@@ -523,7 +523,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		if (--Timer <= 0) {
 			float side = facing == Facing.Left ? -1f : 1f;
 			VecMath.Set(out Velocity, -6f * side, -6f, 0f);
-			ShieldUp = true;
+			GravityOn = true;
 			if (SessionLocator.Current().Life > 0) {
 				state = PlayerState.Grounded;
 			} else {
@@ -539,7 +539,7 @@ internal class PlayerShip : Actor, IENDamaged {
 		float side = facing == Facing.Left ? -1f : 1f;
 		VecMath.Set(out Velocity, -3f * side, -16f, 0f);
 		InvulnTimer = InvulnTime;
-		DeadTimer = HurtTime;
+		HurtTimer = HurtTime;
 		SessionLocator.Current().Life -= 1;
 		SoundManager.Request(SoundManager.SoundEffect.Hit);
 		if (SessionLocator.Current().Life > 0) {
@@ -556,7 +556,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	private void UpdateFinished() {
 		if (StateTick == 0) {
 			InvulnTimer = GameOverTime;
-			DeadTimer = GameOverTime;
+			HurtTimer = GameOverTime;
 			SessionLocator.Current().IsGameOver = true;
 			StateTick++;
 		}
@@ -613,22 +613,22 @@ internal class PlayerShip : Actor, IENDamaged {
 			HeadSprite += blink;
 			VecMath.Set(out SpriteOffset, -7f, -18f + blink, 0f);
 
-			if (FlashTimer > 0) {
+			if (BoostTimer > 0) {
 				HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadBoostLeft : Ids.CellKind.HeadBoostRight;
 				VecMath.Set(out SpriteOffset, -7f, -22f, 0f);
-				FlashTimer--;
+				BoostTimer--;
 			}
 			// Later checks override earlier ones: hurt beats bounce beats boost.
-			if (ShieldTimer > 0) {
+			if (BounceTimer > 0) {
 				HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadBounceLeft : Ids.CellKind.HeadBounceRight;
 				VecMath.Set(out SpriteOffset, -2f, -18f, 0f);
-				ShieldTimer--;
+				BounceTimer--;
 			}
-			if (DeadTimer > 0) {
+			if (HurtTimer > 0) {
 				HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadHurtLeft : Ids.CellKind.HeadHurtRight;
 				HeadSprite += blink;
 				VecMath.Set(out SpriteOffset, -12f, -18f + blink, 0f);
-				DeadTimer--;
+				HurtTimer--;
 			}
 		} else {
 			HeadSprite = facing == Facing.Left ? Ids.CellKind.HeadDeadLeft : Ids.CellKind.HeadDeadRight;
@@ -719,8 +719,8 @@ internal class PlayerShip : Actor, IENDamaged {
 
 	private DamagedBody target;
 	protected Creature Body;
-	protected Joint Arena;
-	protected Joint ActiveHitbox;
+	protected Joint Link;
+	protected Joint WormFront;
 	protected ECvec Position;
 	protected ECvec Velocity;
 	protected float Angle;
@@ -729,7 +729,7 @@ internal class PlayerShip : Actor, IENDamaged {
 	private Facing prevFacing;
 	protected float AimWeight;
 	protected ECvec Aim;
-	protected bool ShieldUp;
+	protected bool GravityOn;
 	private PlayerState state;
 	private PlayerState prevState;
 	protected int StateTick;
@@ -740,9 +740,9 @@ internal class PlayerShip : Actor, IENDamaged {
 	protected Ids.CellKind BodySprite;
 	protected Ids.CellKind ShadowSprite;
 	protected uint FrameCount;
-	protected int FlashTimer;
-	protected int ShieldTimer;
-	protected int DeadTimer;
+	protected int BoostTimer;
+	protected int BounceTimer;
+	protected int HurtTimer;
 	protected int ShotCooldown;
 	protected int ShotTime;
 	protected int Tick;

@@ -271,14 +271,14 @@ class SettingsMenu : SceneBase
 		switch ((pad.GetHeld() & 3)) {
 		case 1:
 			/* ----- 指先の移動(up) ----- */
-			if ((menuSelect = menuSelect - 1) < 0) {
+			if (--menuSelect < 0) {
 				menuSelect = menuItems.Count - 1;
 			}
 			SoundManager.Request(SoundManager.SoundEffect.Cursor);
 			break;
 		case 2:
 			/* ----- 指先の移動(down) ----- */
-			if ((menuSelect = menuSelect + 1) >= menuItems.Count) {
+			if (++menuSelect >= menuItems.Count) {
 				menuSelect = 0;
 			}
 			SoundManager.Request(SoundManager.SoundEffect.Cursor);

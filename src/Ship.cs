@@ -145,7 +145,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
         return false;
     }
 
-    public ECvec GetDirection()
+    public ECvec GetPosition()
     {
         // Returns the position; TargetList treats this value as the owner's location.
         return this.position;

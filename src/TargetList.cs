@@ -59,7 +59,7 @@ internal class TargetList
 
     public ECvec GetOwnerPosition()
     {
-        return this.owner.GetDirection();
+        return this.owner.GetPosition();
     }
 
     public float GetOwnerRadius()

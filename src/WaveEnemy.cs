@@ -244,7 +244,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
                 angle += MathConstants.PiOver12;
 
                 // After 180 frames (720 * 0.25) the enemy hops upward with velocity -10.
-                if ((phaseTicks = phaseTicks + 1) >= (720 * 0.25f))
+                if (++phaseTicks >= (720 * 0.25f))
                 {
                     verticalVelocity = -10;
                     phase++;
@@ -299,15 +299,15 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
     {
     }
 
-    public bool TryHit(DamagerBody param)
+    public bool TryHit(DamagerBody shot)
     {
-        ECvec en2wg = ECvec.Subtract(param.Position, position);
+        ECvec offset = ECvec.Subtract(shot.Position, position);
 
-        float distance = VecMath.SqrLength(ref en2wg);
+        float distance = VecMath.SqrLength(ref offset);
 
         // The hit radius grows with bullet speed so fast bullets cannot step over the 32-unit body
         // between frames. Comparison is done on squared values.
-        float radius = VecMath.Square(ContactRadius + param.Speed);
+        float radius = VecMath.Square(ContactRadius + shot.Speed);
 
         if (distance < radius)
         {
@@ -318,9 +318,8 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
         return false;
     }
 
-    public ECvec GetDirection()
+    public ECvec GetPosition()
     {
-        // Returns the position despite the method name.
         return position;
     }
 

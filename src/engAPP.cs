@@ -9,8 +9,8 @@ internal interface IENDamaged {
 	/// Damagerにダメージを受けた時の処理.
 	///
 	///
-	/// <param name="target">Damager.</param>
-	bool TryHit(DamagerBody target);
+	/// <param name="shot">Damager.</param>
+	bool TryHit(DamagerBody shot);
 
 	void BeginHitTest();
 
@@ -44,7 +44,7 @@ internal interface ITexture {
 /// IWGHanged インターフェース.
 ///
 internal interface IWGHanged {
-	ECvec GetDirection();
+	ECvec GetPosition();
 
 	float GetRadius();
 }
