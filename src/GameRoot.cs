@@ -8,8 +8,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 internal class GameRoot : SceneBase {
 	public GameRoot(Behavior root, Microsoft.Xna.Framework.Game host) {
-		SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(OnSignedIn);
-		SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(OnSignedOut);
+		SignedInGamer.SignedIn += OnSignedIn;
+		SignedInGamer.SignedOut += OnSignedOut;
 
 		// Starting from the guide's visibility makes the first Setup pause or resume audio when
 		// needed.
@@ -66,10 +66,10 @@ internal class GameRoot : SceneBase {
 	}
 
 	protected override void Setup() {
-		bool e = CanRun();
+		bool canRun = CanRun();
 		// Pauses or resumes audio only on a change, so the calls are not repeated every frame.
-		if (active != e) {
-			if (e) {
+		if (active != canRun) {
+			if (canRun) {
 				Music.Resume();
 				SoundManager.ResumeAll();
 			} else {
@@ -77,7 +77,7 @@ internal class GameRoot : SceneBase {
 				SoundManager.PauseAll();
 			}
 		}
-		active = e;
+		active = canRun;
 
 		// The child does not tick while the guide shows or the window is inactive.
 		if (active) {

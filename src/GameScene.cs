@@ -15,13 +15,13 @@ internal class GameScene : SceneBase
 
     private StateFactory stateFactory;
 
-    private Session gameState;
+    private Session session;
 
     public GameScene(bool option, int width, int height, int frameRate, bool enabled)
     {
         GameScene.instance = this;
         this.stateFactory = new StageFactory();
-        this.gameState = new Session();
+        this.session = new Session();
         this.LoadResources();
         this.LoadAudio();
         TextRenderer.Create(145, 8);
@@ -38,8 +38,8 @@ internal class GameScene : SceneBase
         StateMachine.ExitIfActive();
         InputRecorder.Destroy();
         TextRenderer.Shutdown();
-        this.gameState.Release();
-        this.gameState = null;
+        this.session.Release();
+        this.session = null;
         GameScene.instance = null;
         base.OnDestroy();
     }

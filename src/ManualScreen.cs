@@ -1,13 +1,12 @@
 using System;
 using Microsoft.Xna.Framework;
-using Triangle = Microsoft.Xna.Framework.Graphics.VertexPositionColorTexture;
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;
 
 class ManualScreen : SceneBase
 {
-	private Prompt[] arr = new Prompt[2];
-	private Prompt[] arr_under = new Prompt[2];
+	private ScrollArrow[] m_arrows = new ScrollArrow[2];
+	private ScrollArrow[] m_arrows_under = new ScrollArrow[2];
 	private TextMeasurer spfont;
 	private List<string> m_str;
 	private List<PositionedItem> m_data;
@@ -100,9 +99,9 @@ class ManualScreen : SceneBase
 
 					GetSceneObjects().Add(m_box);
 
-					arr[0] = new Prompt(true, 640, 64);
-					arr[1] = new Prompt(false, 640, 640 + 16);
-					GetSceneObjects().Add(arr[0], arr[1]);
+					m_arrows[0] = new ScrollArrow(true, 640, 64);
+					m_arrows[1] = new ScrollArrow(false, 640, 640 + 16);
+					GetSceneObjects().Add(m_arrows[0], m_arrows[1]);
 
 					float start = 128;
 					float top = 72;
@@ -200,9 +199,9 @@ class ManualScreen : SceneBase
 					// Total content height; scrolling stops when the bottom reaches the screen.
 					startTop = top;
 
-					arr_under[0] = new Prompt(true, 640, 64, 0.40f);
-					arr_under[1] = new Prompt(false, 640, 640 + 16, 0.40f);
-					GetSceneObjects().Add(arr_under[0], arr_under[1]);
+					m_arrows_under[0] = new ScrollArrow(true, 640, 64, 0.40f);
+					m_arrows_under[1] = new ScrollArrow(false, 640, 640 + 16, 0.40f);
+					GetSceneObjects().Add(m_arrows_under[0], m_arrows_under[1]);
 
 					//---------------------------------
 					step++;
@@ -233,11 +232,11 @@ class ManualScreen : SceneBase
 		m_ui_shift.Y = VecMath.Clamp(m_ui_shift.Y, 0, startTop - 720 + 72);
 
 		// Arrows show only when there is more to scroll that way.
-		arr[0].SetTargetAlpha(m_ui_shift.Y > 0 ? 1 : 0);
-		arr[1].SetTargetAlpha(m_ui_shift.Y < startTop - 720 + 72 ? 1 : 0);
+		m_arrows[0].SetTargetAlpha(m_ui_shift.Y > 0 ? 1 : 0);
+		m_arrows[1].SetTargetAlpha(m_ui_shift.Y < startTop - 720 + 72 ? 1 : 0);
 
-		arr_under[0].SetTargetAlpha(m_ui_shift.Y > 0 ? 1 : 0);
-		arr_under[1].SetTargetAlpha(m_ui_shift.Y < startTop - 720 + 72 ? 1 : 0);
+		m_arrows_under[0].SetTargetAlpha(m_ui_shift.Y > 0 ? 1 : 0);
+		m_arrows_under[1].SetTargetAlpha(m_ui_shift.Y < startTop - 720 + 72 ? 1 : 0);
 
 		for (int i = 0; i < m_data.Count; i++)
 		{

@@ -12,7 +12,7 @@ class Settings
 	/// <summary>
 	/// 設定値を正常範囲内に補正する。
 	/// </summary>
-	static void func(Box<int> a_value, int a_min, int a_max)
+	static void Clamp(Box<int> a_value, int a_min, int a_max)
 	{
 		if (a_value.Value < a_min) a_value.Value = a_min;
 		if (a_value.Value > a_max) a_value.Value = a_max;
@@ -26,12 +26,12 @@ class Settings
 	{
 		// Clamping runs before anything reads the values, so out-of-range data from a file never
 		// reaches volume or vibration.
-		func(Values[(int)OptionId.Option0], 0, 1);
-		func(Values[(int)OptionId.Option1], 100, 150);
-		func(Values[(int)OptionId.Option2], 0, 100);
-		func(Values[(int)OptionId.Option3], 0, 100);
-		func(Values[(int)OptionId.Option4], 0, 100);
-		func(Values[(int)OptionId.Option5], 0, 1);
+		Clamp(Values[(int)OptionId.Option0], 0, 1);
+		Clamp(Values[(int)OptionId.Option1], 100, 150);
+		Clamp(Values[(int)OptionId.Option2], 0, 100);
+		Clamp(Values[(int)OptionId.Option3], 0, 100);
+		Clamp(Values[(int)OptionId.Option4], 0, 100);
+		Clamp(Values[(int)OptionId.Option5], 0, 1);
 
 		// Percent 0..100 becomes a scale of 0.0..1.0, e.g. 80 gives 0.8.
 		Music.VolumeScale = Values[(int)OptionId.Option2].Value / 100.0f;

@@ -38,7 +38,7 @@ class StorageHelper
 
             try
             {
-                Guide.BeginShowStorageDeviceSelector(new AsyncCallback(OnDeviceSelected), null);
+                Guide.BeginShowStorageDeviceSelector(OnDeviceSelected, null);
             }
             catch (Exception)
             {
@@ -114,7 +114,7 @@ class StorageHelper
     public static bool WriteFile(string key, WriteHandler writer)
     {
         // Returns the handler's result; any failure returns false.
-        bool a = false;
+        bool result = false;
         if (IsDeviceReady())
         {
             try
@@ -128,7 +128,7 @@ class StorageHelper
                     {
                         if (stream != null)
                         {
-                            a = writer(stream);
+                            result = writer(stream);
 
                             stream.Close();
                         }
@@ -170,12 +170,12 @@ class StorageHelper
             deviceSelected = false;
         }
 
-        return a;
+        return result;
     }
 
     public static bool ReadFile(string key, ReadHandler loader)
     {
-        bool a = false;
+        bool result = false;
         if (IsDeviceReady())
         {
             try
@@ -190,7 +190,7 @@ class StorageHelper
                         {
                             if (reader != null)
                             {
-                                a = loader(reader);
+                                result = loader(reader);
 
                                 reader.Close();
                             }
@@ -230,7 +230,7 @@ class StorageHelper
             deviceSelected = false;
         }
 
-        return a;
+        return result;
     }
 
     private static string GetFilePath(Microsoft.Xna.Framework.Storage.StorageContainer con, string key)

@@ -29,7 +29,7 @@ abstract class ThreadTask : Behavior
         {
             case 0:
                 //スレッド起動
-                workerThread = new Thread(new ThreadStart(ThreadMain));
+                workerThread = new Thread(ThreadMain);
                 // The thread starts only once; the step then moves to polling.
                 workerThread.Start();
 

@@ -41,7 +41,7 @@ class WGScoreTable
             // Default table is 20000, 19000 … 1000 in descending order, so Insert's downward scan
             // stays valid.
             mRec[i].Score = (uint)((EntryCount - i) * 1000);
-            mRec[i].Rank = EntryCount - i;
+            mRec[i].Depth = EntryCount - i;
         }
     }
 
@@ -86,12 +86,12 @@ class WGScoreTable
             for (int i = 0; i < EntryCount; ++i)
             {
                 uint score = readFile.ReadUInt32();
-                int timeOfRecord = readFile.ReadInt32();
+                int depth = readFile.ReadInt32();
 
-                newData.Add(new Record(score, timeOfRecord));
+                newData.Add(new Record(score, depth));
 
                 //生データ
-                rawData = rawData + score.ToString() + timeOfRecord.ToString();
+                rawData = rawData + score.ToString() + depth.ToString();
             }
 
             //データのチェックサムが正しいかの確認
@@ -102,7 +102,7 @@ class WGScoreTable
                 for (int i = 0; i < EntryCount; ++i)
                 {
                     mRec[i].Score = newData[i].Score;
-                    mRec[i].Rank = newData[i].Rank;
+                    mRec[i].Depth = newData[i].Depth;
                 }
             }
         }
@@ -131,10 +131,10 @@ class WGScoreTable
 
         for (int i = 0; i < EntryCount; ++i)
         {
-            writeFile.Write((uint)mRec[i].Score);
-            writeFile.Write((int)mRec[i].Rank);
+            writeFile.Write(mRec[i].Score);
+            writeFile.Write(mRec[i].Depth);
 
-            rawData = rawData + mRec[i].Score.ToString() + mRec[i].Rank.ToString();
+            rawData = rawData + mRec[i].Score.ToString() + mRec[i].Depth.ToString();
         }
 
         writeFile.Write(Crc32.ComputeCrc(rawData));
@@ -147,7 +147,7 @@ class WGScoreTable
     /// Returns the slot index, or -1 when the score is below every entry. A tie is placed above the
     /// existing equal score.
     /// </summary>
-    public int Insert(uint score, int x)
+    public int Insert(uint score, int depth)
     {
         dirty = true;
 
@@ -173,11 +173,11 @@ class WGScoreTable
         for (int i = EntryCount - 1; i >= ret + 1; --i)
         {
             mRec[i].Score = mRec[i - 1].Score;
-            mRec[i].Rank = mRec[i - 1].Rank;
+            mRec[i].Depth = mRec[i - 1].Depth;
         }
 
         mRec[ret].Score = score;
-        mRec[ret].Rank = x;
+        mRec[ret].Depth = depth;
 
         return ret;
     }
@@ -191,21 +191,21 @@ class WGScoreTable
     /// <summary>
     /// 指定したレコード番号のデータを返す
     /// </summary>
-    public void GetRecord(int id, out uint s, out int t)
+    public void GetRecord(int index, out uint score, out int depth)
     {
-        s = mRec[id].Score;
-        t = mRec[id].Rank;
+        score = mRec[index].Score;
+        depth = mRec[index].Depth;
     }
 
     private struct Record
     {
         public uint Score;
-        public int Rank;
+        public int Depth;
 
-        public Record(uint score, int time)
+        public Record(uint score, int depth)
         {
             Score = score;
-            Rank = time;
+            Depth = depth;
         }
     }
 }

@@ -2,13 +2,13 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-class Prompt : SceneBase
+class ScrollArrow : SceneBase
 {
-	public Prompt(bool a_is_upper, float x, float y) : this(a_is_upper, x, y, 1)
+	public ScrollArrow(bool a_is_upper, float x, float y) : this(a_is_upper, x, y, 1)
 	{
 	}
 
-	public Prompt(bool a_is_upper, float x, float y, float a_max)
+	public ScrollArrow(bool a_is_upper, float x, float y, float a_max)
 	{
 		m_alpha_val_max = a_max;
 
@@ -18,7 +18,7 @@ class Prompt : SceneBase
 
 		m_draw = new TextureSprite(CellSprites.Textures[4u], new Vector2Data(0, 0), new Vector2Data(128, 64));
 		m_draw.SetPosition(m_pos);
-		// The lower prompt is the same image flipped vertically.
+		// The lower arrow is the same image flipped vertically.
 		m_draw.SetScale(1, (a_is_upper == true) ? 1 : -1);
 
 		GetSceneObjects().Add(m_draw);
@@ -27,7 +27,7 @@ class Prompt : SceneBase
 	protected override void Setup()
 	{
 		// Bobs up to 16 pixels; m_btm rises 6 degrees per update, so one cycle takes 60 updates.
-		// Upper and lower prompts move in opposite directions.
+		// Upper and lower arrows move in opposite directions.
 		float f = (float)Math.Floor(Math.Sin(m_btm * (float)Math.PI / 180.0f) * 16);
 
 		if (m_is_upper) f = -f;
