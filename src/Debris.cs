@@ -16,7 +16,7 @@ internal class Debris : Actor
         this.speed = speed;
         this.phase = 0;
         this.frame = (Ids.CellKind)53;
-        // A negative timer delays the projectile's appearance; it stays invisible until the timer
+        // A negative timer delays the debris appearance; it stays invisible until the timer
         // counts up to 0.
         this.timer = timer;
     }
@@ -69,28 +69,27 @@ internal class Debris : Actor
     public static void FireBurst(ref ECvec origin, float scale, int count)
     {
         // Constructing an Actor is enough to register it; the reference is not kept.
-        Debris projectile = new Debris(ref origin, VecMath.GetZero(), VecMath.RandomSignedScaled(MathConstants.Pi), scale, 0);
+        new Debris(ref origin, VecMath.GetZero(), VecMath.RandomSignedScaled(MathConstants.Pi), scale, 0);
         ECvec direction, spawn, velocity;
         float angle = VecMath.RandomSignedScaled(MathConstants.Pi);
         // With count 8 the step is pi/4, so the ring pieces are 45 degrees apart from a random
         // starting angle.
-        float step = MathConstants.TwoPi / (float)count;
+        float step = MathConstants.TwoPi / count;
         for (int i = 0; i < count; i++)
         {
             VecMath.Set(out direction, -VecMath.Sin(angle), VecMath.Cos(angle), 0f);
             spawn = ECvec.Add(origin, ECvec.Scale(ECvec.Scale(direction, 64f), scale));
             VecMath.ScaleTo(0.125f * scale, direction, out velocity);
-            projectile = new Debris(ref spawn, velocity, VecMath.RandomSignedScaled(MathConstants.Pi), scale * VecMath.RandomBetween(0.75f, 1.25f), VecMath.RandomInt(-16, 0));
+            new Debris(ref spawn, velocity, VecMath.RandomSignedScaled(MathConstants.Pi), scale * VecMath.RandomBetween(0.75f, 1.25f), VecMath.RandomInt(-16, 0));
             angle += step;
         }
-        int j;
-        for (j = 0; j < count * 2; j++)
+        for (int j = 0; j < count * 2; j++)
         {
             angle = VecMath.RandomSignedScaled(MathConstants.Pi);
             VecMath.Set(out direction, -VecMath.Sin(angle), VecMath.Cos(angle), 0f);
             spawn = ECvec.Add(origin, ECvec.Scale(ECvec.Scale(direction, VecMath.RandomScaled(32f)), scale));
             VecMath.ScaleTo(VecMath.RandomBetween(4f, 12f), direction, out velocity);
-            BouncingShot shot = new BouncingShot(ref spawn, ref velocity, VecMath.RandomBetween(0.5f, 2.5f));
+            new BouncingShot(ref spawn, ref velocity, VecMath.RandomBetween(0.5f, 2.5f));
         }
     }
 

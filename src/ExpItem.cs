@@ -19,8 +19,8 @@ internal class ExpItem : Actor
         // Picks one of frames 82 to 89; the upper bound of RandomInt is exclusive here only if the
         // library makes it so.
         this.frame = (Ids.CellKind)(82 + VecMath.RandomInt(0, 8));
-        this.angleStep = 0f;
-        this.radius = 1f;
+        this.pulseAngle = 0f;
+        this.scale = 1f;
     }
 
     ~ExpItem()
@@ -71,37 +71,37 @@ internal class ExpItem : Actor
             }
         }
         // The draw scale pulses between 1.75 and 2.25; the step of pi/12 gives a 24-update cycle.
-        this.radius = 2f + VecMath.Sin(this.angleStep) * 0.25f;
-        this.angleStep += MathConstants.PiOver12;
+        this.scale = 2f + VecMath.Sin(this.pulseAngle) * 0.25f;
+        this.pulseAngle += MathConstants.PiOver12;
         return true;
     }
 
     public override void Draw()
     {
-        CellSprites.DrawCell(this.frame, this.position, this.radius, Color.White);
+        CellSprites.DrawCell(this.frame, this.position, this.scale, Color.White);
     }
 
     /// <summary>
-    /// Spawns depth/24 groups (at least 1) of `rings` items, laid out on rings holding 8, 16,
+    /// Spawns depth/24 groups (at least 1) of `count` items, laid out on rings holding 8, 16,
     /// 24 and so on.
     /// </summary>
-    public static void SpawnRings(ref ECvec origin, int rings)
+    public static void SpawnRings(ref ECvec origin, int count)
     {
         int remaining = SessionLocator.Current().GetDepth() / 24;
         if (remaining < 1)
         {
             remaining = 1;
         }
-        // E.g. depth 50 and 3 rings give 6 items: a single ring of 6, because the first ring
+        // E.g. depth 50 and a count of 3 give 6 items: a single ring of 6, because the first ring
         // holds up to 8.
-        remaining *= rings;
+        remaining *= count;
         float ring = 1f;
         int perRing = 8;
         while (remaining > 0)
         {
             int countInRing = (remaining <= perRing) ? remaining : perRing;
             float angle = VecMath.RandomSignedScaled(MathConstants.Pi);
-            float step = MathConstants.TwoPi / (float)countInRing;
+            float step = MathConstants.TwoPi / countInRing;
             ECvec direction;
             ECvec velocity;
             for (int k = 0; k < countInRing; k++)
@@ -131,7 +131,7 @@ internal class ExpItem : Actor
 
     protected Ids.CellKind frame;
 
-    protected float angleStep;
+    protected float pulseAngle;
 
-    protected float radius;
+    protected float scale;
 }

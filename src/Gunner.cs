@@ -4,7 +4,7 @@
 /// </summary>
 class Gunner : Actor, IENDamaged, IWGHanged {
     private const int ScoreValue = 200;
-    private const int ItemRings = 3;
+    private const int ItemCount = 3;
     private const int MaxHitPoints = 4;
     private const float HitRadius = 32f;
     private DamagedBody hitTarget;
@@ -57,7 +57,7 @@ class Gunner : Actor, IENDamaged, IWGHanged {
             wasHit = false;
             if (hitPoints <= 0) {
                 Debris.FireBurst(ref position, 1f, 8);
-                ExpItem.SpawnRings(ref position, ItemRings);
+                ExpItem.SpawnRings(ref position, ItemCount);
                 SessionLocator.Current().AddScore(ScoreValue);
                 SoundManager.Request(SoundManager.SoundEffect.Bomb);
                 return false;

@@ -8,7 +8,7 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 {
 	private const int ScoreValue = 500;
 
-	private const int ItemRings = 2;
+	private const int ItemCount = 2;
 
 	private const int Durability = 16;
 
@@ -89,19 +89,19 @@ internal class Hazard : Actor, IENDamaged, IWGHanged
 			if (hitCount <= 0)
 			{
 				Debris.FireBurst(ref position, 0.7f, 3);
-				ExpItem.SpawnRings(ref position, ItemRings);
+				ExpItem.SpawnRings(ref position, ItemCount);
 				SessionLocator.Current().AddScore(ScoreValue);
 				target.Health -= Durability;
 				SoundManager.Request(SoundManager.SoundEffect.CE_BREAK);
 				return false;
 			}
 		}
-		// If the shared target dies first, the hazard still gives its score and missiles, but
+		// If the shared target dies first, the hazard still gives its score and items, but
 		// without the break sound.
 		if (target.Health <= 0)
 		{
 			Debris.FireBurst(ref position, 0.7f, 3);
-			ExpItem.SpawnRings(ref position, ItemRings);
+			ExpItem.SpawnRings(ref position, ItemCount);
 			SessionLocator.Current().AddScore(ScoreValue);
 			target.Health -= Durability;
 			return false;

@@ -5,12 +5,12 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 /// <summary>
-/// Title screen: after a pause, fades in four quarter-screen panels one at a time, holds each,
+/// Intro screen: after a pause, fades in four quarter-screen panels one at a time, holds each,
 /// fades them all out, then requests state 1.
 /// </summary>
 class IntroScene : SceneBase2
 {
-    protected class Koma
+    protected class Panel
     {
         public Ids.CellKind Cell;
         public float X;
@@ -23,17 +23,17 @@ class IntroScene : SceneBase2
     /// </summary>
     protected int step;
     private int timer;
-    protected IntroScene.Koma[] sprites;
+    protected IntroScene.Panel[] sprites;
     private int index;
     private CompositePad pad = new CompositePad();
     public IntroScene()
     {
-        this.sprites = new IntroScene.Koma[]
+        this.sprites = new IntroScene.Panel[]
 		{
-			new IntroScene.Koma(),
-			new IntroScene.Koma(),
-			new IntroScene.Koma(),
-			new IntroScene.Koma()
+			new IntroScene.Panel(),
+			new IntroScene.Panel(),
+			new IntroScene.Panel(),
+			new IntroScene.Panel()
 		};
         this.step = 0;
         this.timer = 0;

@@ -72,7 +72,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
                         if (this.hitsLeft <= 0)
                         {
                             Debris.FireBurst(ref this.position, 0.7f, 8);
-                            ExpItem.SpawnRings(ref this.position, ItemRings);
+                            ExpItem.SpawnRings(ref this.position, ItemCount);
                             SessionLocator.Current().AddScore(ScoreValue);
                             SoundManager.Request(SoundManager.SoundEffect.Bomb);
                             this.frame = (Ids.CellKind)62;
@@ -158,7 +158,7 @@ internal class Ship : Actor, IENDamaged, IWGHanged
 
     private const int ScoreValue = 200;
 
-    private const int ItemRings = 3;
+    private const int ItemCount = 3;
 
     private const int MaxHits = 8;
 

@@ -161,7 +161,7 @@ class WaveEnemy : Actor, IENDamaged, IWGHanged
             lives--;
             hit = false;
 
-            // On death the burst and missile ring are spawned from the current position before the
+            // On death the burst and item ring are spawned from the current position before the
             // actor reports false and is dropped.
             if (lives <= 0)
             {
